@@ -1,0 +1,50 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class Crate : MonoBehaviour
+{
+    public int MinionIndex;
+
+    public bool fromShop;
+
+    /// <summary> Click method from AnimatedButton script  </summary>
+    public void OnClick_Unbox()
+    {
+        // Called by the button.
+        SpawnMinion();
+    }
+
+    private void SpawnMinion()
+    {
+        // Спавн оружия уровня boxTierBet если upgradesManager.upgrades[1] активен
+        MinionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.
+            Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
+        
+        // after learning Tutorial
+        if (SingletonBehaviour<TutorialManager>.Instance.currentStep == TutorialStep.Finished)
+        {
+            // but if it has such upgrade then
+            Upgrades.ExtraTierBox et = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.
+                Upgrades[4].GetComponent<Upgrades.ExtraTierBox>();
+            if (et.CanSpawnExtraTierBox())
+            {
+                // Adds one tier after the tutorial; this can give an index one past the top level.
+                MinionIndex++;
+            }
+        }
+
+        // Спавн оружия в ячейку, в которой лежит крата
+        SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(transform.parent.GetComponent<Cell>(),
+             transform.parent, MinionIndex, 0.25f);
+
+        // Particle effect
+        GameObject go = Instantiate(SingletonBehaviour<CratesManager>.Instance.FusionPrefab);
+        go.transform.SetParent(transform.parent);
+        go.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 25);
+        
+        SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.BoxOpen);
+
+        // Destroy crate GO
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace GameEvents.SpeedBoost
+{
+    /// <summary>
+    /// Doubles game speed for speedBoostDuration seconds once the popup closes.
+    /// </summary>
+    public class SpeedBoostManager : MonoBehaviour
+    {
+        public System.Action onVideoEffectClose;
+        [SerializeField]
+        private Sprite rewardSprite;
+
+        /// <summary>
+        /// Used both for the popup text and for the stop delay, so the text always matches the
+        /// boost length.
+        /// </summary>
+        private int speedBoostDuration = 120;
+
+        void Start()
+        {
+            onVideoEffectClose += OnVideoEffectClosed;
+        }
+
+        [ContextMenu("On Video Watched")]
+        public void OnVideoWatched()
+        {
+            Features.VideoWatchedEffect.Instance.ShowEffect("YOU GOT " + speedBoostDuration +" SECONDS X2 BOOST! Nice!", rewardSprite, onVideoEffectClose);
+            Facebook.FacebookAnalyticsManager.TrackEvent("speedboostbox_shown");
+        }
+
+        public void OnVideoEffectClosed()
+        {
+            AnalyticsManager.Instance.SendEvent(AnalyticsEvent.speedBoxBoosterVideoClicked);
+
+            StartSpeedBoost();
+        }
+
+        private void StartSpeedBoost()
+        {
+            Time.timeScale = 2;
+            // Invoke counts scaled time. At timeScale 2, the 120 seconds pass in about 60 real
+            // seconds.
+            Invoke("StopSpeedBoost", speedBoostDuration);
+        }
+
+        private void StopSpeedBoost()
+        {
+            // The speed is reset to 1 without restoring any other timeScale that may have been set
+            // during the boost.
+            Time.timeScale = 1;
+        }
+    }
+}

@@ -1,0 +1,383 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Values are persisted as ints under "TutorialStep" and compared with &lt; and &gt;, so members
+/// must keep their order; inserting or reordering breaks saved progress.
+/// </summary>
+public enum TutorialStep
+{
+	Welcome,
+	TapToOpenCrates,
+	LetsDoItAgain,
+	IdenticalCanBeMerged,
+	DisplayAnimation,
+	RepeatedlyTapDoDrop,
+	WaitingBeforeShop,
+	OpenTheShop,
+	UseYourCoins,
+	Finished
+}
+
+public class TutorialManager : SingletonBehaviour<TutorialManager>
+{
+	public TutorialStep currentStep;
+
+	public GameObject[] stepsGO;
+
+	public GameObject UpgradesButtonGO;
+
+	public GameObject TopUI;
+
+	public GameObject MergeFinger;
+
+	private float _timer;
+
+	private bool _minionsWithTimerMerged;
+
+	private void Start()
+	{
+		// A missing key reads as 0, so a first launch starts at Welcome.
+		currentStep = (TutorialStep)PlayerPrefs.GetInt("TutorialStep");
+		// Resuming jumps to the handler of the step after the saved one, so a restart re-enters
+		// the flow one stage further on.
+		switch (currentStep)
+		{
+		case TutorialStep.Welcome:
+			stepsGO[0].SetActive(true);
+			break;
+		case TutorialStep.TapToOpenCrates:
+			OnSecondCrateUnlock();
+			break;
+		case TutorialStep.LetsDoItAgain:
+			OnFirstCrateUnlock();
+			break;
+		case TutorialStep.IdenticalCanBeMerged:
+			print("IdenticalCanBeMerged");
+			// Delayed so minions loaded from the save exist before the scan; a saved merged minion
+			// skips straight past the merge step.
+			Invoke("DisplayTutAnimationIfLoadedHighMinion", 1f);
+			OnSecondCrateUnlock();
+			break;
+		case TutorialStep.DisplayAnimation:
+			OnMinionsMerged();
+			break;
+		case TutorialStep.RepeatedlyTapDoDrop:
+			OnMinionsMerged();
+			break;
+		case TutorialStep.WaitingBeforeShop:
+			OnMinionBuy();
+			break;
+		case TutorialStep.OpenTheShop:
+			OnMinionBuy();
+			break;
+		case TutorialStep.UseYourCoins:
+			OnMinionBuy();
+			break;
+		case TutorialStep.Finished:
+			OnMinionBuy();
+			SingletonBehaviour<Clicker>.Instance.StartTimer();
+			SingletonBehaviour<UIManager>.Instance.DoubleCoinsProductionButtonGO.SetActive(true);
+			TopUI.SetActive(true);
+			break;
+		}
+		// Any step past the merge animation restores the full HUD, even when the current session
+		// did not reach it.
+		if (currentStep > TutorialStep.DisplayAnimation)
+		{
+			SingletonBehaviour<UIManager>.Instance.TotalCoinsGO.SetActive(true);
+			SingletonBehaviour<UIManager>.Instance.TotalGemsGO.SetActive(true);
+			SingletonBehaviour<UIManager>.Instance.MinionsCollectionButton.SetActive(true);
+			UpgradesButtonGO.SetActive(true);
+			SingletonBehaviour<Clicker>.Instance.StartTimer();
+			// Tops the player up to 150 coins mid-tutorial so the shop step can still be afforded
+			// after a restart.
+			if (currentStep != TutorialStep.Finished && SingletonBehaviour<GameManager>.Instance.TotalCoins < 150.0)
+			{
+				SingletonBehaviour<GameManager>.Instance.TotalCoins = 150.0;
+			}
+		}
+		if (currentStep == TutorialStep.Finished)
+		{
+			SingletonBehaviour<UIManager>.Instance.DoubleCoinsProductionButtonGO.SetActive(true);
+			AdsManager.Instance.CreateBanner();
+		}
+	}
+
+	private void DisplayTutAnimationIfLoadedHighMinion()
+	{
+		Minion[] array = UnityEngine.Object.FindObjectsOfType<Minion>();
+		for (int i = 0; i < array.Length; i++)
+		{
+			if (array[i].Index > 0)
+			{
+				OnMinionsMerged();
+				break;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Reached by the Next button or automatically after 10 seconds on Welcome; spawns the two
+	/// level-0 minions in cells 1 and 2.
+	/// </summary>
+	public void OnClick_Next()
+	{
+		currentStep = TutorialStep.TapToOpenCrates;
+		_timer = 0f;
+		SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_1_TapToOpenCrates);
+		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
+		stepsGO[0].SetActive(false);
+		// Cells 1 and 2 are the ones the Update auto-unbox checks look in.
+		SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(SingletonBehaviour<Map>.Instance.Cells[1], SingletonBehaviour<Map>.Instance.Cells[1].transform, 0);
+		SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(SingletonBehaviour<Map>.Instance.Cells[2], SingletonBehaviour<Map>.Instance.Cells[2].transform, 0);
+		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ShowSpeech);
+		OnSecondCrateUnlock();
+	}
+
+	public void OnFirstCrateUnlock()
+	{
+	}
+
+	public void OnSecondCrateUnlock()
+	{
+		currentStep = TutorialStep.IdenticalCanBeMerged;
+		_timer = 0f;
+		SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_3_IdenticalCanBeMerged);
+		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
+		// Steps two and three are hidden and shown by index, so stepsGO must keep the panels in
+		// step order.
+		stepsGO[2].SetActive(false);
+		stepsGO[3].SetActive(true);
+		for (int i = 0; i < SingletonBehaviour<MinionsManager>.Instance.Minions.Count; i++)
+		{
+			SingletonBehaviour<MinionsManager>.Instance.Minions[i].GetComponent<Minion>().CanDrag = true;
+		}
+		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ShowSpeech);
+		// Repeats every 1.5 s until OnMinionsMerged cancels it; calling this twice stacks a second
+		// repeat.
+		InvokeRepeating("PlayMergeFingerAnimation", 0.5f, 1.5f);
+	}
+
+	public void OnMinionsMerged()
+	{
+		currentStep = TutorialStep.DisplayAnimation;
+		_timer = 0f;
+		// The event sent is the RepeatedlyTapDoDrop one although the saved step is
+		// DisplayAnimation.
+		SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_4_RepeatedlyTapDoDrop);
+		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
+		stepsGO[3].SetActive(false);
+		CancelInvoke("PlayMergeFingerAnimation");
+		GetComponent<TutorialAnimationPanel>().DisplayPanelExecute();
+	}
+
+	/// <summary>
+	/// Jumps straight to Finished, skipping the shop steps, and shows the HUD that Start would
+	/// otherwise restore.
+	/// </summary>
+	public void AnimationWasWatched()
+	{
+		currentStep = TutorialStep.Finished;
+		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
+		SingletonBehaviour<UIManager>.Instance.DoubleCoinsProductionButtonGO.SetActive(true);
+		SingletonBehaviour<UIManager>.Instance.TotalCoinsGO.SetActive(true);
+		SingletonBehaviour<UIManager>.Instance.MinionsCollectionButton.SetActive(true);
+		UpgradesButtonGO.SetActive(true);
+		AdsManager.Instance.ShowBannerWithDelay(15);
+		TopUI.SetActive(true);
+	}
+
+	/// <summary>
+	/// Sets the step but does not save it; a restart resumes from the last saved step.
+	/// </summary>
+	public void ShowTapToDropMessageWithDelay()
+	{
+		currentStep = TutorialStep.RepeatedlyTapDoDrop;
+		stepsGO[4].SetActive(true);
+		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ShowSpeech);
+	}
+
+	public void OnDropCrateWithTaps()
+	{
+		// Relies on enum order: from RepeatedlyTapDoDrop this yields WaitingBeforeShop.
+		currentStep++;
+		SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_5_WaitingBeforeShop);
+		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
+		stepsGO[4].SetActive(false);
+		SingletonBehaviour<UIManager>.Instance.TotalCoinsGO.SetActive(true);
+	}
+
+	public void DisplayShopMessage()
+	{
+		Invoke("DisplayShopMessageWithDelay", 5f);
+	}
+
+	private void DisplayShopMessageWithDelay()
+	{
+		stepsGO[5].SetActive(true);
+		currentStep = TutorialStep.OpenTheShop;
+		SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_6_OpenTheShop);
+		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
+		// Guarantees 655 coins so the first shop purchase the message asks for is possible.
+		if (SingletonBehaviour<GameManager>.Instance.TotalCoins < 655.0)
+		{
+			SingletonBehaviour<GameManager>.Instance.TotalCoins = 655.0;
+		}
+		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ShowSpeech);
+	}
+
+	/// <summary>
+	/// Ignored outside OpenTheShop so normal shop use later never touches the tutorial.
+	/// </summary>
+	public void OnClick_Shop()
+	{
+		if (currentStep == TutorialStep.OpenTheShop)
+		{
+			stepsGO[5].SetActive(false);
+			stepsGO[6].SetActive(true);
+			currentStep++;
+			SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_7_UseYourCoins);
+			PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
+			SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ShowSpeech);
+			AdsManager.Instance.ShowBannerWithDelay(15);
+		}
+	}
+
+	public void OnMinionBuy()
+	{
+		currentStep = TutorialStep.Finished;
+		SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_8_Finished);
+		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
+		SingletonBehaviour<UIManager>.Instance.DoubleCoinsProductionButtonGO.SetActive(true);
+	}
+
+	private void Update()
+	{
+		// The timer stops from RepeatedlyTapDoDrop on; each step method resets it to 0, giving
+		// every early step its own 10 s limit.
+		if (currentStep < TutorialStep.RepeatedlyTapDoDrop)
+		{
+			_timer += Time.deltaTime;
+		}
+		if (currentStep == TutorialStep.Welcome && _timer > 10f)
+		{
+			OnClick_Next();
+		}
+		else if (currentStep == TutorialStep.TapToOpenCrates && _timer > 10f)
+		{
+			if (SingletonBehaviour<Map>.Instance.Cells[1].GetComponentInChildren<Crate>() != null)
+			{
+				SingletonBehaviour<Map>.Instance.Cells[1].GetComponentInChildren<Crate>().OnClick_Unbox();
+				OnFirstCrateUnlock();
+			}
+		}
+		else if (currentStep == TutorialStep.LetsDoItAgain && _timer > 10f)
+		{
+			if (SingletonBehaviour<Map>.Instance.Cells[2].GetComponentInChildren<Crate>() != null)
+			{
+				SingletonBehaviour<Map>.Instance.Cells[2].GetComponentInChildren<Crate>().OnClick_Unbox();
+				OnSecondCrateUnlock();
+			}
+		}
+		else
+		{
+			// After 10 s on the merge step with no player merge, the first two minions found are
+			// pulled together and merged automatically.
+			if (currentStep != TutorialStep.IdenticalCanBeMerged || !(_timer > 10f))
+			{
+				return;
+			}
+			Minion[] array = UnityEngine.Object.FindObjectsOfType<Minion>();
+			if (array.Length <= 1)
+			{
+				return;
+			}
+			// Dragging is blocked while the magnet moves them so the player cannot fight the
+			// forced merge.
+			array[0].CanDrag = false;
+			array[1].CanDrag = false;
+			array[0].DraggingByMagnet = true;
+			array[1].DraggingByMagnet = true;
+			array[0].GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 20f);
+			array[0].transform.position = Vector3.Lerp(array[0].transform.position, array[1].transform.position, Time.deltaTime * 2f);
+			// This branch runs every frame until the step changes, so the Invoke is queued
+			// repeatedly; the _minionsWithTimerMerged flag makes only the first one act.
+			Invoke("MergeMinionsWithTimer", 1f);
+			StartCoroutine(ActivateDragIfTimerWhileMergingEnds(array[0]));
+		}
+	}
+
+	/// <summary>
+	/// Restores dragging after 1 s in case the forced merge did not remove this minion.
+	/// </summary>
+	private IEnumerator ActivateDragIfTimerWhileMergingEnds(Minion m)
+	{
+		yield return new WaitForSeconds(1f);
+		if (m != null)
+		{
+			m.CanDrag = true;
+		}
+	}
+
+	private void MergeMinionsWithTimer()
+	{
+		if (_minionsWithTimerMerged)
+		{
+			return;
+		}
+		// Set once for the lifetime of this component; later calls never merge again.
+		_minionsWithTimerMerged = true;
+		Minion[] array = UnityEngine.Object.FindObjectsOfType<Minion>();
+		if (array.Length > 1)
+		{
+			Minion minion = array[0];
+			Minion minion2 = array[1];
+			if (minion != null)
+			{
+				minion.EndDragFromTutorial();
+			}
+			if (minion2 != null)
+			{
+				minion2.EndDragFromTutorial();
+			}
+			List<Minion> list = new List<Minion>();
+			list.Add(minion);
+			list.Add(minion2);
+			minion2.GetCell().OnDropFromMergeTicket(list);
+			minion.DraggingByMagnet = false;
+			minion2.DraggingByMagnet = false;
+		}
+	}
+
+	/// <summary>
+	/// Slides the finger from the left minion to the right one over 1 s; the 100-unit offsets put
+	/// the fingertip below and right of each minion.
+	/// </summary>
+	private void PlayMergeFingerAnimation()
+	{
+		Minion[] array = UnityEngine.Object.FindObjectsOfType<Minion>();
+		if (array.Length > 1)
+		{
+			Minion minion;
+			Minion minion2;
+			if (array[0].transform.position.x < array[1].transform.position.x)
+			{
+				minion = array[0];
+				minion2 = array[1];
+			}
+			else
+			{
+				minion = array[1];
+				minion2 = array[0];
+			}
+			MergeFinger.SetActive(true);
+			MergeFinger.transform.position = new Vector3(minion.transform.position.x + 100f, minion.transform.position.y - 100f, minion.transform.position.z);
+			MergeFinger.transform.DOMove(new Vector3(minion2.transform.position.x + 100f, minion2.transform.position.y - 100f, minion2.transform.position.z), 1f);
+		}
+	}
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// Welcome is 0 and Finished is 9; inserting a step renumbers every later step.
+/// </summary>
+public enum TutorialStep
+{
+    Welcome,
+    TapToOpenCrates,
+    LetsDoItAgain,
+    IdenticalCanBeMerged,
+    DisplayAnimation,
+    RepeatedlyTapDoDrop,
+    WaitingBeforeShop,
+    OpenTheShop,
+    UseYourCoins,
+    Finished,
+}
