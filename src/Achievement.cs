@@ -33,7 +33,7 @@ public class Achievement
     public void Increase()
     {
         // In order to avoid "initial interval increase"
-        if (AchievementsEnum == AchievementsEnum.MergerExplorer && _currPoints == 0)
+        if (AchievementsEnum == AchievementsEnum.MergeExplorer && _currPoints == 0)
         {
             _currPoints = 1;
         }

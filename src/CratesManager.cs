@@ -182,7 +182,7 @@ public class CratesManager : SingletonBehaviour<CratesManager>
             {
                 var MinionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
 
-                SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform().GetComponent<Cell>(), null, MinionIndex, delay: 0.25f, stopAnim: false);
+                SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform().GetComponent<Cell>(), null, MinionIndex, delay: 0.25f);
 
                 yield return new WaitForSeconds(.3f);
             }

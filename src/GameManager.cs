@@ -52,7 +52,7 @@ public class GameManager : SingletonBehaviour<GameManager>
         if (Input.GetKeyDown(KeyCode.C))
         {
             print("total coins: " + TotalCoins);
-            print("nice format: " + Utilities.NiceCurrencyFormat(TotalCoins, decimals: 2));
+            print("nice format: " + Utilities.NiceCurrencyFormat(TotalCoins, round: 2));
         }
     }
 }

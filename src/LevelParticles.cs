@@ -3,13 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 
-[System.Serializable]
-public class ParticlesCoordinates
-{
-	[SerializeField] 
-	public List<Vector2> CellsPositions;
-}
-
 public class LevelParticles : SingletonBehaviour<LevelParticles>
 {
 	public List<ParticlesCoordinates> CellsCoordinates;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Shops;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

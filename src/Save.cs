@@ -147,7 +147,7 @@ public class Save : SingletonBehaviour<Save>
             }
 
             MysteryBox.Instance.StartTimer();
-            CoinsBox.Instance.StartTimerWithDelay();
+            GameEvents.GameEvents.Instance.GetComponent<GameEvents.BoxesSpawner>().StartTimer();
 
             MinionsManager.Instance.LoadMinionsOnStart(data.AllMinionsIndexes,data.AllMinionsCellsIndexes);
 

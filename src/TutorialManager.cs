@@ -5,24 +5,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// Values are persisted as ints under "TutorialStep" and compared with &lt; and &gt;, so members
-/// must keep their order; inserting or reordering breaks saved progress.
-/// </summary>
-public enum TutorialStep
-{
-	Welcome,
-	TapToOpenCrates,
-	LetsDoItAgain,
-	IdenticalCanBeMerged,
-	DisplayAnimation,
-	RepeatedlyTapDoDrop,
-	WaitingBeforeShop,
-	OpenTheShop,
-	UseYourCoins,
-	Finished
-}
-
 public class TutorialManager : SingletonBehaviour<TutorialManager>
 {
 	public TutorialStep currentStep;
@@ -133,8 +115,8 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
 		stepsGO[0].SetActive(false);
 		// Cells 1 and 2 are the ones the Update auto-unbox checks look in.
-		SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(SingletonBehaviour<Map>.Instance.Cells[1], SingletonBehaviour<Map>.Instance.Cells[1].transform, 0);
-		SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(SingletonBehaviour<Map>.Instance.Cells[2], SingletonBehaviour<Map>.Instance.Cells[2].transform, 0);
+		SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(SingletonBehaviour<Map>.Instance.Cells[1], SingletonBehaviour<Map>.Instance.Cells[1].transform, 0, 0f);
+		SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(SingletonBehaviour<Map>.Instance.Cells[2], SingletonBehaviour<Map>.Instance.Cells[2].transform, 0, 0f);
 		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ShowSpeech);
 		OnSecondCrateUnlock();
 	}

@@ -13,4 +13,6 @@ public enum TutorialStep
     OpenTheShop,
     UseYourCoins,
     Finished,
+    // Past every saved step, so Cell.IsReallyEmpty passes in every step.
+    ChoiceBetween0Or1,
 }

@@ -176,7 +176,7 @@ public static class Utilities
         return output;
     }
 
-    public static string NiceCurrencyFormat(double valueToConvert, int round = 2)
+    public static string NiceCurrencyFormat(this double valueToConvert, int round = 2)
     {
         return NiceCurrencyFormatFromReddit(valueToConvert, 2);
     }
@@ -203,7 +203,7 @@ public static class Utilities
         return output;
     }
 
-    public static string NiceReadableHoursMinutes(TimeSpan t)
+    public static string NiceReadableHoursMinutes(this TimeSpan t)
     {
         string output = string.Format("{0}h:{1:D2}m"
             , t.Hours

@@ -100,7 +100,7 @@ namespace GameEvents.WeaponBox
                 SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropEventBox);
                 // Only phone-sized layouts get the wiggle animation. On tablets the Animator is
                 // turned off right after spawning.
-                if (MapSettings.Instance.DeviceType == DeviceType.Unknown || MapSettings.Instance.DeviceType == DeviceType.iPhone)
+                if (MapSettings.Instance.DeviceType == DeviceType.Phone || MapSettings.Instance.DeviceType == DeviceType.iPhone)
                 {
                     box.GetComponent<RectTransform>().anchoredPosition = new Vector2(65, -65);
                     box.transform.localScale = Vector3.one;
@@ -119,7 +119,7 @@ namespace GameEvents.WeaponBox
                 // Waits a second and checks the box still exists, since it may have been collected
                 // or destroyed during that time.
                 yield return new WaitForSeconds(1);
-                if (MapSettings.Instance.DeviceType == DeviceType.Unknown || MapSettings.Instance.DeviceType == DeviceType.iPhone)
+                if (MapSettings.Instance.DeviceType == DeviceType.Phone || MapSettings.Instance.DeviceType == DeviceType.iPhone)
                 {
                     if (box != null)
                     {

@@ -1,0 +1,48 @@
+// Stand-in for UnityEngine.WWW: a real HTTP GET in the background; a coroutine that yields it
+// resumes when it is done. UNITY_WWW_HOST (host[:port]) points every request's host at another
+// machine, so a run can serve the game's remote files from this one.
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWW
+    {
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        readonly Task<string> request;
+
+        public WWW(string url)
+        {
+            string host = Environment.GetEnvironmentVariable("UNITY_WWW_HOST");
+            if (!string.IsNullOrEmpty(host))
+            {
+                var uri = new Uri(url);
+                url = uri.Scheme + "://" + host + uri.PathAndQuery;
+            }
+            request = client.GetStringAsync(url);
+        }
+
+        public bool isDone
+        {
+            get { return request.IsCompleted; }
+        }
+
+        public string text
+        {
+            get { return request.IsCompletedSuccessfully ? request.Result : ""; }
+        }
+
+        public string error
+        {
+            get
+            {
+                if (!request.IsCompleted)
+                {
+                    return null;
+                }
+                return request.IsCompletedSuccessfully ? null : request.Exception?.GetBaseException().Message ?? "cancelled";
+            }
+        }
+    }
+}
