@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace Upgrades.For_Gems
+{
+    /// <summary>
+    /// A chance of a gem on each crate drop.
+    /// </summary>
+    public class MoreGems : UpgradeBase
+    {
+        public GameObject GemPrefab;
+
+        [SerializeField] private float chancePerLevel = 0.05f;
+
+        public bool CanSpawnRandomGem()
+        {
+            return RollChance(chancePerLevel);
+        }
+    }
+}
