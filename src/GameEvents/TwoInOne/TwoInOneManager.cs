@@ -29,6 +29,7 @@ namespace GameEvents.TwoInOne
         [ContextMenu("On Video Watched")]
         public void OnVideoWatched()
         {
+            OnVideoEffectClosed();
         }
 
         public void OnVideoEffectClosed()

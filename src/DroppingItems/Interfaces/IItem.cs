@@ -1,0 +1,9 @@
+namespace DroppingItems.Interfaces
+{
+    /// <summary>
+    /// Something an IItemSpawner can drop.
+    /// </summary>
+    public interface IItem
+    {
+    }
+}
