@@ -34,7 +34,7 @@ namespace Configuration
 
 		public void TryJoinToTestGroup(parseJSON config)
 		{
-			if(!PlayerPrefs.HasKey("ABTEST"))
+			if(!PlayerPrefs.HasKey("ABTEST") && config.aBTests.Count > 0)
 			{
 				debugText.text += "\ntry join to test group";
 				// The percentage of new players to put in a test; "100" puts everyone in, "0"

@@ -6,7 +6,7 @@ namespace Configuration
 	public class parseJSON
 	{
 		public Dictionary<string, string> Paramethers;
-		public List<ABTest> aBTests;
+		public List<ABTest> aBTests = new List<ABTest>();
 
 		/// <summary>
 		/// Default values for every key. SetParamether only overwrites keys added here.

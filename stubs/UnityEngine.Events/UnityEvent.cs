@@ -13,6 +13,12 @@ namespace UnityEngine.Events
     {
         [NonSerialized] readonly List<UnityAction> listeners = new List<UnityAction>();
 
+        // For the host's input: how many listeners a press would reach.
+        public int Count
+        {
+            get { return listeners.Count; }
+        }
+
         public void AddListener(UnityAction call)
         {
             listeners.Add(call);

@@ -90,7 +90,7 @@ namespace UnityEngine
                 enabledValue = value;
                 if (awoken && gameObject.activeInHierarchy && this is MonoBehaviour mb)
                 {
-                    Engine.Send(mb, value ? "OnEnable" : "OnDisable");
+                    EngineLoop.Send(mb, value ? "OnEnable" : "OnDisable");
                 }
             }
         }
@@ -114,7 +114,7 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool started;
         [NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-        [NonSerialized] internal readonly List<Engine.Invocation> invokes = new List<Engine.Invocation>();
+        [NonSerialized] internal readonly List<EngineLoop.Invocation> invokes = new List<EngineLoop.Invocation>();
 
         public static void print(object message)
         {
@@ -123,12 +123,12 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            invokes.Add(new Engine.Invocation { Method = methodName, Due = Time.time + time, Repeat = -1f });
+            invokes.Add(new EngineLoop.Invocation { Method = methodName, Due = Time.time + time, Repeat = -1f });
         }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
-            invokes.Add(new Engine.Invocation { Method = methodName, Due = Time.time + time, Repeat = repeatRate });
+            invokes.Add(new EngineLoop.Invocation { Method = methodName, Due = Time.time + time, Repeat = repeatRate });
         }
 
         public void CancelInvoke(string methodName)
@@ -146,7 +146,7 @@ namespace UnityEngine
             var coroutine = new Coroutine { owner = this };
             coroutine.stack.Push(routine);
             coroutines.Add(coroutine);
-            Engine.Step(coroutine);
+            EngineLoop.Step(coroutine);
             return coroutine;
         }
     }

@@ -40,7 +40,7 @@ namespace UnityEngine
             this.name = name;
             rectTransform = new RectTransform();
             Attach(rectTransform);
-            Engine.Register(this);
+            EngineLoop.Register(this);
         }
 
         public Transform transform
@@ -95,11 +95,11 @@ namespace UnityEngine
             activeSelfValue = value;
             if (wasActive && !activeInHierarchy)
             {
-                Engine.Deactivated(this);
+                EngineLoop.Deactivated(this);
             }
             else if (!wasActive && activeInHierarchy)
             {
-                Engine.Activated(this);
+                EngineLoop.Activated(this);
             }
         }
 
@@ -127,7 +127,7 @@ namespace UnityEngine
             }
             var component = (Component)Activator.CreateInstance(type, true);
             Attach(component);
-            Engine.Added(component);
+            EngineLoop.Added(component);
             return component;
         }
 
@@ -186,9 +186,9 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            foreach (GameObject go in Engine.AllObjects())
+            foreach (GameObject go in EngineLoop.AllObjects())
             {
-                if (go.activeInHierarchy && Engine.Matches(go, name))
+                if (go.activeInHierarchy && EngineLoop.Matches(go, name))
                 {
                     return go;
                 }
@@ -198,12 +198,12 @@ namespace UnityEngine
 
         public static GameObject FindWithTag(string tag)
         {
-            return Engine.AllObjects().FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);
+            return EngineLoop.AllObjects().FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
-            return Engine.AllObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
+            return EngineLoop.AllObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
         }
 
         public void SendMessage(string methodName)
@@ -212,7 +212,7 @@ namespace UnityEngine
             {
                 if (c is MonoBehaviour mb)
                 {
-                    Engine.Send(mb, methodName);
+                    EngineLoop.Send(mb, methodName);
                 }
             }
         }

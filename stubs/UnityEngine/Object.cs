@@ -68,14 +68,14 @@ namespace UnityEngine
             {
                 return;
             }
-            Engine.ScheduleDestroy(obj, t);
+            EngineLoop.ScheduleDestroy(obj, t);
         }
 
         public static void DestroyImmediate(Object obj)
         {
             if (obj != null)
             {
-                Engine.DestroyNow(obj);
+                EngineLoop.DestroyNow(obj);
             }
         }
 
@@ -120,17 +120,17 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            return Engine.FindAll(type).FirstOrDefault();
+            return EngineLoop.FindAll(type).FirstOrDefault();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return Engine.FindAll(typeof(T)).Cast<T>().ToArray();
+            return EngineLoop.FindAll(typeof(T)).Cast<T>().ToArray();
         }
 
         public static Object[] FindObjectsOfType(Type type)
         {
-            List<Object> found = Engine.FindAll(type).ToList();
+            List<Object> found = EngineLoop.FindAll(type).ToList();
             Array array = Array.CreateInstance(type, found.Count);
             for (int i = 0; i < found.Count; i++)
             {
@@ -162,7 +162,7 @@ namespace UnityEngine
             {
                 copy.transform.position = position.Value;
             }
-            Engine.OnInstantiated(copy);
+            EngineLoop.OnInstantiated(copy);
             return map[original];
         }
 

@@ -3,6 +3,7 @@
 // (fed by the host), Debug (to standard output) and JsonUtility.
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -183,7 +184,8 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
-            Console.WriteLine("Exception: " + exception);
+            string at = (exception.StackTrace ?? "").Split('\n').Select(l => l.Trim()).FirstOrDefault(l => !l.StartsWith("at System.")) ?? "";
+            Console.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message + " " + at);
         }
     }
 

@@ -78,7 +78,7 @@ namespace UnityEngine
             {
                 position = world;
             }
-            Engine.Reparented(gameObject, wasActive);
+            EngineLoop.Reparented(gameObject, wasActive);
         }
 
         public Vector3 position

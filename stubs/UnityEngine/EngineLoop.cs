@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public static class Engine
+    public static class EngineLoop
     {
         internal class Invocation
         {
@@ -63,6 +63,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToList())
             {
                 go.destroyed = true;
+                go.components.ForEach(c => c.destroyed = true);
             }
             objects.Clear();
             toDestroy.Clear();
@@ -348,7 +349,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void Report(Exception e)
+        public static void Report(Exception e)
         {
             Exceptions.Add(e);
             Debug.LogException(e);

@@ -1,0 +1,269 @@
+// The start's scene, part two: which objects hold which components, the prefabs, the indexed
+// lists and the inspector values the code needs (../shared/notes/scene.md).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scene
+    {
+        /// <summary>Components that call GetComponent on each other share one object.</summary>
+        static readonly string[][] groups =
+        {
+            new[] { "Configuration.Config", "Configuration.ConfigHandler", "Configuration.ABTestsManager" },
+            new[] { "DailyReward.DailyReward", "DailyReward.Timer", "DailyReward.MinionSpawner", "DailyReward.OpenDailyReward" },
+            new[] { "Features.FreeCoinsWithTimer.FreeCoinsWithTimer", "Features.FreeCoinsWithTimer.Timer" },
+            new[] { "MinionsCollection.ItemsCollection", "MinionsCollection.MinionsCollection", "MinionsCollection.AutoScroll", "MinionsCollection.DetailsView" },
+            new[] { "Tickets.Tickets", "Tickets.ClaimTicketsEffect", "Tickets.TicketForVideo", "Tickets.DropWeaponBox", "Tickets.FastForwardTime", "Tickets.FasterWeaponDrop", "Tickets.MagnetMerge" },
+            new[] { "GameEvents.GameEvents", "GameEvents.BoxesSpawner", "GameEvents.WeaponBox.WeaponBoxManager", "GameEvents.TwoInOne.TwoInOneManager", "GameEvents.WeaponBox.WeaponBoxSpawner", "GameEvents.TwoInOne.TwoInOneBoxSpawner" },
+            new[] { "Pinata.Pinata", "Pinata.Timer", "Pinata.VideoWatchedEffect" },
+            new[] { "PickABoxMinigame.Game", "PickABoxMinigame.CoinsReward" },
+            new[] { "Purchase.SpecialOffer", "Purchase.DontShowForNextHours" },
+            new[] { "SharingBoxSpawner", "Share", "ShareReward" },
+            new[] { "RateMeBoxSpawner", "RateMe" },
+            new[] { "TutorialManager", "TutorialAnimationPanel" },
+            new[] { "WelcomeBack", "WelcomeBackABTestEarnings" },
+            new[] { "Map", "MapSettings" },
+            new[] { "Prestige.GoldPrestige", "Prestige.PrestigeEffect" },
+            new[] { "Prestige.StarsPrestige", "Prestige.PrestigeEffect" },
+        };
+
+        /// <summary>Types that live only on prefabs, on items of a list, or once per referring field.</summary>
+        static readonly string[] notStandalone =
+        {
+            "Minion", "Crate", "Cell", "CoinsProduce", "Fusion", "NewFusion", "GameEvents.GameEvent", "GameEvents.GameEventObject",
+            "GameEvents.DestroyBoxSlider", "GemsRain.FallingGem", "Features.ScreenTap.ScreenTapObject", "Cloud", "PickABoxMinigame.Box",
+            "DailyReward.Reward", "MinionsCollection.Item", "ShopMinionItem", "Upgrades.UpgradeUIItem", "MysteryBoxCrate",
+            "WatchToGetMinionCrate", "RemoveBoxAndMakeCellEmptyOnClick", "StickyFinger.BoxButton", "Engine.MinionDraggingHelper",
+            "ParticleMoveToTarget", "ParticleMoveToTarget2", "ParticleMoveToTarget3", "MoveParticles", "ShineEffect",
+            "Features.VideoNotAvailableBadge", "RewardEffect", "Upgrades.OfflineProductionCurrentPercents", "Tickets.TicketActivated",
+            "Prestige.PrestigeEffect", "PlayAnimationOnEnable", "PlayAnimationOnActivate", "DeactivateGOWithDelay",
+        };
+
+        static void BuildObjects()
+        {
+            // Start order: the sound and the counters before everything, the save loader after.
+            Object("SoundManager", typeof(SoundManager), typeof(AudioSource));
+            Object("GameManager", typeof(GameManager));
+            Object("UIManager", typeof(UIManager));
+            foreach (string[] group in groups)
+            {
+                Object(group[0].Split('.').Last(), group.Select(T).ToArray());
+            }
+            var placed = new HashSet<Type>(groups.SelectMany(g => g).Concat(notStandalone).Concat(new[] { "SoundManager", "GameManager", "UIManager", "Save" }).Select(T));
+            foreach (Type type in game.GetTypes().OrderBy(t => t.FullName))
+            {
+                if (typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract && !type.IsGenericType
+                    && !placed.Contains(type) && !typeof(Upgrades.UpgradeBase).IsAssignableFrom(type))
+                {
+                    Object(type.Name, type);
+                }
+            }
+            Object("Music", typeof(AudioSource));
+            Set(Get<Settings>(), "MusicAudioSource", GameObject.Find("Music").GetComponent<AudioSource>());
+            Object("Save", typeof(Save));
+            foreach (string panel in new[] { "Game", "RateMeStars" })
+            {
+                // Panels that are closed when the scene opens.
+                GameObject.Find(panel)?.SetActive(false);
+            }
+        }
+
+        static void BuildPrefabs()
+        {
+            GameObject minion = Prefab("MinionPrefab", typeof(Minion), typeof(Image), typeof(CanvasGroup), typeof(Animator));
+            Set(Get<MinionsManager>(), "MinionPrefab", minion);
+            Set(Get<CratesManager>(), "CratePrefab", Prefab("CratePrefab", typeof(Crate)));
+            Set(Get<CratesManager>(), "ShadowPrefab", Prefab("ShadowPrefab"));
+            Set(Get<CratesManager>(), "FusionPrefab", Prefab("FusionPrefab", typeof(Fusion)));
+            Set(Get<GiftBox>(), "GiftPrefab", Prefab("GiftPrefab"));
+            GameObject gem = Prefab("GemPrefab", typeof(CoinsProduce));
+            foreach (Type type in new[] { typeof(Upgrades.For_Coins.MoreGems), typeof(Upgrades.For_Gems.MoreGems) })
+            {
+                GameObject holder = Object("Upgrade" + type.FullName, type);
+                Set(holder.GetComponent(type), "GemPrefab", gem);
+            }
+            var boxes = new List<GameEvents.GameEvent>();
+            foreach (GameEvents.EventType kind in Enum.GetValues(typeof(GameEvents.EventType)))
+            {
+                GameObject box = Prefab(kind + "Box", typeof(GameEvents.GameEvent), typeof(GameEvents.GameEventObject), typeof(Animator), typeof(Image), typeof(GameEvents.DestroyBoxSlider));
+                box.GetComponent<GameEvents.GameEvent>().EventType = kind;
+                boxes.Add(box.GetComponent<GameEvents.GameEvent>());
+            }
+            var spawner = Get<GameEvents.BoxesSpawner>();
+            Set(spawner, "boxPrefabs", boxes.Take(3).ToList());
+            Set(spawner, "weaponsBox", boxes[0]);
+            Set(spawner, "magnetBox", boxes[1]);
+            Set(spawner, "coinsBox", boxes[2]);
+            Set(spawner, "speedBoostBox", boxes.Count > 3 ? boxes[3] : boxes[0]);
+            Set(spawner, "freeWeaponBox", boxes[0]);
+            Set(Get<GameEvents.WeaponBox.WeaponBoxSpawner>(), "weaponBoxPrefab", boxes[0].gameObject);
+            Set(Get<GameEvents.TwoInOne.TwoInOneBoxSpawner>(), "weaponBoxPrefab", boxes[0].gameObject);
+            Set(Get<StickyFinger.BoxSpawner>(), "BoxPrefab", Prefab("StickyFingerBox", typeof(StickyFinger.BoxButton), typeof(Button), typeof(Animator)));
+            Set(Get<RateMeBoxSpawner>(), "rateMeBoxPrefab", Prefab("RateMeBox", typeof(Button), typeof(Animator)));
+            Set(Get<SharingBoxSpawner>(), "sharingBoxPrefab", Prefab("SharingBox", typeof(Button)));
+            Set(Get<GemsRain.GemsRain>(), "gemPrefab", Prefab("FallingGem", typeof(GemsRain.FallingGem), typeof(Button)));
+            Set(Get<Features.ScreenTap.ScreenTap>(), "tapObj", Prefab("ScreenTapObject", typeof(Features.ScreenTap.ScreenTapObject), typeof(Animator)).GetComponent<Features.ScreenTap.ScreenTapObject>());
+            Set(Get<MysteryBox>(), "mysteryBoxCratePrefab", Prefab("MysteryBoxCrate", typeof(MysteryBoxCrate)));
+            Set(Get<WatchToGetMinionFromShop>(), "WatchCratePrefab", Prefab("WatchCrate", typeof(WatchToGetMinionCrate)));
+            Set(Get<CloudsManager>(), "CloudsPrefabsLst", new List<GameObject> { Prefab("Cloud", typeof(Cloud)) });
+            Set(Get<Pinata.ClickEffects>(), "clickEffect", Prefab("ClickEffect"));
+            Set(Get<LevelParticles>(), "ParticlesPrefab", Prefab("LevelParticles", typeof(ParticleSystem)));
+            Set(Get<MinionsCollection.ItemsCollection>(), "wExpPrefab", Prefab("WExp"));
+        }
+
+        static void BuildStructure()
+        {
+            // The grid: 16 cells, each with exactly 4 children when empty; a weapon goes in at index 1.
+            var map = Get<Map>();
+            GameObject grid = Child(map.gameObject, "Grid", typeof(GridLayoutGroup));
+            map.grid = grid.GetComponent<GridLayoutGroup>();
+            map.Cells = new List<Cell>();
+            for (int i = 0; i < 16; i++)
+            {
+                GameObject go = Child(grid, "Cell" + i, typeof(Cell), typeof(Image));
+                var cell = go.GetComponent<Cell>();
+                cell.CellIndex = i;
+                cell.SelectedGO = Child(go, "Selected");
+                cell.SelectedGO.SetActive(false);
+                cell.FusionGO = Child(go, "Fusion");
+                cell.FusionGO.SetActive(false);
+                GameObject badge = Child(go, "Number", typeof(Image));
+                cell.NumberImage = badge.GetComponent<Image>();
+                cell.NumberText = Child(badge, "NumberText", typeof(Text)).GetComponent<Text>();
+                Set(Child(badge, "DraggingHelper", typeof(Engine.MinionDraggingHelper)).GetComponent<Engine.MinionDraggingHelper>(), "cell", cell);
+                GameObject produce = Child(go, "CoinsProduce", typeof(CoinsProduce));
+                cell.CoinsProduce = produce.GetComponent<CoinsProduce>();
+                cell.StaticCoinsProduceText = Child(produce, "StaticCoinsProduceText", typeof(Text)).GetComponent<Text>();
+                cell.DebugText = Child(produce, "DebugText", typeof(Text)).GetComponent<Text>();
+                map.Cells.Add(cell);
+            }
+            map.CellSize = new List<Vector2> { new Vector2(200f, 200f) };
+            map.Spacing = new List<Vector2> { new Vector2(20f, 20f) };
+            map.PaddingLeft = new List<int> { 0 };
+            map.PaddingTop = new List<int> { 0 };
+
+            // Upgrades [0]..[10] in the order the code reads them, each with its UI row.
+            var upgradesManager = Get<Upgrades.UpgradesManager>();
+            Type[] slots =
+            {
+                typeof(Upgrades.FasterBoxes), typeof(Upgrades.BetterBoxes), typeof(Upgrades.For_Coins.MoreGems), typeof(Upgrades.DoubledBoxes),
+                typeof(Upgrades.ExtraTierBox), typeof(Upgrades.For_Coins.OfflineProduction), typeof(Upgrades.For_Gems.MoreGems),
+                typeof(Upgrades.UpgradeBase), typeof(Upgrades.For_Gems.MoreGold), typeof(Upgrades.For_Gems.OfflineProduction), typeof(Upgrades.For_Gems.MoreStorms),
+            };
+            upgradesManager.Upgrades = new List<Upgrades.UpgradeBase>();
+            for (int i = 0; i < slots.Length; i++)
+            {
+                Component existing = Instance(slots[i]);
+                var upgrade = (Upgrades.UpgradeBase)(existing != null && slots[i] != typeof(Upgrades.UpgradeBase) ? existing : Object("Upgrade" + i, slots[i]).GetComponent(slots[i]));
+                upgrade.gameObject.name = "Upgrade" + i;
+                bool gems = i >= 6;
+                upgrade.Currency = gems ? Upgrades.Currency.Gems : Upgrades.Currency.Coins;
+                GameObject row = Object("UpgradeUIItem" + i, typeof(Upgrades.UpgradeUIItem));
+                Set(row.GetComponent<Upgrades.UpgradeUIItem>(), "currency", upgrade.Currency);
+                if (i == 5)
+                {
+                    Set(row.GetComponent<Upgrades.UpgradeUIItem>(), "isOfflineProduction", true);
+                    row.AddComponent<Upgrades.OfflineProductionCurrentPercents>();
+                }
+                upgrade.UIItem = row.GetComponent<Upgrades.UpgradeUIItem>();
+                upgradesManager.Upgrades.Add(upgrade);
+            }
+
+            // Weapons: 505 sprites (5 rarities x 101) and names filled by the game's own editor tools.
+            var minions = Get<MinionsManager>();
+            minions.Sprites = Enumerable.Range(0, 505).Select(i => new Sprite { name = "Weapon" + i }).ToList();
+            minions.Names = new List<string>();
+            System.IO.TextWriter console = Console.Out;
+            Console.SetOut(System.IO.TextWriter.Null);
+            minions.FillNamesList1();
+            minions.FillNamesList2();
+            minions.FillNamesList3();
+            minions.FillNamesList4();
+            minions.FillNamesList5();
+            Console.SetOut(console);
+
+            // Tutorial steps in step order.
+            var tutorial = Get<TutorialManager>();
+            Set(tutorial, "stepsGO", Enumerable.Range(0, 10).Select(i => Inactive(Child(tutorial.gameObject, "Step" + i))).ToArray());
+
+            // Pick-a-box: its boxes are direct children of the game.
+            GameObject pick = Get<PickABoxMinigame.Game>().gameObject;
+            for (int i = 0; i < 3; i++)
+            {
+                Child(pick, "Box" + i, typeof(PickABoxMinigame.Box));
+            }
+
+            // Daily reward: one day cell a reward.
+            Set(Get<DailyReward.DailyReward>(), "rewardsLst", Enumerable.Range(0, 7).Select(i => (DailyReward.Reward)Add(Child(Get<DailyReward.DailyReward>().gameObject, "Day" + (i + 1)), typeof(DailyReward.Reward))).ToList());
+
+            // Shop items: one a weapon tier.
+            var shop = Get<Shop>();
+            Set(shop, "MinionItemsLst", Enumerable.Range(0, 101).Select(i => (ShopMinionItem)Add(Child(shop.gameObject, "ShopItem" + i), typeof(ShopMinionItem))).ToList());
+
+            // Collection: 101 items a rarity.
+            var items = Get<MinionsCollection.ItemsCollection>();
+            foreach (string rarity in new[] { "normal", "bronze", "silver", "gold", "diamond" })
+            {
+                Set(items, rarity + "Items", Enumerable.Range(0, 101).Select(i => (MinionsCollection.Item)Add(Child(items.gameObject, rarity + "Item" + i), typeof(MinionsCollection.Item))).ToArray());
+            }
+            Set(items, "rareSpritesList", Enumerable.Range(0, 7).Select(i => new Sprite { name = "Rare" + i }).ToList());
+            Set(items, "rareFrameSpritesList", Enumerable.Range(0, 7).Select(i => new Sprite { name = "RareFrame" + i }).ToList());
+
+            Set(Get<Pinata.Pinata>(), "pinataSprites", Enumerable.Range(0, 7).Select(i => new Sprite { name = "Pinata" + i }).ToArray());
+            Set(Get<Pinata.Pinata>(), "confettiAnimators", new[] { Child(Get<Pinata.Pinata>().gameObject, "Confetti", typeof(Animator)).GetComponent<Animator>() });
+            Set(Get<Engine.CellNumberColor>(), "colorSprites", Enumerable.Range(0, 12).Select(i => new Sprite { name = "Number" + i }).ToArray());
+            Set(Get<CloudsManager>(), "SpawnPositions", new List<Transform> { Child(Get<CloudsManager>().gameObject, "SpawnPoint").transform });
+            Set(Get<LevelParticles>(), "CellsCoordinates", Enumerable.Range(0, 30).Select(i => new ParticlesCoordinates { CellsPositions = new List<Vector2> { Vector2.zero } }).ToList());
+
+            // Ticket packs and bundles: the store's codeless buttons, wired as the scene wires them.
+            var purchaser = Get<Purchase.Purchaser>();
+            var offer = Get<Purchase.SpecialOffer>();
+            IAP("Tickets5", "tickets_5", purchaser.OnSuccesfulPurchaseTicket);
+            IAP("Tickets15", "tickets_15", purchaser.OnSuccesfulPurchaseTicket);
+            IAP("Tickets50", "tickets_50", purchaser.OnSuccesfulPurchaseTicket);
+            IAP("GamerBundle", "gamer_bundle", offer.OnSuccessfulPurchaseGamerBundle);
+            IAP("MasterBundle", "master_bundle", offer.OnSuccessfulPurchaseMasterBundle);
+        }
+
+        static void IAP(string name, string productId, Action<Product> onComplete)
+        {
+            var button = (IAPButton)Object(name, typeof(Button), typeof(IAPButton)).GetComponent(typeof(IAPButton));
+            button.productId = productId;
+            button.onPurchaseComplete.AddListener(p => onComplete(p));
+            button.GetComponent<Button>().onClick.AddListener(button.PurchaseProduct);
+        }
+
+        static GameObject Inactive(GameObject go)
+        {
+            go.SetActive(false);
+            return go;
+        }
+
+        static void SetValues()
+        {
+            Set(Get<GameEvents.WeaponBox.WeaponBoxManager>(), "weaponsToSpawn", 18);
+            Set(Get<GameEvents.TwoInOne.TwoInOneBoxSpawner>(), "featureEnable", true);
+            Set(Get<GameEvents.GameEvents>(), "DestroyBoxTimer", 10f);
+            foreach (string device in new[] { "Phone", "Tablet", "iPhone", "iPad" })
+            {
+                Set(Get<MapSettings>(), device, new DeviceSettings
+                {
+                    CellSize = new List<Vector2> { new Vector2(200f, 200f) },
+                    Spacing = new List<Vector2> { new Vector2(20f, 20f) },
+                    PaddingLeft = new List<int> { 0 },
+                    PaddingTop = new List<int> { 0 },
+                    ConstraightCount = new List<int> { 4 },
+                });
+            }
+            // The counters' texts as the scene holds them before the first save is loaded.
+            Get<UIManager>().TotalCoinsText.text = "0";
+            Get<UIManager>().TotalGemsText.text = "0";
+            Application.targetFrameRate = 30;
+        }
+    }
+}

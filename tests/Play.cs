@@ -1,0 +1,57 @@
+// Test helper: starts the game as the start does (Host.Scene, Host.Commands) on a fresh data folder.
+using System;
+using System.IO;
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public static class Play
+    {
+        public static string Data { get; private set; }
+
+        public static void Start(string data = null)
+        {
+            Data = data ?? Directory.CreateTempSubdirectory("game").FullName;
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Data);
+            Scene.Load();
+        }
+
+        /// <summary>Runs the start's commands; returns what they printed.</summary>
+        public static string Run(params string[] commands)
+        {
+            var output = new StringWriter();
+            var input = new Commands(output);
+            foreach (string command in commands)
+            {
+                input.Run(command);
+            }
+            return output.ToString();
+        }
+
+        public static void Restart()
+        {
+            Run("quit");
+            Start(Data);
+        }
+
+        public static T Get<T>() where T : UnityEngine.Object
+        {
+            return UnityEngine.Object.FindObjectOfType<T>();
+        }
+
+        public static Minion[] Weapons()
+        {
+            return UnityEngine.Object.FindObjectsOfType<Minion>().OrderBy(m => m.GetCell().CellIndex).ToArray();
+        }
+
+        public static void NoExceptions()
+        {
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join(" | ", EngineLoop.Exceptions.Select(e => e.Message + " " + e.StackTrace.Split('\n').FirstOrDefault(l => !l.Trim().StartsWith("at System.")))));
+        }
+    }
+}
