@@ -49,6 +49,20 @@ namespace Tests
             return UnityEngine.Object.FindObjectsOfType<Minion>().OrderBy(m => m.GetCell().CellIndex).ToArray();
         }
 
+        /// <summary>A private field of the game's, read as the inspector would show it.</summary>
+        public static T Field<T>(object target, string name)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (f != null)
+                {
+                    return (T)f.GetValue(target);
+                }
+            }
+            throw new ArgumentException(name);
+        }
+
         public static void NoExceptions()
         {
             Assert.True(EngineLoop.Exceptions.Count == 0, string.Join(" | ", EngineLoop.Exceptions.Select(e => e.Message + " " + e.StackTrace.Split('\n').FirstOrDefault(l => !l.Trim().StartsWith("at System.")))));

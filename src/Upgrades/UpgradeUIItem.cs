@@ -282,6 +282,10 @@ namespace Upgrades
                         OnClick_Upgrade();
                     }
                 }
+                else if (currency == Currency.Coins && UpgradesManager.Instance.UpgradeForVideoIfNotEnoughCoins.FeatureEnabled)
+                {
+                    UpgradesManager.Instance.UpgradeForVideoIfNotEnoughCoins.NotEnoughCoins(CoinsToNextUpgrade());
+                }
             }
         }
 

@@ -19,7 +19,14 @@ namespace UnityEngine
             int n = queue.Count;
             for (int i = 0; i < n; i++)
             {
-                queue.Dequeue()();
+                try
+                {
+                    queue.Dequeue()();
+                }
+                catch (Exception e)
+                {
+                    EngineLoop.Report(e);
+                }
             }
         }
     }

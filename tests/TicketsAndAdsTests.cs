@@ -1,0 +1,52 @@
+using System.Linq;
+using Tickets;
+using UnityEngine.Analytics;
+using Xunit;
+
+namespace Tests
+{
+    public class TicketsAndAdsTests
+    {
+        [Theory]
+        [InlineData(VideoType.DoubleCoinsProduction, "Video_DoubleCoinsProduction")]
+        [InlineData(VideoType.GetMinionFromShop, "Video_GetMinionFromShop")]
+        [InlineData(VideoType.WelcomeBack, "Video_WelcomeBack")]
+        [InlineData(VideoType.PickABoxMinigame, "Video_PickABoxMinigame")]
+        [InlineData(VideoType.ReduceDailyTimer, "Video_ReduceDailyTime")]
+        [InlineData(VideoType.DoublePinata, "Video_DoublePinata")]
+        [InlineData(VideoType.Ticket, "Video_FreeTicket")]
+        [InlineData(VideoType.WeaponBox, "Video_WeaponBox")]
+        [InlineData(VideoType.PrestigeBoost, "Video_PrestigeBoost")]
+        [InlineData(VideoType.NotEnoughCoinsUpgrade, "Video_NotEnoughCoinsUpgrade")]
+        public void EachVideoPaysItsOwnRewardAndNoOther(VideoType type, string reward)
+        {
+            Play.Start();
+            int before = Analytics.Events.Count;
+            Play.Get<AdsManager>().ShowRewardedVideo(type);
+            Play.Run("wait 1");
+            var paid = Analytics.Events.Skip(before).Where(e => e.StartsWith("Video_") && e != "Video_Total");
+            Assert.NotEmpty(paid);
+            Assert.All(paid, e => Assert.StartsWith(reward, e));
+        }
+
+        [Fact]
+        public void TicketsAreEarnedSpentAndKept()
+        {
+            Play.Start();
+            var tickets = Play.Get<Tickets.Tickets>();
+            Play.Run("tap Tickets OnClick_Watch", "wait 1", "tap Tickets OnClick_Nice", "wait 2");
+            Assert.Equal(1, tickets.GetTicketsCount());
+            Assert.Equal("1", tickets.GetTicketsCountTopText().text);
+
+            tickets.OnMinionDiscovered();
+            Assert.Equal(2, tickets.GetTicketsCount());
+
+            Play.Restart();
+            tickets = Play.Get<Tickets.Tickets>();
+            Assert.Equal(2, tickets.GetTicketsCount());
+            Play.Get<DropWeaponBox>().OnClick_Activate();
+            Assert.Equal(1, tickets.GetTicketsCount());
+            Play.NoExceptions();
+        }
+    }
+}
