@@ -21,6 +21,42 @@ namespace Tests
             Scene.Load();
         }
 
+        /// <summary>Starts on a new data folder that holds a save with these PlayerPrefs ints.</summary>
+        public static void StartWith(params (string Key, int Value)[] prefs)
+        {
+            Data = Directory.CreateTempSubdirectory("game").FullName;
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Data);
+            EngineLoop.Reset();
+            foreach ((string key, int value) in prefs)
+            {
+                PlayerPrefs.SetInt(key, value);
+            }
+            PlayerPrefs.Save();
+            Start(Data);
+        }
+
+        /// <summary>What the game logs (Debug.Log) while the commands run.</summary>
+        public static string Log(params string[] commands)
+        {
+            return Log(() => Run(commands));
+        }
+
+        public static string Log(Action action)
+        {
+            TextWriter console = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return log.ToString();
+        }
+
         /// <summary>Runs the start's commands; returns what they printed.</summary>
         public static string Run(params string[] commands)
         {

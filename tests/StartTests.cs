@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +29,43 @@ namespace Tests
             Assert.Equal(new[] { 0, 0 }, Play.Weapons().Select(m => m.Index));
             Assert.True(Play.Get<GameManager>().TotalCoins >= coins);
             Play.NoExceptions();
+        }
+    
+        [Fact]
+        public void AnOldSaveFileIsLoadedWhenNoPlayerPrefsExist()
+        {
+            string data = Directory.CreateTempSubdirectory("game").FullName;
+            var save = new SaveData { TotalCoins = 500, LastUnlockedMinionIndex = 3 };
+            save.AllMinionsIndexes.AddRange(new[] { 3, 2 });
+            save.AllMinionsCellsIndexes.AddRange(new[] { 5, 9 });
+            foreach (AchievementsEnum unused in System.Enum.GetValues(typeof(AchievementsEnum)))
+            {
+                save.AchievementsCurrLevelLst.Add(0);
+                save.AchievementsCurrPointsLst.Add(0);
+                save.AchievementsRewardAvailableLst.Add(false);
+            }
+#pragma warning disable SYSLIB0011
+            using (FileStream file = File.Create(Path.Combine(data, "savedata.dat")))
+            {
+                new BinaryFormatter().Serialize(file, save);
+            }
+#pragma warning restore SYSLIB0011
+
+            Play.Start(data);
+            Play.Run("wait 2");
+            Assert.Equal(3, Play.Get<MinionsManager>().LastUnlockedMinion);
+            Assert.Equal(new[] { (5, 3), (9, 2) }, Play.Weapons().Select(m => (m.GetCell().CellIndex, m.Index)));
+            Assert.True(Play.Get<GameManager>().TotalCoins >= 500);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void AMistakeInTheInputPrintsOneLineAndTheGameGoesOn()
+        {
+            Play.Start();
+            string output = Play.Run("jump", "tap NoSuchThing", "wait 1");
+            Assert.Equal(2, output.Split('\n').Count(l => l.StartsWith("error:")));
+            Assert.True(Time.time > 1f);
         }
     }
 }

@@ -48,5 +48,22 @@ namespace Tests
             Assert.Equal(1, tickets.GetTicketsCount());
             Play.NoExceptions();
         }
+    
+        [Fact]
+        public void TheBannerComesAfterTheTutorialHidesWhileSharingAndGoesWithRemovedAds()
+        {
+            string log = Play.Log(() => Play.StartWith(("TutorialStep", (int)TutorialStep.Finished)));
+            Assert.Contains("banner", log);
+            Assert.Contains(" hidden", Play.Log("tap SharingBoxSpawner OpenSharePanelWithDelay", "wait 1"));
+            Assert.Contains(" shown", Play.Log("tap SharingBoxSpawner OnClick_Close"));
+
+            Play.Run("tap InterstitialsManager Test_DecreaseTimer", "wait 11");
+            Play.Get<AdsManager>().RemoveAdsOnMakeAnyPurchase();
+            log = Play.Log("tap InterstitialsManager OnClick_ClosePanel", "wait 1", "tap SharingBoxSpawner OnClick_Close");
+            Assert.DoesNotContain("showing interstitial", log);
+            Assert.DoesNotContain(" shown", log);
+            Assert.DoesNotContain("banner", Play.Log(Play.Restart));
+            Play.NoExceptions();
+        }
     }
 }
