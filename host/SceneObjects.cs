@@ -228,6 +228,29 @@ namespace Host
             IAP("Tickets50", "tickets_50", purchaser.OnSuccesfulPurchaseTicket);
             IAP("GamerBundle", "gamer_bundle", offer.OnSuccessfulPurchaseGamerBundle);
             IAP("MasterBundle", "master_bundle", offer.OnSuccessfulPurchaseMasterBundle);
+
+            // Achievements: one per AchievementsEnum value, in enum order, three tiers each.
+            var achievements = Get<Achievements>();
+            achievements.AchievementsLst = new List<Achievement>();
+            foreach (AchievementsEnum kind in Enum.GetValues(typeof(AchievementsEnum)))
+            {
+                GameObject row = Child(achievements.gameObject, "Achievement" + kind);
+                achievements.AchievementsLst.Add(new Achievement
+                {
+                    AchievementsEnum = kind,
+                    LevelNames = new[] { kind + " I", kind + " II", kind + " III" },
+                    Rewards = new double[] { 1000, 10000, 100000 },
+                    Points = new[] { 5, 25, 100 },
+                    GoldStars = new[] { Child(row, "Star1"), Child(row, "Star2") },
+                    NameText = Child(row, "NameText", typeof(Text)).GetComponent<Text>(),
+                    DescriptionText = Child(row, "DescriptionText", typeof(Text)).GetComponent<Text>(),
+                    RewardText = Child(row, "RewardText", typeof(Text)).GetComponent<Text>(),
+                    ProgressText = Child(row, "ProgressText", typeof(Text)).GetComponent<Text>(),
+                });
+            }
+
+            // Tanks: 20, the first x10 for 1000 gun parts as the fixed texts say.
+            Set(Get<Prestige.StarsPrestige>(), "tankPrestigesList", Enumerable.Range(0, 20).Select(i => new Prestige.TankPrestige { GunsPartCost = 1000 * (i + 1), Xfactor = 10 * (i + 1) }).ToList());
         }
 
         static void IAP(string name, string productId, Action<Product> onComplete)
@@ -249,6 +272,8 @@ namespace Host
             Set(Get<GameEvents.WeaponBox.WeaponBoxManager>(), "weaponsToSpawn", 18);
             Set(Get<GameEvents.TwoInOne.TwoInOneBoxSpawner>(), "featureEnable", true);
             Set(Get<GameEvents.GameEvents>(), "DestroyBoxTimer", 10f);
+            ((Text)GetField(Get<Features.WhatsNew.WhatsNew>(), "versionText")).text = "1.10";
+            Get<GiftBox>().FeatureActivated = true;
             foreach (string device in new[] { "Phone", "Tablet", "iPhone", "iPad" })
             {
                 Set(Get<MapSettings>(), device, new DeviceSettings

@@ -76,7 +76,7 @@ public class Achievement
         // Rewards[_currLevel - 1]. A pending reward at level 0 is moved up to level 1 here.
         if (_rewardAvailable && _currLevel == 0) _currLevel = 1; // in case first achievement should be immediately available
         
-        RewardText.text = _rewardAvailable ? Utilities.NiceCurrencyFormat(Rewards[_currLevel - 1], 2) : 
+        RewardText.text = _rewardAvailable ? Utilities.NiceCurrencyFormat(Rewards[ReachedTier()], 2) : 
                                              Utilities.NiceCurrencyFormat(Rewards[_currLevel], 2);
         ButtonImage.sprite = _rewardAvailable ? Achievements.Instance.GreenButtonSpr : Achievements.Instance.GrayButtonSpr;
 
@@ -89,8 +89,8 @@ public class Achievement
     private void LevelUp()
     {
         _currLevel++;
-        // The level is capped at 2, so the third tier's reward and the gold cup stay on show once
-        // it is reached.
+        // The level is capped at 2, so the gold cup stays on show once the third tier is reached;
+        // ReachedTier then points the reward at the third tier.
         if (_currLevel > 2) _currLevel = 2; // in case user opened other achievements and progress showed is over 100%
         
         _rewardAvailable = true;
@@ -110,13 +110,16 @@ public class Achievement
     {
         if (_rewardAvailable)
         {
-            // Pays the tier that was just completed, which is one below the tier now shown.
-            GameManager.Instance.AddCoins(Rewards[_currLevel - 1]);
+            // Pays the tier that was just completed.
+            GameManager.Instance.AddCoins(Rewards[ReachedTier()]);
             _rewardAvailable = false;
             UpdateUI();
             SoundManager.Instance.PlaySound(Sounds.AchievementGetReward);
         }
     }
+
+    // One below the tier now shown, or the top tier once its points are reached.
+    private int ReachedTier() {return _currPoints >= Points[2] ? 2 : _currLevel - 1;}
 
     public int GetCurrLevel() {return _currLevel;}
     public int GetCurrPoints() {return _currPoints;}

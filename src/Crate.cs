@@ -43,6 +43,7 @@ public class Crate : MonoBehaviour
         go.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 25);
         
         SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.BoxOpen);
+        SingletonBehaviour<Achievements>.Instance.Increase(AchievementsEnum.Unpacker);
 
         // Destroy crate GO
         Destroy(gameObject);

@@ -37,8 +37,9 @@ public class GiftBox : SingletonBehaviour<GiftBox> {
 
     public void StartIfAvailable()
     {
-        // Only above level 5. StartTimer ignores repeat calls while a countdown runs.
-        if (FeatureActivated && LevelSystem.Instance.CurrentLevel > 5)
+        // Only above player level 5 (LevelsManager; LevelSystem's level is never raised).
+        // StartTimer ignores repeat calls while a countdown runs.
+        if (FeatureActivated && Levels.LevelsManager.Instance.GetCurrentLevel() > 5)
         {
             StartTimer();
         }

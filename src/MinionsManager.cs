@@ -312,6 +312,8 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
 
             m.PlayBounceAnimation();
             TrySpawnRandomGem(m);
+            MinionsCollection.ItemsCollection.Instance.TrySpawnWExp(m);
+            Achievements.Instance.Increase(AchievementsEnum.NoviceMerger);
             m.ProduceCoins();
 
             m.transform.SetSiblingIndex(1);
@@ -366,7 +368,7 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
             // is not above the highest ever reached; otherwise the dismiss logic runs straight
             // away. The same test gates the tap prompt and the closing animations.
             if (PlayerPrefs.GetInt("HideKnownWeapon") == 0 ||
-                PlayerPrefs.GetInt("HighestMinionLevelEvenReached") < LastUnlockedMinion + 1)
+                PlayerPrefs.GetInt("HighestMinionLevelEvenReached") < LastUnlockedMinion)
             {
                 NewMinionDiscGO.SetActive(true);
 
@@ -398,7 +400,7 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
                     }
                 }
 
-                if (LastUnlockedMinion + 1 > PlayerPrefs.GetInt("HighestMinionLevelEvenReached"))
+                if (LastUnlockedMinion > PlayerPrefs.GetInt("HighestMinionLevelEvenReached"))
                 {
                     FacebookAnalyticsManager.TrackEvent("level_achieved");
                 }
@@ -412,7 +414,7 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
             yield return new WaitForSeconds(1.5f);
 
             if (PlayerPrefs.GetInt("HideKnownWeapon") == 0 ||
-                PlayerPrefs.GetInt("HighestMinionLevelEvenReached") < LastUnlockedMinion + 1)
+                PlayerPrefs.GetInt("HighestMinionLevelEvenReached") < LastUnlockedMinion)
             {
                 TapToContinueAnim.gameObject.SetActive(true);
                 TapToContinueAnim.SetTrigger("Start");
@@ -442,7 +444,7 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
 
 
             if (PlayerPrefs.GetInt("HideKnownWeapon") == 0 ||
-                PlayerPrefs.GetInt("HighestMinionLevelEvenReached") < LastUnlockedMinion + 1)
+                PlayerPrefs.GetInt("HighestMinionLevelEvenReached") < LastUnlockedMinion)
             {
                 TitleAnim.SetTrigger("Back");
                 MinionAnim.SetTrigger("Back");

@@ -205,6 +205,13 @@ public class Save : SingletonBehaviour<Save>
 
             PlayerPrefs.SetString("CurrLevelPoints", LevelsManager.Instance.GetCurrentPoints().ToString());
             PlayerPrefs.SetInt("CurrLevel", LevelsManager.Instance.GetCurrentLevel());
+
+            for (int i = 0; i < Achievements.Instance.AchievementsLst.Count; i++)
+            {
+                PlayerPrefs.SetInt("AchievementCurrLevel" + i, Achievements.Instance.AchievementsLst[i].GetCurrLevel());
+                PlayerPrefs.SetInt("AchievementCurrPoints" + i, Achievements.Instance.AchievementsLst[i].GetCurrPoints());
+                PlayerPrefs.SetInt("AchievementRewardAvailable" + i, Achievements.Instance.AchievementsLst[i].GetRewardAvailable() ? 1 : 0);
+            }
         }
     }
 
@@ -245,6 +252,15 @@ public class Save : SingletonBehaviour<Save>
                 Levels.LevelsManager.Instance.SetCurrentPoints(pointz);
                 Levels.LevelsManager.Instance.SetCurrentLevel(PlayerPrefs.GetInt("CurrLevel"));
             }
+            GiftBox.Instance.StartIfAvailable();
+
+            for (int i = 0; i < Achievements.Instance.AchievementsLst.Count; i++)
+            {
+                Achievements.Instance.AchievementsLst[i].SetCurrLevel(PlayerPrefs.GetInt("AchievementCurrLevel" + i));
+                Achievements.Instance.AchievementsLst[i].SetCurrPoints(PlayerPrefs.GetInt("AchievementCurrPoints" + i));
+                Achievements.Instance.AchievementsLst[i].SetRewardAvailable(PlayerPrefs.GetInt("AchievementRewardAvailable" + i) == 1);
+            }
+            Achievements.Instance.UpdateAllAchievements();
         }
     }
 

@@ -71,8 +71,7 @@ namespace DailyReward
         {
             // Each item below currentDay shows the minion saved when that day was claimed. The
             // current item shows the next reward. Later items show the minion after the last
-            // unlocked one. Index LastUnlockedMinion + 1 goes past the end of Sprites when the
-            // last minion is already unlocked.
+            // unlocked one, or the last one when no later minion exists.
             for (int i = 0; i < rewardsLst.Count; i++)
             {
                 // Mark items corresponding to previous days as "reward was given"
@@ -94,18 +93,18 @@ namespace DailyReward
                     }
                     else
                     {
-                        rewardsLst[i].SetReward(MinionsManager.Instance.Sprites[MinionsManager.Instance.LastUnlockedMinion + 1]);
+                        rewardsLst[i].SetReward(MinionsManager.Instance.Sprites[Mathf.Min(MinionsManager.Instance.LastUnlockedMinion + 1, MinionsManager.Instance.Sprites.Count - 1)]);
                     }
                 }
                 else
                 {
-                    if (MinionsManager.Instance.LastUnlockedMinion < MinionsManager.Instance.Sprites.Count)
+                    if (MinionsManager.Instance.LastUnlockedMinion < MinionsManager.Instance.Sprites.Count - 1)
                     {
                         rewardsLst[i].SetReward(MinionsManager.Instance.Sprites[MinionsManager.Instance.LastUnlockedMinion + 1]);
                     }
                     else
                     {
-                        rewardsLst[i].SetReward(MinionsManager.Instance.Sprites[MinionsManager.Instance.LastUnlockedMinion + 1]);
+                        rewardsLst[i].SetReward(MinionsManager.Instance.Sprites[MinionsManager.Instance.LastUnlockedMinion]);
                     }
                 }
             }

@@ -28,18 +28,21 @@ namespace MinionsCollection
 		private bool unlocked;
 
 		/// <summary>
-		/// The number is the global minion index, shown one-based. The base output is captured once
-		/// here, and every later upgrade multiplies this captured value.
+		/// The number is the global minion index, shown one-based. The base output (without the
+		/// saved rarity's factor) is captured once here, and every later upgrade multiplies it.
 		/// </summary>
 		public void Setup(int number, int baseWExp)
 		{
 			unlocked = true;
 			Number.text = (number+1).ToString();
 			Weapon.sprite = SingletonBehaviour<MinionsManager>.Instance.Sprites[number];
-			baseProduction = Engine.GameMath.GetCoinsAmountMinionProduce(number);
+			rarityLevel = ItemsCollection.Instance.GetRarityLevel(number);
+			baseProduction = Engine.GameMath.GetCoinsAmountMinionProduce(number) / ItemsCollection.Instance.GetProduceCoinsFactor(rarityLevel);
 			CoinsProduce.text =
 				Utilities.NiceCurrencyFormat(Engine.GameMath.GetCoinsAmountMinionProduce(number),2);
 			index = number;
+			wExpCost = baseWExp;
+			UpdateRarityUI();
 		}
 
 		/// <summary>
@@ -183,6 +186,10 @@ namespace MinionsCollection
 		{
 			// Init runs one second after Start instead of straight away.
 			Invoke("Init",1f);
+			wExpTotal = PlayerPrefs.GetInt("WExp", wExpTotal);
+			SetupWExpItemsList();
+			LoadRarityLevelsFromFile();
+			SetupCoinsProductionList();
 		}
 
 		private void SaveRarityLevelsIntoFile()
@@ -376,7 +383,7 @@ namespace MinionsCollection
 		public void DecreaseWEpx(int value)
 		{
 			wExpTotal -= value;
-			PlayerPrefs.SetString("WExp",wExpTotal.ToString());
+			PlayerPrefs.SetInt("WExp",wExpTotal);
 			wExpTotalText.text = Utilities.NiceCurrencyFormat(wExpTotal,2);
 
 			// These limits are tier upper bounds, which UpdateButtonsColor maps back to a tier.

@@ -40,8 +40,12 @@ namespace Purchase
             AdsManager.Instance.RemoveAdsOnMakeAnyPurchase();
         }
 
+        /// <summary>
+        /// The pack's ticket count ends its product id, e.g. "tickets_15".
+        /// </summary>
         public void OnSuccesfulPurchaseTicket(Product p)
         {
+            OnSuccesfulPurchaseTicket(int.Parse(p.definition.id.Substring(p.definition.id.LastIndexOf('_') + 1)));
         }
     }
 }

@@ -271,12 +271,12 @@ namespace Purchase
 
         public void OnSuccessfulPurchaseGamerBundle(Product p)
         {
-
+            GiveRewardForGamerBundle();
         }
 
         public void OnSuccessfulPurchaseMasterBundle(Product p)
         {
-
+            GiveRewardForMasterBundle();
         }
 
         /// <summary>

@@ -263,6 +263,11 @@ namespace UnityEngine
             return Math.Min(a, b);
         }
 
+        public static int Min(int a, int b)
+        {
+            return Math.Min(a, b);
+        }
+
         public static float Max(float a, float b)
         {
             return Math.Max(a, b);
