@@ -113,7 +113,7 @@ namespace Host
             Set(Get<CloudsManager>(), "CloudsPrefabsLst", new List<GameObject> { Prefab("Cloud", typeof(Cloud)) });
             Set(Get<Pinata.ClickEffects>(), "clickEffect", Prefab("ClickEffect"));
             Set(Get<LevelParticles>(), "ParticlesPrefab", Prefab("LevelParticles", typeof(ParticleSystem)));
-            Set(Get<MinionsCollection.ItemsCollection>(), "wExpPrefab", Prefab("WExp"));
+            Set(Get<MinionsCollection.ItemsCollection>(), "wExpPrefab", Prefab("WExp", typeof(Text)));
         }
 
         static void BuildStructure()
@@ -274,6 +274,9 @@ namespace Host
             Set(Get<GameEvents.GameEvents>(), "DestroyBoxTimer", 10f);
             ((Text)GetField(Get<Features.WhatsNew.WhatsNew>(), "versionText")).text = "1.10";
             Get<GiftBox>().FeatureActivated = true;
+            Get<WatchToGetMinionFromShop>().MinionImage.gameObject.AddComponent<Animator>();
+            Child(Get<WelcomeBack>().Panel, "PanelAnimator", typeof(Animator));
+            Object("DeactivateGOWithDelay", typeof(DeactivateGOWithDelay));
             foreach (string device in new[] { "Phone", "Tablet", "iPhone", "iPad" })
             {
                 Set(Get<MapSettings>(), device, new DeviceSettings

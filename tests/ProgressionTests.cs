@@ -1,0 +1,298 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+namespace Tests
+{
+    public class ProgressionTests
+    {
+        /// <summary>A finished tutorial at tier `last`, a weapon of that tier in Cell0 and one of tier 3 in Cell1.</summary>
+        static void StartAt(int last, params (string key, string type, string value)[] extra)
+        {
+            string data = Directory.CreateTempSubdirectory("game").FullName;
+            var prefs = new Dictionary<string, string[]>
+            {
+                ["TutorialStep"] = new[] { "int", "9" }, ["LastUnlockedMinion"] = new[] { "int", last.ToString() },
+                ["TotalCoins"] = new[] { "string", "1000000" }, ["PlayerPrefsSaveExist"] = new[] { "int", "1" },
+                ["AllMinionsCount"] = new[] { "int", "2" },
+                ["AllMinionsIndexes0"] = new[] { "int", last.ToString() }, ["AllMinionsCellsIndexes0"] = new[] { "int", "0" },
+                ["AllMinionsIndexes1"] = new[] { "int", "3" }, ["AllMinionsCellsIndexes1"] = new[] { "int", "1" },
+            };
+            foreach (var e in extra)
+            {
+                prefs[e.key] = new[] { e.type, e.value };
+            }
+            File.WriteAllText(Path.Combine(data, "playerprefs.json"), JsonSerializer.Serialize(prefs));
+            FreshProcess();
+            Play.Start(data);
+            Play.Run("wait 4");
+        }
+
+        static void Restart()
+        {
+            Play.Run("wait 4", "quit");
+            FreshProcess();
+            Play.Start(Play.Data);
+            Play.Run("wait 4");
+        }
+
+        /// <summary>The yield table is static: a new process starts without it.</summary>
+        static void FreshProcess()
+        {
+            var list = (List<double>)typeof(Engine.GameMath).GetField("minionsProduceList", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            list.Clear();
+        }
+
+        static object Field(object target, string name)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null)
+                {
+                    return f.GetValue(target);
+                }
+            }
+            throw new MissingFieldException(name);
+        }
+
+        static DateTime SavedTime(string key)
+        {
+            return DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString(key)));
+        }
+
+        [Fact]
+        public void DailyRewardDropsTheLastTierStartsTheTimerAndKeepsDayAndTimerAcrossARestart()
+        {
+            StartAt(9);
+            Assert.Contains("DailyReward/RewardMinionNameText: #9", Play.Run("tap DailyReward OnClick_OpenPanel", "show"));
+            int crates = UnityEngine.Object.FindObjectsOfType<Crate>().Length;
+            Play.Run("tap DailyReward OnClick_Claim", "wait 1");
+            Assert.Equal(crates + 1, UnityEngine.Object.FindObjectsOfType<Crate>().Length);
+            Assert.Equal(1, PlayerPrefs.GetInt("DailyRewardCurrentDay"));
+            var timer = Play.Get<DailyReward.Timer>();
+            Assert.InRange((timer.GetTimeToEnd() - DateTime.Now).TotalHours, 23.9, 24);
+
+            Play.Run("tap DailyReward OnClick_WatchVideo", "wait 1");
+            Assert.InRange((timer.GetTimeToEnd() - DateTime.Now).TotalHours, 19.9, 20);
+
+            Restart();
+            Assert.Equal(1, PlayerPrefs.GetInt("DailyRewardCurrentDay"));
+            Assert.InRange((Play.Get<DailyReward.Timer>().GetTimeToEnd() - DateTime.Now).TotalHours, 19.8, 20);
+
+            // At the top tier the days still to come show the last weapon.
+            Play.Get<MinionsManager>().LastUnlockedMinion = Play.Get<MinionsManager>().Sprites.Count - 1;
+            Play.Get<DailyReward.DailyReward>().RearrangeDaysItems(true);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void FreeCoinsPayThreeMinutesOfProductionAndStartTheTwoHourTimer()
+        {
+            StartAt(7);
+            var game = Play.Get<GameManager>();
+            Assert.Contains("FreeCoinsWithTimer/RewardOnSceneText: FREE!", Play.Run("show"));
+            Play.Run("tap FreeCoinsWithTimer OnClick_OpenPanel");
+            double coins = game.TotalCoins, expected = game.CoinsSec * 180;
+            Assert.True(expected > 0);
+            Play.Run("tap FreeCoinsWithTimer OnClick_GetReward");
+            Assert.Equal(coins + expected, game.TotalCoins, 0);
+            Assert.InRange((SavedTime("TimeToNextFreeCoins") - DateTime.Now).TotalHours, 1.9, 2);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void AchievementsCountBoxesAndMergesLevelUpPayTheirTierAndSurviveARestart()
+        {
+            StartAt(9);
+            var list = Play.Get<Achievements>().AchievementsLst;
+            Achievement unpacker = list.Find(a => a.AchievementsEnum == AchievementsEnum.Unpacker);
+            Achievement merger = list.Find(a => a.AchievementsEnum == AchievementsEnum.NoviceMerger);
+            Play.Run("key B", "wait 1");
+            Crate crate = UnityEngine.Object.FindObjectsOfType<Crate>().First();
+            crate.OnClick_Unbox();
+            Play.Run("wait 1");
+            Assert.Equal(1, unpacker.GetCurrPoints());
+
+            // Top tier: the third reward is paid, not the second again.
+            merger.SetCurrLevel(2);
+            merger.SetCurrPoints(merger.Points[2] - 1);
+            merger.Increase();
+            Assert.True(merger.GetRewardAvailable());
+            Assert.Equal(merger.LevelNames[2], Play.Get<Achievements>().PopUpText.text);
+            double coins = Play.Get<GameManager>().TotalCoins;
+            Play.Run("tap Achievements OnClick_GetReward NoviceMerger");
+            Assert.Equal(coins + merger.Rewards[2], Play.Get<GameManager>().TotalCoins, 0);
+
+            Restart();
+            list = Play.Get<Achievements>().AchievementsLst;
+            Assert.Equal(1, list.Find(a => a.AchievementsEnum == AchievementsEnum.Unpacker).GetCurrPoints());
+            Assert.Equal(merger.Points[2], list.Find(a => a.AchievementsEnum == AchievementsEnum.NoviceMerger).GetCurrPoints());
+            Assert.Equal(2, list.Find(a => a.AchievementsEnum == AchievementsEnum.NoviceMerger).GetCurrLevel());
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void CollectionShowsTiersAndARarityUpgradeSpendsWExpRaisesTheYieldAndSurvivesARestart()
+        {
+            StartAt(9);
+            var items = MinionsCollection.ItemsCollection.Instance;
+            Play.Run("tap ItemsCollection OnClick_CollectionPanel");
+            Assert.Equal("10/505", ((UnityEngine.UI.Text)Field(items, "collectedText")).text);
+            Play.Run("tap ItemsCollection OnClick_OpenCategory 1");
+            Assert.True(((GameObject)Field(items, "bronzePanel")).activeSelf);
+            Play.Run("tap ItemsCollection OnClick_OpenCategory 0");
+
+            double yield = Engine.GameMath.GetCoinsAmountMinionProduce(9);
+            double before = items.GetWEpx();
+            items.GetItem(9).OnClick_Upgrade();
+            Assert.Equal(1, items.GetRarityLevel(9));
+            Assert.Equal(before - items.GetItem(9).GetWEpxCost(), items.GetWEpx());
+            Assert.Equal(yield * 1.2f, Engine.GameMath.GetCoinsAmountMinionProduce(9), 3);
+
+            Restart();
+            items = MinionsCollection.ItemsCollection.Instance;
+            Assert.Equal(1, items.GetRarityLevel(9));
+            Assert.Equal(before - 1, items.GetWEpx());
+            Assert.Equal(yield * 1.2f, Engine.GameMath.GetCoinsAmountMinionProduce(9), 3);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void GoldPrestigeResetsTheRunForGunPartsThatRaiseYieldsAndThePremiumOneCostsFiftyTickets()
+        {
+            StartAt(9);
+            var game = Play.Get<GameManager>();
+            var gold = Play.Get<Prestige.GoldPrestige>();
+            int projected = (int)Field(gold, "goldAfterPrestige");
+            Assert.True(projected > 0);
+            var tickets = Play.Get<Tickets.Tickets>();
+            tickets.AddTickets(50);
+            Play.Run("tap GoldPrestige OnClick_OpenPremiumPrestigePanel", "tap GoldPrestige OnClick_PremiumPrestige");
+            Assert.Equal(projected, game.TotalGold);
+            Assert.Equal(0, tickets.GetTicketsCount());
+
+            Play.Run("tap GoldPrestige OnClick_Prestige", "wait 4");
+            Assert.Empty(Play.Weapons());
+            Assert.Equal(0, game.TotalCoins);
+            Assert.Equal(0, game.CoinsSec);
+            Assert.Equal(2 * projected, game.TotalGold);
+
+            Play.Run("key B", "wait 1");
+            UnityEngine.Object.FindObjectsOfType<Crate>().First().OnClick_Unbox();
+            Play.Run("wait 3");
+            Minion weapon = Play.Weapons().First();
+            double baseYield = Engine.GameMath.GetCoinsAmountMinionProduce(weapon.Index);
+            Assert.Equal(baseYield * (1 + 2 * projected / 100.0), weapon.GetProduceCoinsValue(), 3);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void StarsPrestigeBuildsATankForGunPartsAndRaisesTheProductionFactor()
+        {
+            StartAt(9, ("TotalGold", "int", "1500"));
+            var game = Play.Get<GameManager>();
+            Assert.Contains("StarsPrestige/NextBoostText: x10", Play.Run("show"));
+            Play.Run("tap StarsPrestige OnClick_CompletelyRestartGame", "wait 2");
+            Assert.Equal(1, game.TotalStars);
+            Assert.Equal(500, game.TotalGold);
+            Assert.Equal(0, game.TotalCoins);
+            Assert.Empty(Play.Weapons());
+            Assert.Equal(10, Prestige.StarsPrestige.Instance.GetXFactor());
+            Assert.Contains("StarsPrestige/StarsCountText: 1/20", Play.Run("show"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void WelcomeBackShowsOfflineEarningsAfterThreeMinutesAndTheVideoTriplesThem()
+        {
+            StartAt(9, ("QuitTime", "string", DateTime.Now.AddMinutes(-10).ToBinary().ToString()));
+            var back = Play.Get<WelcomeBack>();
+            Assert.True(back.Panel.activeSelf);
+            double cps = Play.Weapons().Sum(m => m.GetProduceCoinsValue());
+            double expected = cps / 2 * Math.Min(600, Upgrades.UpgradesManager.Instance.Upgrades[9].GetComponent<Upgrades.For_Gems.OfflineProduction>().GetCurrentOfflinePeriod()) / 100 * 2;
+            double earned = (double)Field(back, "earnedCoins");
+            Assert.Equal(1, earned / expected, 2);
+            Assert.Equal(Utilities.NiceCurrencyFormat(earned, 2), back.CoinsAmountText.text);
+            Play.Run("tap WelcomeBack OnClick_Double", "wait 1");
+            Assert.False(back.Panel.activeSelf);
+            Assert.Equal(earned * 3, (double)Field(back, "earnedCoins"), 3);
+            double coins = Play.Get<GameManager>().TotalCoins;
+            Play.Run("tap WelcomeBack OnClick_PlayTripleCoinEffect", "wait 3");
+            Assert.True(Play.Get<GameManager>().TotalCoins >= coins + earned * 3);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void WhatsNewShowsOnceAfterTheVersionChanges()
+        {
+            StartAt(9, ("WhatsNewLastVersion", "string", "1.09"));
+            GameObject button = Play.Get<Features.WhatsNew.WhatsNew>().GetButtonOnScene();
+            Assert.True(button.activeSelf);
+            Play.Run("tap WhatsNew OnClick_OpenPanel");
+            Assert.False(button.activeSelf);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void OffersShowTheirContentsAndGrantOnlyWhenBillingAnswersPaid()
+        {
+            StartAt(5);
+            var offer = Play.Get<Purchase.SpecialOffer>();
+            var game = Play.Get<GameManager>();
+            var tickets = Play.Get<Tickets.Tickets>();
+            Assert.True(offer.ButtonOnScene.activeSelf);
+            Play.Run("tap SpecialOffer OnClick_OpenGamerPack");
+            Assert.Equal("25k Gun Parts", offer.GamerBundle.GunsPartsText.text);
+            Assert.Equal("150 Tickets", offer.GamerBundle.TicketsText.text);
+
+            Play.Run("tap GamerBundle", "tap Tickets15", "wait 1");
+            Assert.Equal(0, game.TotalGold);
+            Assert.Equal(0, tickets.GetTicketsCount());
+            Assert.Equal(0, PlayerPrefs.GetInt("RemoveAds"));
+
+            try
+            {
+                IAPButton.TestPaid = true;
+                double coins = game.TotalCoins;
+                Play.Run("tap MasterBundle", "wait 1");
+                Assert.Equal(100000, game.TotalGold);
+                Assert.Equal(3, game.TotalStars);
+                Assert.True(game.TotalCoins > coins);
+                Assert.Equal(500, tickets.GetTicketsCount());
+                Assert.Equal(1, PlayerPrefs.GetInt("RemoveAds"));
+            }
+            finally
+            {
+                IAPButton.TestPaid = false;
+            }
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void ShopTabsSwitchTheWatchOfferDropsACrate()
+        {
+            StartAt(9, ("CurrLevel", "int", "6"), ("CurrLevelPoints", "string", "0"));
+            var tabs = Play.Get<Purchase.ShopCategorySelectorUI>();
+            Play.Run("tap ShopCategorySelectorUI OnClick_SelectCategory 1");
+            Assert.True(((GameObject)Field(tabs, "bundlesPanel")).activeSelf);
+            Assert.False(((GameObject)Field(tabs, "ticketsPanel")).activeSelf);
+
+            Play.Run("tap WatchToGetMinionFromShop OnClick_OnShopOpen");
+            var shop = Play.Get<Shop>();
+            Assert.True(((GameObject)Field(shop.MinionItemsLst[4], "watchGO")).activeSelf);
+            Assert.False(((GameObject)Field(shop.MinionItemsLst[5], "watchGO")).activeSelf);
+            int crates = UnityEngine.Object.FindObjectsOfType<Crate>().Length;
+            Play.Run("tap ShopItem4 OnClick_Watch", "wait 1");
+            Assert.Equal(crates + 1, UnityEngine.Object.FindObjectsOfType<Crate>().Length);
+            Assert.True(Play.Get<WatchToGetMinionFromShop>().SuccessPanel.activeSelf);
+            Play.NoExceptions();
+        }
+    }
+}
