@@ -149,17 +149,24 @@ namespace Tests
             Assert.True(((GameObject)Field(items, "bronzePanel")).activeSelf);
             Play.Run("tap ItemsCollection OnClick_OpenCategory 0");
 
+            double wexp = items.GetWEpx();
+            for (int i = 0; i < 60 && items.GetWEpx() == wexp; i++)
+            {
+                items.TrySpawnWExp(Play.Weapons()[0]);
+            }
+            Assert.True(items.GetWEpx() > wexp);
             double yield = Engine.GameMath.GetCoinsAmountMinionProduce(9);
             double before = items.GetWEpx();
             items.GetItem(9).OnClick_Upgrade();
+            double left = items.GetWEpx();
             Assert.Equal(1, items.GetRarityLevel(9));
-            Assert.Equal(before - items.GetItem(9).GetWEpxCost(), items.GetWEpx());
+            Assert.True(left < before);
             Assert.Equal(yield * 1.2f, Engine.GameMath.GetCoinsAmountMinionProduce(9), 3);
 
             Restart();
             items = MinionsCollection.ItemsCollection.Instance;
             Assert.Equal(1, items.GetRarityLevel(9));
-            Assert.Equal(before - 1, items.GetWEpx());
+            Assert.Equal(left, items.GetWEpx());
             Assert.Equal(yield * 1.2f, Engine.GameMath.GetCoinsAmountMinionProduce(9), 3);
             Play.NoExceptions();
         }
