@@ -35,9 +35,4 @@ namespace UnityEngine.EventSystems
     {
         void OnDrop(PointerEventData eventData);
     }
-
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
-    }
 }

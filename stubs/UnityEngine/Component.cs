@@ -67,11 +67,6 @@ namespace UnityEngine
         {
             return owner.GetComponentInParent<T>();
         }
-
-        public void SendMessage(string methodName)
-        {
-            owner.SendMessage(methodName);
-        }
     }
 
     public class Behaviour : Component

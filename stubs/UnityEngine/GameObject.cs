@@ -196,25 +196,5 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return EngineLoop.AllObjects().FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return EngineLoop.AllObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            foreach (Component c in components.ToList())
-            {
-                if (c is MonoBehaviour mb)
-                {
-                    EngineLoop.Send(mb, methodName);
-                }
-            }
-        }
     }
 }

@@ -71,18 +71,6 @@ namespace UnityEngine
             EngineLoop.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj != null)
-            {
-                EngineLoop.DestroyNow(obj);
-            }
-        }
-
-        public static void DontDestroyOnLoad(Object obj)
-        {
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Clone(original, null, false, null);

@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float timeScale = 1f;
         public static int frameCount { get; private set; }
 
@@ -22,23 +20,16 @@ namespace UnityEngine
             get { return time; }
         }
 
-        public static float realtimeSinceStartup
-        {
-            get { return unscaledTime; }
-        }
-
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
-            unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = unscaledTime = 0f;
+            time = deltaTime = 0f;
             timeScale = 1f;
             frameCount = 0;
         }
@@ -170,11 +161,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Console.WriteLine(message);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("Warning: " + message);
         }
 
         public static void LogError(object message)

@@ -1,18 +1,17 @@
 // Stand-in for UnityEngine.Transform and RectTransform: the hierarchy (parent, ordered children,
-// sibling index) and positions without rotation; a RectTransform's anchoredPosition is its local x/y.
+// sibling index) and positions without rotation or scale; a RectTransform's anchoredPosition is its local x/y.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentValue;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        public Quaternion localRotation = Quaternion.identity;
 
         public Transform parent
         {
@@ -44,16 +43,6 @@ namespace UnityEngine
             List<Transform> siblings = parentValue.children;
             siblings.Remove(this);
             siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
         }
 
         public void SetParent(Transform newParent)
@@ -89,9 +78,7 @@ namespace UnityEngine
                 {
                     return localPosition;
                 }
-                Vector3 s = parentValue.lossyScale;
-                Vector3 p = parentValue.position;
-                return new Vector3(p.x + localPosition.x * s.x, p.y + localPosition.y * s.y, p.z + localPosition.z * s.z);
+                return parentValue.position + localPosition;
             }
             set
             {
@@ -100,43 +87,13 @@ namespace UnityEngine
                     localPosition = value;
                     return;
                 }
-                Vector3 s = parentValue.lossyScale;
-                Vector3 p = parentValue.position;
-                localPosition = new Vector3(Div(value.x - p.x, s.x), Div(value.y - p.y, s.y), Div(value.z - p.z, s.z));
+                localPosition = value - parentValue.position;
             }
-        }
-
-        static float Div(float a, float b)
-        {
-            return b == 0f ? 0f : a / b;
-        }
-
-        public Vector3 lossyScale
-        {
-            get
-            {
-                Vector3 s = parentValue == null ? Vector3.one : parentValue.lossyScale;
-                return new Vector3(s.x * localScale.x, s.y * localScale.y, s.z * localScale.z);
-            }
-        }
-
-        public Quaternion rotation
-        {
-            get { return localRotation; }
-            set { localRotation = value; }
         }
 
         public void Translate(Vector3 translation)
         {
             position += translation;
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
         }
 
         public Transform Find(string path)
@@ -153,10 +110,6 @@ namespace UnityEngine
             return current;
         }
 
-        public IEnumerator GetEnumerator()
-        {
-            return new List<Transform>(children).GetEnumerator();
-        }
     }
 
     public class RectTransform : Transform
@@ -164,17 +117,11 @@ namespace UnityEngine
         public Vector2 sizeDelta = new Vector2(100f, 100f);
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
             get { return new Vector2(localPosition.x, localPosition.y); }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
-
-        public Rect rect
-        {
-            get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); }
         }
     }
 }

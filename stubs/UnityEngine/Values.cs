@@ -221,9 +221,7 @@ namespace UnityEngine
     public class RectOffset
     {
         public int left;
-        public int right;
         public int top;
-        public int bottom;
     }
 
     public static class Mathf
@@ -231,11 +229,6 @@ namespace UnityEngine
         public static float Floor(float f)
         {
             return (float)Math.Floor(f);
-        }
-
-        public static int FloorToInt(float f)
-        {
-            return (int)Math.Floor(f);
         }
 
         public static float Abs(float f)
@@ -258,19 +251,9 @@ namespace UnityEngine
             return (float)Math.Sqrt(f);
         }
 
-        public static float Min(float a, float b)
-        {
-            return Math.Min(a, b);
-        }
-
         public static int Min(int a, int b)
         {
             return Math.Min(a, b);
-        }
-
-        public static float Max(float a, float b)
-        {
-            return Math.Max(a, b);
         }
 
         public static int Clamp(int value, int min, int max)
@@ -288,10 +271,6 @@ namespace UnityEngine
             return Clamp(value, 0f, 1f);
         }
 
-        public static float Lerp(float a, float b, float t)
-        {
-            return a + (b - a) * Clamp01(t);
-        }
     }
 
     public static class Random
@@ -302,11 +281,6 @@ namespace UnityEngine
         {
             string seed = Environment.GetEnvironmentVariable("UNITY_RANDOM_SEED");
             return string.IsNullOrEmpty(seed) ? new System.Random() : new System.Random(int.Parse(seed));
-        }
-
-        public static void InitState(int seed)
-        {
-            random = new System.Random(seed);
         }
 
         public static int Range(int min, int max)
