@@ -132,6 +132,7 @@ namespace Host
                 cell.SelectedGO.SetActive(false);
                 cell.FusionGO = Child(go, "Fusion");
                 cell.FusionGO.SetActive(false);
+                cell.FusionGO.AddComponent<Animator>();
                 GameObject badge = Child(go, "Number", typeof(Image));
                 cell.NumberImage = badge.GetComponent<Image>();
                 cell.NumberText = Child(badge, "NumberText", typeof(Text)).GetComponent<Text>();
@@ -190,6 +191,7 @@ namespace Host
             // Tutorial steps in step order.
             var tutorial = Get<TutorialManager>();
             Set(tutorial, "stepsGO", Enumerable.Range(0, 10).Select(i => Inactive(Child(tutorial.gameObject, "Step" + i))).ToArray());
+            Child(tutorial.stepsGO[0], "Next", typeof(Button)).GetComponent<Button>().onClick.AddListener(tutorial.OnClick_Next);
 
             // Pick-a-box: its boxes are direct children of the game.
             GameObject pick = Get<PickABoxMinigame.Game>().gameObject;
@@ -259,6 +261,38 @@ namespace Host
                     PaddingTop = new List<int> { 0 },
                     ConstraightCount = new List<int> { 4 },
                 });
+            }
+            // The animation panel's Next button: in the panel, shown by the panel's animation.
+            var animationPanel = Get<TutorialAnimationPanel>();
+            animationPanel.NextButton.transform.SetParent(animationPanel.AnimationPanel.transform, false);
+            Inactive(animationPanel.NextButton).AddComponent<Button>().onClick.AddListener(animationPanel.OnClick_Next);
+            foreach (GameObject part in new[] { animationPanel.Minion1, animationPanel.Minion2, animationPanel.Minion3, animationPanel.Minion4, animationPanel.Minion5, animationPanel.TextGO, animationPanel.Fusion1, animationPanel.Fusion2 })
+            {
+                part.transform.SetParent(animationPanel.AnimationPanel.transform, false);
+                Inactive(part).AddComponent<Animator>();
+            }
+            // The discovery screen: closed at start, its animated parts, close and hide-known buttons inside it.
+            var minions = Get<MinionsManager>();
+            foreach (Component part in new Component[] { minions.TitleAnim, minions.RaysAnim, minions.MediumCircleAnim, minions.SmallSircleAnim, minions.MinionAnim, minions.NameAnim, minions.TapToContinueAnim })
+            {
+                part.transform.SetParent(minions.NewMinionDiscGO.transform, false);
+            }
+            minions.MinionAnim.gameObject.AddComponent<Image>();
+            Child(minions.NameAnim.gameObject, "NameText", typeof(Text));
+            var close = (GameObject)GetField(minions, "discoveredCloseButton");
+            var hide = (GameObject)GetField(minions, "hideKnowsWeapon");
+            close.transform.SetParent(minions.NewMinionDiscGO.transform, false);
+            hide.transform.SetParent(minions.NewMinionDiscGO.transform, false);
+            Inactive(close).AddComponent<Button>().onClick.AddListener(minions.OnClick_NewMinionDiscovered);
+            Inactive(hide).AddComponent<Button>().onClick.AddListener(minions.OnClick_HideKnownWeapon);
+            ((GameObject)GetField(minions, "knownWeaponCheckbox")).transform.SetParent(hide.transform, false);
+            Inactive(minions.NewMinionDiscGO);
+            // The HUD the tutorial reveals (gems in the top bar) is hidden at start.
+            var ui = Get<UIManager>();
+            ui.TotalGemsGO.transform.SetParent(Get<TutorialManager>().TopUI.transform, false);
+            foreach (GameObject hud in new[] { ui.TotalCoinsGO, ui.MinionsCollectionButton, ui.DoubleCoinsProductionButtonGO, Get<TutorialManager>().UpgradesButtonGO, Get<TutorialManager>().TopUI })
+            {
+                hud.SetActive(false);
             }
             // The counters' texts as the scene holds them before the first save is loaded.
             Get<UIManager>().TotalCoinsText.text = "0";
