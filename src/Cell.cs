@@ -139,13 +139,10 @@ public class Cell : MonoBehaviour, IDropHandler
                             Minion.itemBeingDragged.transform.position = transform.position;
                             Minion.itemBeingDragged.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 20);
                             
-                            // LevelUp runs before ProduceCoins so the yield is paid at the new
-                            // level.
-                            minionOnToDrop.LevelUp();
-                            minionOnToDrop.ProduceCoins();
-                            
-                            // update cell
+                            // update cell before LevelUp, which pays the new tier's yield on it
                             minionOnToDrop.SetCell(this);
+                            
+                            minionOnToDrop.LevelUp();
                             
                             StartCoroutine(PlayFusion());
 

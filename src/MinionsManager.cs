@@ -312,7 +312,6 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
 
             m.PlayBounceAnimation();
             TrySpawnRandomGem(m);
-            m.ProduceCoins();
 
             m.transform.SetSiblingIndex(1);
         }

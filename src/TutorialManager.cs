@@ -170,6 +170,7 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 		SingletonBehaviour<UIManager>.Instance.TotalCoinsGO.SetActive(true);
 		SingletonBehaviour<UIManager>.Instance.MinionsCollectionButton.SetActive(true);
 		UpgradesButtonGO.SetActive(true);
+		SingletonBehaviour<Clicker>.Instance.StartTimer();
 		AdsManager.Instance.ShowBannerWithDelay(15);
 		TopUI.SetActive(true);
 	}
