@@ -79,7 +79,7 @@ namespace Host
             Set(Get<MinionsManager>(), "MinionPrefab", minion);
             Set(Get<CratesManager>(), "CratePrefab", Prefab("CratePrefab", typeof(Crate)));
             Set(Get<CratesManager>(), "ShadowPrefab", Prefab("ShadowPrefab"));
-            Set(Get<CratesManager>(), "FusionPrefab", Prefab("FusionPrefab", typeof(Fusion)));
+            Set(Get<CratesManager>(), "FusionPrefab", Prefab("FusionPrefab", typeof(Fusion), typeof(FusionAnimation)));
             Set(Get<GiftBox>(), "GiftPrefab", Prefab("GiftPrefab"));
             GameObject gem = Prefab("GemPrefab", typeof(CoinsProduce));
             foreach (Type type in new[] { typeof(Upgrades.For_Coins.MoreGems), typeof(Upgrades.For_Gems.MoreGems) })
@@ -298,6 +298,20 @@ namespace Host
             Get<UIManager>().TotalCoinsText.text = "0";
             Get<UIManager>().TotalGemsText.text = "0";
             Application.targetFrameRate = 30;
+        }
+    }
+
+    /// <summary>The fusion effect's animation clip: its end event calls Fusion.RemoveEffect.</summary>
+    public class FusionAnimation : MonoBehaviour
+    {
+        void Start()
+        {
+            Invoke(nameof(End), 0.5f);
+        }
+
+        void End()
+        {
+            GetComponent<Fusion>().RemoveEffect();
         }
     }
 }
