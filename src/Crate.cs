@@ -19,20 +19,8 @@ public class Crate : MonoBehaviour
         // Спавн оружия уровня boxTierBet если upgradesManager.upgrades[1] активен
         MinionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.
             Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
-        
-        // after learning Tutorial
-        if (SingletonBehaviour<TutorialManager>.Instance.currentStep == TutorialStep.Finished)
-        {
-            // but if it has such upgrade then
-            Upgrades.ExtraTierBox et = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.
-                Upgrades[4].GetComponent<Upgrades.ExtraTierBox>();
-            if (et.CanSpawnExtraTierBox())
-            {
-                // Adds one tier after the tutorial; this can give an index one past the top level.
-                MinionIndex++;
-            }
-        }
 
+        // The extra tier is rolled (capped) by MinionsManager.SpawnMinion.
         // Спавн оружия в ячейку, в которой лежит крата
         SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(transform.parent.GetComponent<Cell>(),
              transform.parent, MinionIndex, 0.25f);

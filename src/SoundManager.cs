@@ -49,6 +49,9 @@ public class SoundManager : SingletonBehaviour<SoundManager>
             case Sounds.DropBox:
                 _audioSource.PlayOneShot(DropBox);
                 break;
+            case Sounds.CoinProduce:
+                _audioSource.PlayOneShot(CoinProduce);
+                break;
             case Sounds.ShowSpeech:
                 _audioSource.PlayOneShot(ShowSpeech);
                 break;

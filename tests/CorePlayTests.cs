@@ -77,5 +77,59 @@ namespace Tests
             Assert.NotNull(Cell(freed).Item);
             Play.NoExceptions();
         }
+        [Fact]
+        public void ACrateOpensIntoItsCellWithOneExtraTierRollCappedAtTheLastWeapon()
+        {
+            StartFinished();
+            var upgrades = Play.Get<Upgrades.UpgradesManager>().Upgrades;
+            upgrades[4].CurrentLevel = 20;
+            foreach (int tier in new[] { 0, 504 })
+            {
+                upgrades[1].CurrentLevel = tier;
+                Play.Run("key B", "wait 0.6");
+                Crate crate = Object.FindObjectOfType<Crate>();
+                Cell cell = crate.transform.parent.GetComponent<Cell>();
+                Play.Run("tap CratePrefab(Clone)", "wait 0.6");
+                Assert.Null(Object.FindObjectOfType<Crate>());
+                Assert.Equal(System.Math.Min(tier + 1, 504), cell.Item.GetComponent<Minion>().Index);
+            }
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void DraggingMergesSwapsMovesOrReturnsAndTheLastTierDoesNotMerge()
+        {
+            StartFinished();
+            var minions = Play.Get<MinionsManager>();
+            foreach ((int cell, int tier) in new[] { (0, 0), (1, 0), (2, 2), (3, 504), (4, 504) })
+            {
+                minions.SpawnMinionExecute(Cell(cell), Cell(cell).transform, tier, 0f, true);
+            }
+            Play.Run("wait 0.6");
+            Play.Run("drag Cell0 Cell1", "drag Cell1 Cell2", "drag Cell2 Cell5", "drag Cell3 Cell4", "drag Cell5 UIManager", "wait 0.6");
+            Assert.Equal(new[] { (1, 2), (3, 504), (4, 504), (5, 1) }, Play.Weapons().Select(m => (m.GetCell().CellIndex, m.Index)));
+            Assert.True(Cell(0).IsEmpty && Cell(2).IsEmpty && !Cell(5).IsEmpty);
+            Assert.Equal("2", Cell(5).NumberText.text);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void EveryTwoSecondsEachWeaponPaysItsYieldOnItsCell()
+        {
+            StartFinished();
+            var minions = Play.Get<MinionsManager>();
+            minions.SpawnMinionExecute(Cell(0), Cell(0).transform, 0, 0f, true);
+            minions.SpawnMinionExecute(Cell(5), Cell(5).transform, 3, 0f, true);
+            Play.Get<GameManager>().TotalGold = 50;
+            Play.Run("tap DoubleCoinsProduction DoubleProductionStart", "wait 0.1");
+            double before = Play.Get<GameManager>().TotalCoins;
+            Play.Run("wait 2");
+            double yield0 = Engine.GameMath.GetCoinsAmountMinionProduce(0) * 1.5 * 2, yield3 = Engine.GameMath.GetCoinsAmountMinionProduce(3) * 1.5 * 2;
+            Assert.Equal(before + yield0 + yield3, Play.Get<GameManager>().TotalCoins, 6);
+            string shown = Play.Run("show");
+            Assert.Contains("Cell0/CoinsProduce/CoinsAmountText: +" + Utilities.NiceCurrencyFormat(yield0, 2), shown);
+            Assert.Contains("Cell5/CoinsProduce/CoinsAmountText: +" + Utilities.NiceCurrencyFormat(yield3, 2), shown);
+            Play.NoExceptions();
+        }
     }
 }
