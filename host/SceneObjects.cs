@@ -188,6 +188,12 @@ namespace Host
             minions.FillNamesList5();
             Console.SetOut(console);
 
+            // The level-up panel's two reward effects (coins, x-coins) are two objects.
+            foreach (string effect in new[] { "coinsRewardEffect", "xCoinsRewardEffect" })
+            {
+                Set(Get<Levels.LevelsManager>(), effect, Add(Child(Get<Levels.LevelsManager>().gameObject, effect), typeof(RewardEffect)));
+            }
+
             // Tutorial steps in step order.
             var tutorial = Get<TutorialManager>();
             Set(tutorial, "stepsGO", Enumerable.Range(0, 10).Select(i => Inactive(Child(tutorial.gameObject, "Step" + i))).ToArray());

@@ -131,5 +131,33 @@ namespace Tests
             Assert.Contains("Cell5/CoinsProduce/CoinsAmountText: +" + Utilities.NiceCurrencyFormat(yield3, 2), shown);
             Play.NoExceptions();
         }
+        [Fact]
+        public void ALevelUpPaysCoinsAndXCoinsThreeTimesForAVideoAndIsKept()
+        {
+            StartFinished();
+            var levels = Levels.LevelsManager.Instance;
+            var game = Play.Get<GameManager>();
+            Play.Get<MinionsManager>().SpawnMinionExecute(Cell(0), Cell(0).transform, 0, 0f, true);
+            foreach (bool video in new[] { false, true })
+            {
+                levels.SetCurrentPoints(4999 * (video ? 3.2 : 1));
+                Play.Run("wait 2");
+                Assert.Contains("LevelText: TAP TO LEVEL UP!", Play.Run("show"));
+                Play.Run("tap LevelsManager OnClick_TapToLevelUp");
+                Assert.Contains("CoinsRewardText: +30", Play.Run("show"));
+                double coins = game.TotalCoins, gems = game.TotalGems;
+                Play.Run(video ? "tap LevelsManager OnClick_Watch" : "tap LevelsManager OnClick_Collect", "wait 1", "tap VideoWatchedEffect OnClick_Close", "wait 2.5");
+                int times = video ? 3 : 1;
+                Assert.Contains("CoinsRewardEffectText: " + 30 * times, Play.Run("show"));
+                Assert.True(game.TotalCoins >= coins + 30 * times);
+                Assert.Equal(gems + levels.GetCurrentLevel() * times, game.TotalGems);
+            }
+            Assert.Contains("LevelText: LEVEL 3", Play.Run("show"));
+            Play.Run("wait 3");
+            Play.Restart();
+            Play.Run("wait 0.5");
+            Assert.Equal(2, Levels.LevelsManager.Instance.GetCurrentLevel());
+            Play.NoExceptions();
+        }
     }
 }
