@@ -159,5 +159,31 @@ namespace Tests
             Assert.Equal(2, Levels.LevelsManager.Instance.GetCurrentLevel());
             Play.NoExceptions();
         }
+        [Fact]
+        public void ANewTierOpensTheDiscoveryScreenWhoseCloseRunsTheHooksAndHideKnownIsKept()
+        {
+            StartFinished();
+            var minions = Play.Get<MinionsManager>();
+            foreach ((int cell, int tier) in new[] { (0, 2), (1, 2), (4, 3), (5, 3) })
+            {
+                minions.SpawnMinionExecute(Cell(cell), Cell(cell).transform, tier, 0f, true);
+            }
+            Play.Run("wait 0.6", "drag Cell0 Cell1", "wait 1.6");
+            Assert.Contains("NameText: 4. Silent Shot", Play.Run("show"));
+            Play.Run("tap DiscoveredCloseButton", "wait 1");
+            Assert.DoesNotContain("NameText", Play.Run("show"));
+            Assert.NotNull(Object.FindObjectOfType<GameEvents.GameEvent>());
+
+            Play.Get<GameManager>().TotalGold = 1;
+            Play.Run("drag Cell4 Cell5", "wait 1.6");
+            Assert.Contains("NameText: 5. Machine Gun", Play.Run("show"));
+            Play.Run("tap HideKnowsWeapon", "wait 1");
+            Assert.DoesNotContain("NameText", Play.Run("show"));
+            Assert.Equal(1, PlayerPrefs.GetInt("HideKnownWeapon"));
+            Play.Run("wait 3");
+            Play.Restart();
+            Assert.Equal(1, PlayerPrefs.GetInt("HideKnownWeapon"));
+            Play.NoExceptions();
+        }
     }
 }

@@ -109,13 +109,12 @@ namespace Prestige
                 canClickPrestigeButtonFlag = false;
                 Invoke("ResetCanClickPrestigeFlag", 2f);
                 // Must run before TotalStars++ so that the cost charged is the one for the tank
-                // being built. Coins and coins per second are then zeroed by adding their
-                // negatives.
+                // being built. Coins are then zeroed by adding their negative, coins per second
+                // reset (AddCoinsSec would only halve it).
                 SingletonBehaviour<GameManager>.Instance.TotalGold -= tankPrestigesList[SingletonBehaviour<GameManager>.Instance.TotalStars].GunsPartCost;        // SUBTRACT GOLD
                 double coins = SingletonBehaviour<GameManager>.Instance.TotalCoins;
                 SingletonBehaviour<GameManager>.Instance.AddCoins(-coins);  // SUBTRACT COINS
-                double coinsSec = SingletonBehaviour<GameManager>.Instance.CoinsSec;
-                SingletonBehaviour<GameManager>.Instance.AddCoinsSec(-coinsSec);  // SUBTRACT COINS/SEC
+                SingletonBehaviour<GameManager>.Instance.ResetCoinsSec();  // SUBTRACT COINS/SEC
                 SingletonBehaviour<GameManager>.Instance.TotalStars++;
                 // Minion removal runs twice, at 0.5 s and at 1 s. Each pass clears whatever
                 // minions exist at that moment.
