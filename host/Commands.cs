@@ -197,7 +197,7 @@ namespace Host
                 {
                     output.WriteLine(Path(go.transform) + ": " + text.text.Replace("\n", " | "));
                 }
-                else if (go.activeInHierarchy && (go.name.Contains("Panel") || go.name.StartsWith("Step")))
+                else if (go.activeInHierarchy && (go.name.EndsWith("Panel") || go.name.StartsWith("Step")))
                 {
                     output.WriteLine(Path(go.transform) + ": [open]");
                 }

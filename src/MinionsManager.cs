@@ -314,7 +314,6 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
             TrySpawnRandomGem(m);
             MinionsCollection.ItemsCollection.Instance.TrySpawnWExp(m);
             Achievements.Instance.Increase(AchievementsEnum.NoviceMerger);
-            m.ProduceCoins();
 
             m.transform.SetSiblingIndex(1);
         }
