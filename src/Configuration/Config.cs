@@ -99,157 +99,154 @@ namespace Configuration
             JsonData data = JsonMapper.ToObject(jsonString);
 
 
-            // Each guard is a substring search on the raw text, not a key lookup. Any occurrence
-            // anywhere counts, including inside a longer key or inside the "ABTests" block. For
-            // example, "level_up" also matches "interstitials_level_up", and
-            // "not_enough_money_upgrade_for_rv" also matches its "_frequency" variant. After a
-            // guard passes, the value is read directly from "DefaultValues".
-            if (jsonString.Contains("interstitials_level_up"))
+            // Each guard looks up the key in "DefaultValues"; a key missing there keeps its
+            // current value.
+            if (data["DefaultValues"].Keys.Contains("interstitials_level_up"))
             {
                 // ToString gives LitJson's text form of the node, so numbers and booleans reach
                 // SetParamether as strings.
                 config.SetParamether("interstitials_level_up", data["DefaultValues"]["interstitials_level_up"].ToString());
             }
-            if (jsonString.Contains("interstitials_upgrade"))
+            if (data["DefaultValues"].Keys.Contains("interstitials_upgrade"))
             {
                 config.SetParamether("interstitials_upgrade", data["DefaultValues"]["interstitials_upgrade"].ToString());
             }
 
-            if (jsonString.Contains("banner_enabled"))
+            if (data["DefaultValues"].Keys.Contains("banner_enabled"))
             {
                 config.SetParamether("banner_enabled", data["DefaultValues"]["banner_enabled"].ToString());
             }
 
 
-            if (jsonString.Contains("interstitials_frequency"))
+            if (data["DefaultValues"].Keys.Contains("interstitials_frequency"))
             {
                 config.SetParamether("interstitials_frequency", data["DefaultValues"]["interstitials_frequency"].ToString());
             }
 
 
-            if (jsonString.Contains("interstitials_first_time_delay"))
+            if (data["DefaultValues"].Keys.Contains("interstitials_first_time_delay"))
             {
                 config.SetParamether("interstitials_first_time_delay", data["DefaultValues"]["interstitials_first_time_delay"].ToString());
             }
 
 
-            if (jsonString.Contains("interstitials_first_level_up"))
+            if (data["DefaultValues"].Keys.Contains("interstitials_first_level_up"))
             {
                 config.SetParamether("interstitials_first_level_up", data["DefaultValues"]["interstitials_first_level_up"].ToString());
             }
 
 
-            if (jsonString.Contains("bonus_frequency_pinata_first"))
+            if (data["DefaultValues"].Keys.Contains("bonus_frequency_pinata_first"))
             {
                 config.SetParamether("bonus_frequency_pinata_first", data["DefaultValues"]["bonus_frequency_pinata_first"].ToString());
             }
 
-            if (jsonString.Contains("bonus_frequency_pinata_second"))
+            if (data["DefaultValues"].Keys.Contains("bonus_frequency_pinata_second"))
             {
                 config.SetParamether("bonus_frequency_pinata_second", data["DefaultValues"]["bonus_frequency_pinata_second"].ToString());
             }
 
-            if (jsonString.Contains("bonus_frequency_pinata_third"))
+            if (data["DefaultValues"].Keys.Contains("bonus_frequency_pinata_third"))
             {
                 config.SetParamether("bonus_frequency_pinata_third", data["DefaultValues"]["bonus_frequency_pinata_third"].ToString());
             }
 
-            if (jsonString.Contains("weapons_delivery_weapons_count"))
+            if (data["DefaultValues"].Keys.Contains("weapons_delivery_weapons_count"))
             {
                 config.SetParamether("weapons_delivery_weapons_count", data["DefaultValues"]["weapons_delivery_weapons_count"].ToString());
             }
 
-            if (jsonString.Contains("instant_bonus_magnet"))
+            if (data["DefaultValues"].Keys.Contains("instant_bonus_magnet"))
             {
                 config.SetParamether("instant_bonus_magnet", data["DefaultValues"]["instant_bonus_magnet"].ToString());
             }
 
-            if (jsonString.Contains("instant_bonus_fast_spawn"))
+            if (data["DefaultValues"].Keys.Contains("instant_bonus_fast_spawn"))
             {
                 config.SetParamether("instant_bonus_fast_spawn", data["DefaultValues"]["instant_bonus_fast_spawn"].ToString());
             }
 
-            if (jsonString.Contains("instant_bonus_coins"))
+            if (data["DefaultValues"].Keys.Contains("instant_bonus_coins"))
             {
                 config.SetParamether("instant_bonus_coins", data["DefaultValues"]["instant_bonus_coins"].ToString());
             }
 
-            // "level_up" also appears inside "interstitials_level_up" and
-            // "interstitials_first_level_up", so this guard passes whenever either of those keys
-            // is in the text.
-            if (jsonString.Contains("level_up"))
+            if (data["DefaultValues"].Keys.Contains("x2timeboost_bonus"))
+            {
+                config.SetParamether("x2timeboost_bonus", data["DefaultValues"]["x2timeboost_bonus"].ToString());
+            }
+
+            if (data["DefaultValues"].Keys.Contains("level_up"))
             {
                 config.SetParamether("level_up", data["DefaultValues"]["level_up"].ToString());
             }
             
-            if (jsonString.Contains("ab_test_new_users"))
+            if (data["DefaultValues"].Keys.Contains("ab_test_new_users"))
             {
                 config.SetParamether("ab_test_new_users", data["DefaultValues"]["ab_test_new_users"].ToString());
             }
             
-            if (jsonString.Contains("BoosterBoxTimeMin"))
+            if (data["DefaultValues"].Keys.Contains("BoosterBoxTimeMin"))
             {
                 config.SetParamether("BoosterBoxTimeMin", data["DefaultValues"]["BoosterBoxTimeMin"].ToString());
             }
             
-            if (jsonString.Contains("BoosterBoxTimeMax"))
+            if (data["DefaultValues"].Keys.Contains("BoosterBoxTimeMax"))
             {
                 config.SetParamether("BoosterBoxTimeMax", data["DefaultValues"]["BoosterBoxTimeMax"].ToString());
             }
             
-            if (jsonString.Contains("not_enough_money_upgrade_for_rv"))
+            if (data["DefaultValues"].Keys.Contains("not_enough_money_upgrade_for_rv"))
             {
                 config.SetParamether("not_enough_money_upgrade_for_rv", data["DefaultValues"]["not_enough_money_upgrade_for_rv"].ToString());
             }
             
-            // If the guard for "not_enough_money_upgrade_for_rv" passed because only this longer
-            // key is present, the read above already ran against "DefaultValues".
-            if (jsonString.Contains("not_enough_money_upgrade_for_rv_frequency"))
+            if (data["DefaultValues"].Keys.Contains("not_enough_money_upgrade_for_rv_frequency"))
             {
                 config.SetParamether("not_enough_money_upgrade_for_rv_frequency", data["DefaultValues"]["not_enough_money_upgrade_for_rv_frequency"].ToString());
             }
             
-            if (jsonString.Contains("x2_boost_length"))
+            if (data["DefaultValues"].Keys.Contains("x2_boost_length"))
             {
                 config.SetParamether("x2_boost_length", data["DefaultValues"]["x2_boost_length"].ToString());
             }
             
-            if (jsonString.Contains("fast_forward_tickets_cost"))
+            if (data["DefaultValues"].Keys.Contains("fast_forward_tickets_cost"))
             {
                 config.SetParamether("fast_forward_tickets_cost", data["DefaultValues"]["fast_forward_tickets_cost"].ToString());
             }
             
-            if (jsonString.Contains("weapon_box_tickets_cost"))
+            if (data["DefaultValues"].Keys.Contains("weapon_box_tickets_cost"))
             {
                 config.SetParamether("weapon_box_tickets_cost", data["DefaultValues"]["weapon_box_tickets_cost"].ToString());
             }
             
-            if (jsonString.Contains("magnet_tickets_cost"))
+            if (data["DefaultValues"].Keys.Contains("magnet_tickets_cost"))
             {
                 config.SetParamether("magnet_tickets_cost", data["DefaultValues"]["magnet_tickets_cost"].ToString());
             }
             
-            if (jsonString.Contains("faster_weapon_drop_tickets_cost"))
+            if (data["DefaultValues"].Keys.Contains("faster_weapon_drop_tickets_cost"))
             {
                 config.SetParamether("faster_weapon_drop_tickets_cost", data["DefaultValues"]["faster_weapon_drop_tickets_cost"].ToString());
             }
             
-            if (jsonString.Contains("pinata_more_visible_rv_button"))
+            if (data["DefaultValues"].Keys.Contains("pinata_more_visible_rv_button"))
             {
                 config.SetParamether("pinata_more_visible_rv_button", data["DefaultValues"]["pinata_more_visible_rv_button"].ToString());
             }
             
-            if (jsonString.Contains("extend_bonus_for_rv"))
+            if (data["DefaultValues"].Keys.Contains("extend_bonus_for_rv"))
             {
                 config.SetParamether("extend_bonus_for_rv", data["DefaultValues"]["extend_bonus_for_rv"].ToString());
             }
             
-            if (jsonString.Contains("extend_bonus_frequency"))
+            if (data["DefaultValues"].Keys.Contains("extend_bonus_frequency"))
             {
                 config.SetParamether("extend_bonus_frequency", data["DefaultValues"]["extend_bonus_frequency"].ToString());
             }
             
-            if (jsonString.Contains("extend_bonus_seconds_left_to_display_offer"))
+            if (data["DefaultValues"].Keys.Contains("extend_bonus_seconds_left_to_display_offer"))
             {
                 config.SetParamether("extend_bonus_seconds_left_to_display_offer", data["DefaultValues"]["extend_bonus_seconds_left_to_display_offer"].ToString());
             }
@@ -295,7 +292,7 @@ namespace Configuration
 
                     //save values
                     var values = new Dictionary<string, string>();
-                    // Unlike the defaults block, these checks look at the real key set of this
+                    // As in the defaults block, these checks look at the real key set of this
                     // test's "values" object. Each key is checked once, so Add cannot hit a
                     // duplicate. Keys not listed here are dropped, and "ab_test_new_users" is not
                     // copied per test.

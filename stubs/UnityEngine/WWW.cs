@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.WWW: a real HTTP GET in the background; a coroutine that yields it
-// resumes when it is done. UNITY_WWW_HOST (host[:port]) points every request's host at another
-// machine, so a run can serve the game's remote files from this one.
+// resumes when it is done. UNITY_WWW_HOST ([scheme://]host[:port]) points every request's host (and,
+// when named, its scheme) at another machine, so a run can serve the game's remote files from this one.
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -18,7 +18,7 @@ namespace UnityEngine
             if (!string.IsNullOrEmpty(host))
             {
                 var uri = new Uri(url);
-                url = uri.Scheme + "://" + host + uri.PathAndQuery;
+                url = (host.Contains("://") ? host.TrimEnd('/') : uri.Scheme + "://" + host) + uri.PathAndQuery;
             }
             request = client.GetStringAsync(url);
         }
