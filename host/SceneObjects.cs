@@ -260,6 +260,9 @@ namespace Host
                     ConstraightCount = new List<int> { 4 },
                 });
             }
+            // Local notifications: one message a slot, its delay in hours (the last message is never sent).
+            Get<NotificationsManager>().messagesLst = new List<string> { "Your weapons made coins!", "New weapons are waiting", "Free tickets!", "Come back!" };
+            Get<NotificationsManager>().hoursLst = new List<int> { 8, 24, 48, 72 };
             // The counters' texts as the scene holds them before the first save is loaded.
             Get<UIManager>().TotalCoinsText.text = "0";
             Get<UIManager>().TotalGemsText.text = "0";
