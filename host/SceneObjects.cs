@@ -132,6 +132,7 @@ namespace Host
                 cell.SelectedGO.SetActive(false);
                 cell.FusionGO = Child(go, "Fusion");
                 cell.FusionGO.SetActive(false);
+                cell.FusionGO.AddComponent<Animator>();
                 GameObject badge = Child(go, "Number", typeof(Image));
                 cell.NumberImage = badge.GetComponent<Image>();
                 cell.NumberText = Child(badge, "NumberText", typeof(Text)).GetComponent<Text>();
@@ -260,6 +261,9 @@ namespace Host
                     ConstraightCount = new List<int> { 4 },
                 });
             }
+            // The discovery screen shows the new weapon on its animated image.
+            Get<MinionsManager>().MinionAnim.gameObject.AddComponent<Image>();
+            Get<MinionsManager>().NameAnim.gameObject.AddComponent<Text>();
             // Local notifications: one message a slot, its delay in hours (the last message is never sent).
             Get<NotificationsManager>().messagesLst = new List<string> { "Your weapons made coins!", "New weapons are waiting", "Free tickets!", "Come back!" };
             Get<NotificationsManager>().hoursLst = new List<int> { 8, 24, 48, 72 };
