@@ -95,14 +95,16 @@ namespace Host
                 boxes.Add(box.GetComponent<GameEvents.GameEvent>());
             }
             var spawner = Get<GameEvents.BoxesSpawner>();
-            Set(spawner, "boxPrefabs", boxes.Take(3).ToList());
-            Set(spawner, "weaponsBox", boxes[0]);
-            Set(spawner, "magnetBox", boxes[1]);
-            Set(spawner, "coinsBox", boxes[2]);
-            Set(spawner, "speedBoostBox", boxes.Count > 3 ? boxes[3] : boxes[0]);
-            Set(spawner, "freeWeaponBox", boxes[0]);
-            Set(Get<GameEvents.WeaponBox.WeaponBoxSpawner>(), "weaponBoxPrefab", boxes[0].gameObject);
-            Set(Get<GameEvents.TwoInOne.TwoInOneBoxSpawner>(), "weaponBoxPrefab", boxes[0].gameObject);
+            // boxes holds one box an EventType value, in the enum's order.
+            GameEvents.GameEvent Box(GameEvents.EventType kind) => boxes[(int)kind];
+            Set(spawner, "boxPrefabs", new List<GameEvents.GameEvent> { Box(GameEvents.EventType.WeaponBox), Box(GameEvents.EventType.MagnetBox), Box(GameEvents.EventType.CoinsBox) });
+            Set(spawner, "weaponsBox", Box(GameEvents.EventType.WeaponBox));
+            Set(spawner, "magnetBox", Box(GameEvents.EventType.MagnetBox));
+            Set(spawner, "coinsBox", Box(GameEvents.EventType.CoinsBox));
+            Set(spawner, "speedBoostBox", Box(GameEvents.EventType.SpeedBoostBox));
+            Set(spawner, "freeWeaponBox", Box(GameEvents.EventType.WeaponBox));
+            Set(Get<GameEvents.WeaponBox.WeaponBoxSpawner>(), "weaponBoxPrefab", Box(GameEvents.EventType.WeaponBox).gameObject);
+            Set(Get<GameEvents.TwoInOne.TwoInOneBoxSpawner>(), "weaponBoxPrefab", Box(GameEvents.EventType.TicketsBox).gameObject);
             Set(Get<StickyFinger.BoxSpawner>(), "BoxPrefab", Prefab("StickyFingerBox", typeof(StickyFinger.BoxButton), typeof(Button), typeof(Animator)));
             Set(Get<RateMeBoxSpawner>(), "rateMeBoxPrefab", Prefab("RateMeBox", typeof(Button), typeof(Animator)));
             Set(Get<SharingBoxSpawner>(), "sharingBoxPrefab", Prefab("SharingBox", typeof(Button)));

@@ -27,6 +27,7 @@ public class GoldenFinger : SingletonBehaviour<GoldenFinger>
 		var goldenFingerBox = GameObject.Find("StickyFingerBox(Clone)");
 		goldenFingerBox.transform.parent.GetComponent<Cell>().IsEmpty = true;
 		Destroy(goldenFingerBox);
+		Invoke("GiveGoldenFingerForFreeWithDelay", 0.5f);
 	}
 
 	void GiveGoldenFingerForFreeWithDelay()

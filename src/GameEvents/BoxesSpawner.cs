@@ -95,9 +95,7 @@ namespace GameEvents
                 boxPrefabs = new List<GameEvent>();
             }
 
-            // The loop moves forward while removing. When two matching entries sit next to each
-            // other, the second one shifts into index i and is skipped.
-            for (int i = 0; i < boxPrefabs.Count; i++)
+            for (int i = boxPrefabs.Count - 1; i >= 0; i--)
             {
                 if (boxPrefabs[i].EventType == ev)
                 {

@@ -132,7 +132,7 @@ namespace Tickets
             {
                 for (int j = 0; j < allUnitsOnField.Length; j++)
                 {
-                    if (allUnitsOnField[i].Index == allUnitsOnField[j].Index && allUnitsOnField[i] != allUnitsOnField[j] && !allUnitsOnField[i].IsDragging() && !allUnitsOnField[i].IsDragging())
+                    if (allUnitsOnField[i].Index == allUnitsOnField[j].Index && allUnitsOnField[i] != allUnitsOnField[j] && !allUnitsOnField[i].IsDragging() && !allUnitsOnField[j].IsDragging())
                     {
                         List<Minion> newMinionPair = new List<Minion>();
 
