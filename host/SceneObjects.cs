@@ -132,7 +132,7 @@ namespace Host
                 cell.CellIndex = i;
                 cell.SelectedGO = Child(go, "Selected");
                 cell.SelectedGO.SetActive(false);
-                cell.FusionGO = Child(go, "Fusion");
+                cell.FusionGO = Child(go, "Fusion", typeof(Animator));
                 cell.FusionGO.SetActive(false);
                 GameObject badge = Child(go, "Number", typeof(Image));
                 cell.NumberImage = badge.GetComponent<Image>();
