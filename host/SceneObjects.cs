@@ -134,7 +134,6 @@ namespace Host
                 cell.SelectedGO.SetActive(false);
                 cell.FusionGO = Child(go, "Fusion", typeof(Animator));
                 cell.FusionGO.SetActive(false);
-                cell.FusionGO.AddComponent<Animator>();
                 GameObject badge = Child(go, "Number", typeof(Image));
                 cell.NumberImage = badge.GetComponent<Image>();
                 cell.NumberText = Child(badge, "NumberText", typeof(Text)).GetComponent<Text>();
