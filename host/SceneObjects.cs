@@ -66,7 +66,7 @@ namespace Host
             Object("Music", typeof(AudioSource));
             Set(Get<Settings>(), "MusicAudioSource", GameObject.Find("Music").GetComponent<AudioSource>());
             Object("Save", typeof(Save));
-            foreach (string panel in new[] { "Game", "RateMeStars" })
+            foreach (string panel in new[] { "Game", "RateMeStars", "MopubTestPanel" })
             {
                 // Panels that are closed when the scene opens.
                 GameObject.Find(panel)?.SetActive(false);

@@ -12,6 +12,12 @@ namespace Tests
 {
     public static class Play
     {
+        static Play()
+        {
+            // Every scene load draws the same random numbers, so a test runs the same way each time.
+            Environment.SetEnvironmentVariable("UNITY_RANDOM_SEED", "1");
+        }
+
         public static string Data { get; private set; }
 
         public static void Start(string data = null)

@@ -69,6 +69,7 @@ namespace UnityEngine
             toDestroy.Clear();
             Exceptions.Clear();
             Time.Reset();
+            Random.Reset();
             Input.Reset();
             PlayerPrefs.Reload();
             DG.Tweening.DOTween.Clear();
@@ -150,6 +151,11 @@ namespace UnityEngine
                 if (mb.enabled && mb.gameObject.activeInHierarchy && !mb.destroyed)
                 {
                     Send(mb, "OnEnable");
+                }
+                // Unity sends every behaviour OnApplicationPause(false) as it initializes.
+                if (!mb.destroyed)
+                {
+                    Send(mb, "OnApplicationPause", false);
                 }
             }
         }

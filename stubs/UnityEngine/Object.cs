@@ -188,7 +188,7 @@ namespace UnityEngine
                 bool engineType = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || !(engineType || f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || !(engineType || f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
                     {
                         continue;
                     }

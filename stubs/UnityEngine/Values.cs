@@ -283,6 +283,11 @@ namespace UnityEngine
             return string.IsNullOrEmpty(seed) ? new System.Random() : new System.Random(int.Parse(seed));
         }
 
+        internal static void Reset()
+        {
+            random = Create();
+        }
+
         public static int Range(int min, int max)
         {
             return max <= min ? min : random.Next(min, max);
