@@ -119,7 +119,10 @@ public class Achievement
     }
 
     // One below the tier now shown, or the top tier once its points are reached.
-    private int ReachedTier() {return _currPoints >= Points[2] ? 2 : _currLevel - 1;}
+    private int ReachedTier()
+    {
+        return _currPoints >= Points[2] ? 2 : _currLevel - 1;
+    }
 
     public int GetCurrLevel() {return _currLevel;}
     public int GetCurrPoints() {return _currPoints;}
