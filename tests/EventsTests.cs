@@ -59,6 +59,7 @@ namespace Tests
             StartWith(("LastUnlockedMinion", 5), ("AllMinionsCount", 4), ("AllMinionsCellsIndexes1", 1), ("AllMinionsCellsIndexes2", 2), ("AllMinionsCellsIndexes3", 3));
             Play.Run("wait 4");
             Play.Get<Clicker>().enabled = false; // no crates: the cells are the boxes' alone
+            Play.Get<GameEvents.WeaponBox.WeaponBoxSpawner>().enabled = false; // nor its own weapon box, 60 s after start
             var spawner = Play.Get<GameEvents.BoxesSpawner>();
             Assert.InRange((float)Field(spawner, "timer"), 85f, 120f);
 
@@ -75,11 +76,11 @@ namespace Tests
             Play.Run("wait 3");
             Assert.True(Play.Get<GameManager>().TotalCoins >= coins + 120 * yields);
 
+            SetField(Play.Get<GameEvents.SpeedBoost.SpeedBoostManager>(), "speedBoostDuration", 6); // 120 s boost, shortened
             DropAndOpen(GameEvents.EventType.SpeedBoostBox);
             Assert.Equal(2f, Time.timeScale);
-            Play.Run("wait 61");
+            Play.Run("wait 4");
             Assert.Equal(1f, Time.timeScale);
-
 
             DropAndOpen(GameEvents.EventType.WeaponBox);
             Play.Run("wait 12");
