@@ -135,6 +135,7 @@ namespace Host
                 cell.FusionGO = Child(go, "Fusion", typeof(Animator));
                 cell.FusionGO.SetActive(false);
                 GameObject badge = Child(go, "Number", typeof(Image));
+                badge.SetActive(false); // shown by DisplayNumber when a weapon lands (Cell.FixEmptyCell reads it)
                 cell.NumberImage = badge.GetComponent<Image>();
                 cell.NumberText = Child(badge, "NumberText", typeof(Text)).GetComponent<Text>();
                 Set(Child(badge, "DraggingHelper", typeof(Engine.MinionDraggingHelper)).GetComponent<Engine.MinionDraggingHelper>(), "cell", cell);

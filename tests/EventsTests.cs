@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -85,6 +86,45 @@ namespace Tests
             DropAndOpen(GameEvents.EventType.WeaponBox);
             Play.Run("wait 12");
             Assert.Equal(18, (int)Field(Play.Get<GameEvents.WeaponBox.WeaponBoxManager>(), "spawnedWeaponCounter"));
+            Play.NoExceptions();
+        }
+
+        static Cell Cell(int i) => Play.Get<Map>().Cells[i];
+
+        [Fact]
+        public void AnUntouchedBoxDrainsAndGoesAndTheFirstWeaponBoxAtTierThreeOpensFreeOrForTwoTickets()
+        {
+            StartWith(("LastUnlockedMinion", 2));
+            Play.Get<Clicker>().enabled = false;
+            var minions = Play.Get<MinionsManager>();
+            minions.SpawnMinionExecute(Cell(0), Cell(0).transform, 2, 0f, true);
+            minions.SpawnMinionExecute(Cell(1), Cell(1).transform, 2, 0f, true);
+            Play.Run("wait 0.6", "drag Cell0 Cell1", "wait 1.6", "tap DiscoveredCloseButton", "wait 5");
+            GameEvents.GameEvent box = Assert.Single(Boxes());
+            Assert.Equal(GameEvents.EventType.WeaponBox, box.EventType);
+            Image bar = (Image)Field(box.GetComponent<GameEvents.DestroyBoxSlider>(), "progressbar");
+            Assert.InRange(bar.fillAmount, 0.4f, 0.6f);
+            Play.Run("wait 6");
+            Assert.Empty(Boxes());
+            Assert.True(box.transform.parent == null || box == null);
+            Assert.Single(Play.Weapons());
+
+            var spawner = Play.Get<GameEvents.BoxesSpawner>();
+            spawner.RemoveBox(GameEvents.EventType.MagnetBox);
+            spawner.RemoveBox(GameEvents.EventType.CoinsBox);
+            SetField(spawner, "timer", 0f);
+            Play.Run("wait 1");
+            box = Assert.Single(Boxes());
+            Play.Run("tap " + box.name + " OnClick_Unbox", "wait 1");
+            Assert.True(((GameObject)Field(Play.Get<GameEvents.GameEvents>(), "freePart")).activeInHierarchy);
+            var tickets = Play.Get<Tickets.Tickets>();
+            tickets.DecreaseTicketsCount(tickets.GetTicketsCount() - 1); // one ticket: the discovery's
+            Play.Run("tap GameEvents OnClick_GetForTickets");
+            Assert.Equal(1, tickets.GetTicketsCount());
+            tickets.AddTickets(1);
+            Play.Run("tap GameEvents OnClick_GetForTickets", "wait 1", "tap VideoWatchedEffect OnClick_Close", "wait 9");
+            Assert.Equal(0, tickets.GetTicketsCount());
+            Assert.Equal(16, Play.Weapons().Length);
             Play.NoExceptions();
         }
     }
