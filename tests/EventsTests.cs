@@ -127,5 +127,31 @@ namespace Tests
             Assert.Equal(16, Play.Weapons().Length);
             Play.NoExceptions();
         }
+
+        [Fact]
+        public void TheTwoInOneBoxComesPastTierFiveWithNoTicketsAndTheWeaponBoxWhenNoPairIsLeft()
+        {
+            StartWith(("LastUnlockedMinion", 6), ("AllMinionsCount", 2), ("AllMinionsCellsIndexes0", 0), ("AllMinionsCellsIndexes1", 1));
+            Play.Get<Clicker>().enabled = false;
+            Play.Run("wait 3");
+            var twoInOne = Play.Get<GameEvents.TwoInOne.TwoInOneBoxSpawner>();
+            var weaponSpawner = Play.Get<GameEvents.WeaponBox.WeaponBoxSpawner>();
+            Assert.InRange((float)Field(twoInOne, "timer"), 80f, 90f);
+            Assert.InRange((float)Field(weaponSpawner, "timer"), 50f, 60f);
+            var tickets = Play.Get<Tickets.Tickets>();
+            tickets.AddTickets(1);
+            SetField(twoInOne, "timer", 0f);
+            SetField(weaponSpawner, "timer", 0f);
+            Play.Run("wait 1");
+            Assert.Empty(Boxes()); // a ticket held, and a pair of tier 1 on the board
+            tickets.DecreaseTicketsCount(1);
+            Play.Run("drag Cell0 Cell1", "wait 2");
+            GameEvents.GameEvent[] boxes = Boxes();
+            Assert.Equal(new[] { GameEvents.EventType.TicketsBox, GameEvents.EventType.WeaponBox }, boxes.Select(b => b.EventType).OrderBy(t => t));
+            Play.Run("tap " + boxes.First(b => b.EventType == GameEvents.EventType.TicketsBox).name + " OnClick_Unbox", "wait 2");
+            Assert.Equal(2, tickets.GetTicketsCount());
+            Assert.InRange((float)Field(twoInOne, "timer"), 85f, 90f);
+            Play.NoExceptions();
+        }
     }
 }
