@@ -282,9 +282,12 @@ namespace Host
             Set(Get<GameEvents.WeaponBox.WeaponBoxManager>(), "weaponsToSpawn", 18);
             Set(Get<GameEvents.TwoInOne.TwoInOneBoxSpawner>(), "featureEnable", true);
             Set(Get<GameEvents.GameEvents>(), "DestroyBoxTimer", 10f);
+            // The screens the piñata and the finger helper wait to see closed (UIManager.AllPanelsClosed).
+            Set(Get<UIManager>(), "allPanels", EngineLoop.AllObjects().Where(go => new[] { "ShopPanel", "DailyRewardPanel", "WeaponsCollectionPanel", "TicketsPanel", "PrestigePanel", "LevelUpPanel" }.Contains(go.name)).ToList());
             ((Text)GetField(Get<Features.WhatsNew.WhatsNew>(), "versionText")).text = "1.10";
             Get<GiftBox>().FeatureActivated = true;
             Get<WatchToGetMinionFromShop>().MinionImage.gameObject.AddComponent<Animator>();
+            ((Animator)GetField(Get<Pinata.Pinata>(), "imageAnimator")).gameObject.AddComponent<Image>(); // the piñata's tap image
             Child(Get<WelcomeBack>().Panel, "PanelAnimator", typeof(Animator));
             Object("DeactivateGOWithDelay", typeof(DeactivateGOWithDelay));
             foreach (string device in new[] { "Phone", "Tablet", "iPhone", "iPad" })

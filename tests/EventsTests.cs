@@ -153,5 +153,81 @@ namespace Tests
             Assert.InRange((float)Field(twoInOne, "timer"), 85f, 90f);
             Play.NoExceptions();
         }
+
+        [Fact]
+        public void AGemStormFallsAfterItsCountdownAndATappedGemPaysOne()
+        {
+            StartWith();
+            var rain = Play.Get<GemsRain.GemsRain>();
+            Assert.Equal(180f, (float)Field(rain, "timer")); // MoreStorms' first interval
+            Assert.Contains("X-COINS STORM IN 02:5", Play.Run("show"));
+            SetField(rain, "currTimer", 179.5f);
+            Play.Run("wait 4.5");
+            GemsRain.FallingGem[] gems = Object.FindObjectsOfType<GemsRain.FallingGem>();
+            Assert.Equal(15, gems.Length);
+            double before = Play.Get<GameManager>().TotalGems;
+            Play.Run("tap " + gems[3].name + " OnClick_Collect", "wait 0.1");
+            Assert.Equal(before + 1, Play.Get<GameManager>().TotalGems);
+            Assert.Equal(14, Object.FindObjectsOfType<GemsRain.FallingGem>().Length);
+            Play.Run("wait 6.5");
+            Assert.Empty(Object.FindObjectsOfType<GemsRain.FallingGem>());
+            Assert.InRange((float)Field(rain, "currTimer"), 0f, 8f); // counting again
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void APinataOpensWhenNoPanelIsOpenBurstsInSevenTapsAndDoublesTheSpeedThenAllIsBack()
+        {
+            StartWith();
+            var pinata = Play.Get<Pinata.Pinata>();
+            var timer = Play.Get<Pinata.Timer>();
+            var music = GameObject.Find("Music").GetComponent<AudioSource>();
+            var gm = Play.Get<GameManager>();
+            Assert.Contains("Piñata time 02:5", Play.Run("show"));
+            Play.Run("tap DailyReward OnClick_OpenPanel");
+            Assert.Contains("DailyRewardPanel: [open]", Play.Run("show"));
+            SetField(timer, "currTimer", 180f);
+            Play.Run("wait 1");
+            Assert.False((bool)Field(pinata, "canTap"));
+            ((GameObject)Field(Play.Get<DailyReward.OpenDailyReward>(), "dailyRewardPanel")).SetActive(false); // its close button's animation
+            Play.Run("wait 0.5");
+            Play.NoExceptions();
+            Assert.True((bool)Field(pinata, "canTap"));
+            for (int n = 0; n < 7; n++)
+            {
+                Play.Run("tap Pinata OnTap_Pinata", "wait 0.2");
+            }
+            Play.Run("wait 2.5");
+            double gems = gm.TotalGems;
+            Play.Run("tap Pinata OnClick_TapToContinue", "wait 1");
+            Assert.Equal(2f, Time.timeScale);
+            Assert.Equal(1.5f, music.pitch);
+            Assert.Equal(gems + 10, gm.TotalGems);
+            Assert.StartsWith("Piñata x2: 18", ((Text)Field(pinata, "timerText")).text);
+            pinata.CancelInvoke("EndTimeSpeed"); // 40 s at double speed: 20 s, cut short
+            pinata.Invoke("EndTimeSpeed", 1f);
+            Play.Run("wait 1");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(1f, music.pitch);
+            Assert.Equal(240f, (float)Field(timer, "timer")); // the second interval
+            Assert.InRange((float)Field(timer, "currTimer"), 0f, 1f);
+
+            SetField(timer, "currTimer", 240f);
+            Play.Run("wait 0.5");
+            for (int n = 0; n < 7; n++)
+            {
+                Play.Run("tap Pinata OnTap_Pinata");
+            }
+            Play.Run("wait 2.5", "tap Pinata OnClick_WatchVideoToDoublePinata", "wait 1");
+            Assert.Equal(2f, Time.timeScale);
+            Assert.Equal(gems + 30, gm.TotalGems);
+            Assert.StartsWith("Piñata x2: 39", ((Text)Field(pinata, "timerText")).text);
+            pinata.CancelInvoke("EndTimeSpeed");
+            pinata.Invoke("EndTimeSpeed", 1f);
+            Play.Run("wait 1");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(1f, music.pitch);
+            Play.NoExceptions();
+        }
     }
 }
