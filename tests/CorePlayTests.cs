@@ -53,6 +53,7 @@ namespace Tests
             PlayToFirstMerge();
             Play.Run("wait 1.6", "tap DiscoveredCloseButton", "wait 1");
             Play.Restart();
+            Play.Get<StickyFinger.BoxSpawner>().enabled = false; // its box would take a cell 30 s after start
             Play.Run("wait 7", "tap AnimationPanel/NextButton", "wait 9");
             Assert.Equal(2, Play.Weapons().Length);
             Assert.Equal(0, Play.Weapons().Single(m => m.GetCell().CellIndex != 2).Index);

@@ -229,5 +229,35 @@ namespace Tests
             Assert.Equal(1f, music.pitch);
             Play.NoExceptions();
         }
+
+        [Fact]
+        public void TheStickyFingerBoxGivesTheGoldenFingerForFreeWhichClicksForFiveMinutesAcrossARestart()
+        {
+            StartWith();
+            Play.Run("wait 30");
+            GameObject box = GameObject.Find("StickyFingerBox(Clone)");
+            Assert.False(box.transform.parent.GetComponent<Cell>().IsEmpty);
+            Play.Run("tap StickyFingerBox(Clone)", "wait 1");
+            var finger = Play.Get<GoldenFinger>();
+            Assert.True(finger.StartPanel.activeSelf);
+            Assert.Null(GameObject.Find("StickyFingerBox(Clone)"));
+            Play.Run("tap GoldenFinger OnClick_TryForFree", "wait 1");
+            Assert.True(finger.IsForFreeActivated());
+            Assert.True(finger.GoldenFingerOnClicker.activeSelf);
+            Assert.Equal("4:58", finger.TimerText.text);
+
+            Play.Restart();
+            Play.Run("wait 0.1");
+            finger = Play.Get<GoldenFinger>();
+            Assert.True(finger.IsForFreeActivated());
+            Assert.True(finger.GoldenFingerOnClicker.activeSelf);
+            Assert.StartsWith("4:5", finger.TimerText.text);
+            SetField(finger, "_timer", 1f);
+            Play.Run("wait 1.5");
+            Assert.False(finger.IsForFreeActivated());
+            Assert.True(finger.EndPanel.activeSelf);
+            Assert.False(finger.GoldenFingerOnClicker.activeSelf);
+            Play.NoExceptions();
+        }
     }
 }

@@ -11,6 +11,11 @@ namespace StickyFinger
 		private bool _spawnBoxIfFreeCellAvailable;
 		private Cell _cell;
 
+		void Start()
+		{
+			Invoke("AllowToSpawn", 30f);
+		}
+
 		[ContextMenu("AllowToSpawn")]
 		public void AllowToSpawn()
 		{
