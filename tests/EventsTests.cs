@@ -259,5 +259,33 @@ namespace Tests
             Assert.False(finger.GoldenFingerOnClicker.activeSelf);
             Play.NoExceptions();
         }
+
+        [Fact]
+        public void FasterDropsCostATicketHalveTheDropIntervalForFiveMinutesAndSurviveARestart()
+        {
+            StartWith();
+            var tickets = Play.Get<Tickets.Tickets>();
+            var faster = Play.Get<Tickets.FasterWeaponDrop>();
+            float interval = (float)Field(Play.Get<Clicker>(), "_destinationSeconds");
+            faster.OnClick_Activate(); // its buy button; Tickets holds four OnClick_Activate
+            Assert.False(faster.IsActivated()); // no ticket
+            tickets.AddTickets(1);
+            faster.OnClick_Activate();
+            Play.Run("wait 1");
+            Assert.True(faster.IsActivated());
+            Assert.Equal(0, tickets.GetTicketsCount());
+            Assert.Equal(interval / 2, (float)Field(Play.Get<Clicker>(), "_destinationSeconds"), 3);
+            Assert.InRange((float)Field(faster, "timer"), 298f, 299.5f);
+
+            Play.Restart();
+            faster = Play.Get<Tickets.FasterWeaponDrop>();
+            Assert.True(faster.IsActivated());
+            Assert.InRange((float)Field(faster, "timer"), 297f, 299f);
+            SetField(faster, "timer", 0.5f);
+            Play.Run("wait 1");
+            Assert.False(faster.IsActivated());
+            Assert.Equal(interval, (float)Field(Play.Get<Clicker>(), "_destinationSeconds"), 3);
+            Play.NoExceptions();
+        }
     }
 }
