@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -59,6 +60,7 @@ namespace Tests
             StartWith(("LastUnlockedMinion", 5), ("AllMinionsCount", 4), ("AllMinionsCellsIndexes1", 1), ("AllMinionsCellsIndexes2", 2), ("AllMinionsCellsIndexes3", 3));
             Play.Run("wait 4");
             Play.Get<Clicker>().enabled = false; // no crates: the cells are the boxes' alone
+            Play.Get<GameEvents.WeaponBox.WeaponBoxSpawner>().enabled = false; // nor its own weapon box, 60 s after start
             var spawner = Play.Get<GameEvents.BoxesSpawner>();
             Assert.InRange((float)Field(spawner, "timer"), 85f, 120f);
 
@@ -75,15 +77,214 @@ namespace Tests
             Play.Run("wait 3");
             Assert.True(Play.Get<GameManager>().TotalCoins >= coins + 120 * yields);
 
+            SetField(Play.Get<GameEvents.SpeedBoost.SpeedBoostManager>(), "speedBoostDuration", 6); // 120 s boost, shortened
             DropAndOpen(GameEvents.EventType.SpeedBoostBox);
             Assert.Equal(2f, Time.timeScale);
-            Play.Run("wait 61");
+            Play.Run("wait 4");
             Assert.Equal(1f, Time.timeScale);
-
 
             DropAndOpen(GameEvents.EventType.WeaponBox);
             Play.Run("wait 12");
             Assert.Equal(18, (int)Field(Play.Get<GameEvents.WeaponBox.WeaponBoxManager>(), "spawnedWeaponCounter"));
+            Play.NoExceptions();
+        }
+
+        static Cell Cell(int i) => Play.Get<Map>().Cells[i];
+
+        [Fact]
+        public void AnUntouchedBoxDrainsAndGoesAndTheFirstWeaponBoxAtTierThreeOpensFreeOrForTwoTickets()
+        {
+            StartWith(("LastUnlockedMinion", 2));
+            Play.Get<Clicker>().enabled = false;
+            var minions = Play.Get<MinionsManager>();
+            minions.SpawnMinionExecute(Cell(0), Cell(0).transform, 2, 0f, true);
+            minions.SpawnMinionExecute(Cell(1), Cell(1).transform, 2, 0f, true);
+            Play.Run("wait 0.6", "drag Cell0 Cell1", "wait 1.6", "tap DiscoveredCloseButton", "wait 5");
+            GameEvents.GameEvent box = Assert.Single(Boxes());
+            Assert.Equal(GameEvents.EventType.WeaponBox, box.EventType);
+            Image bar = (Image)Field(box.GetComponent<GameEvents.DestroyBoxSlider>(), "progressbar");
+            Assert.InRange(bar.fillAmount, 0.4f, 0.6f);
+            Play.Run("wait 6");
+            Assert.Empty(Boxes());
+            Assert.True(box.transform.parent == null || box == null);
+            Assert.Single(Play.Weapons());
+
+            var spawner = Play.Get<GameEvents.BoxesSpawner>();
+            spawner.RemoveBox(GameEvents.EventType.MagnetBox);
+            spawner.RemoveBox(GameEvents.EventType.CoinsBox);
+            SetField(spawner, "timer", 0f);
+            Play.Run("wait 1");
+            box = Assert.Single(Boxes());
+            Play.Run("tap " + box.name + " OnClick_Unbox", "wait 1");
+            Assert.True(((GameObject)Field(Play.Get<GameEvents.GameEvents>(), "freePart")).activeInHierarchy);
+            var tickets = Play.Get<Tickets.Tickets>();
+            tickets.DecreaseTicketsCount(tickets.GetTicketsCount() - 1); // one ticket: the discovery's
+            Play.Run("tap GameEvents OnClick_GetForTickets");
+            Assert.Equal(1, tickets.GetTicketsCount());
+            tickets.AddTickets(1);
+            Play.Run("tap GameEvents OnClick_GetForTickets", "wait 1", "tap VideoWatchedEffect OnClick_Close", "wait 9");
+            Assert.Equal(0, tickets.GetTicketsCount());
+            Assert.Equal(16, Play.Weapons().Length);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void TheTwoInOneBoxComesPastTierFiveWithNoTicketsAndTheWeaponBoxWhenNoPairIsLeft()
+        {
+            StartWith(("LastUnlockedMinion", 6), ("AllMinionsCount", 2), ("AllMinionsCellsIndexes0", 0), ("AllMinionsCellsIndexes1", 1));
+            Play.Get<Clicker>().enabled = false;
+            Play.Run("wait 3");
+            var twoInOne = Play.Get<GameEvents.TwoInOne.TwoInOneBoxSpawner>();
+            var weaponSpawner = Play.Get<GameEvents.WeaponBox.WeaponBoxSpawner>();
+            Assert.InRange((float)Field(twoInOne, "timer"), 80f, 90f);
+            Assert.InRange((float)Field(weaponSpawner, "timer"), 50f, 60f);
+            var tickets = Play.Get<Tickets.Tickets>();
+            tickets.AddTickets(1);
+            SetField(twoInOne, "timer", 0f);
+            SetField(weaponSpawner, "timer", 0f);
+            Play.Run("wait 1");
+            Assert.Empty(Boxes()); // a ticket held, and a pair of tier 1 on the board
+            tickets.DecreaseTicketsCount(1);
+            Play.Run("drag Cell0 Cell1", "wait 2");
+            GameEvents.GameEvent[] boxes = Boxes();
+            Assert.Equal(new[] { GameEvents.EventType.TicketsBox, GameEvents.EventType.WeaponBox }, boxes.Select(b => b.EventType).OrderBy(t => t));
+            Play.Run("tap " + boxes.First(b => b.EventType == GameEvents.EventType.TicketsBox).name + " OnClick_Unbox", "wait 2");
+            Assert.Equal(2, tickets.GetTicketsCount());
+            Assert.InRange((float)Field(twoInOne, "timer"), 85f, 90f);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void AGemStormFallsAfterItsCountdownAndATappedGemPaysOne()
+        {
+            StartWith();
+            var rain = Play.Get<GemsRain.GemsRain>();
+            Assert.Equal(180f, (float)Field(rain, "timer")); // MoreStorms' first interval
+            Assert.Contains("X-COINS STORM IN 02:5", Play.Run("show"));
+            SetField(rain, "currTimer", 179.5f);
+            Play.Run("wait 4.5");
+            GemsRain.FallingGem[] gems = Object.FindObjectsOfType<GemsRain.FallingGem>();
+            Assert.Equal(15, gems.Length);
+            double before = Play.Get<GameManager>().TotalGems;
+            Play.Run("tap " + gems[3].name + " OnClick_Collect", "wait 0.1");
+            Assert.Equal(before + 1, Play.Get<GameManager>().TotalGems);
+            Assert.Equal(14, Object.FindObjectsOfType<GemsRain.FallingGem>().Length);
+            Play.Run("wait 6.5");
+            Assert.Empty(Object.FindObjectsOfType<GemsRain.FallingGem>());
+            Assert.InRange((float)Field(rain, "currTimer"), 0f, 8f); // counting again
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void APinataOpensWhenNoPanelIsOpenBurstsInSevenTapsAndDoublesTheSpeedThenAllIsBack()
+        {
+            StartWith();
+            var pinata = Play.Get<Pinata.Pinata>();
+            var timer = Play.Get<Pinata.Timer>();
+            var music = GameObject.Find("Music").GetComponent<AudioSource>();
+            var gm = Play.Get<GameManager>();
+            Assert.Contains("Piñata time 02:5", Play.Run("show"));
+            Play.Run("tap DailyReward OnClick_OpenPanel");
+            Assert.Contains("DailyRewardPanel: [open]", Play.Run("show"));
+            SetField(timer, "currTimer", 180f);
+            Play.Run("wait 1");
+            Assert.False((bool)Field(pinata, "canTap"));
+            ((GameObject)Field(Play.Get<DailyReward.OpenDailyReward>(), "dailyRewardPanel")).SetActive(false); // its close button's animation
+            Play.Run("wait 0.5");
+            Play.NoExceptions();
+            Assert.True((bool)Field(pinata, "canTap"));
+            for (int n = 0; n < 7; n++)
+            {
+                Play.Run("tap Pinata OnTap_Pinata", "wait 0.2");
+            }
+            Play.Run("wait 2.5");
+            double gems = gm.TotalGems;
+            Play.Run("tap Pinata OnClick_TapToContinue", "wait 1");
+            Assert.Equal(2f, Time.timeScale);
+            Assert.Equal(1.5f, music.pitch);
+            Assert.Equal(gems + 10, gm.TotalGems);
+            Assert.StartsWith("Piñata x2: 18", ((Text)Field(pinata, "timerText")).text);
+            pinata.CancelInvoke("EndTimeSpeed"); // 40 s at double speed: 20 s, cut short
+            pinata.Invoke("EndTimeSpeed", 1f);
+            Play.Run("wait 1");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(1f, music.pitch);
+            Assert.Equal(240f, (float)Field(timer, "timer")); // the second interval
+            Assert.InRange((float)Field(timer, "currTimer"), 0f, 1f);
+
+            SetField(timer, "currTimer", 240f);
+            Play.Run("wait 0.5");
+            for (int n = 0; n < 7; n++)
+            {
+                Play.Run("tap Pinata OnTap_Pinata");
+            }
+            Play.Run("wait 2.5", "tap Pinata OnClick_WatchVideoToDoublePinata", "wait 1");
+            Assert.Equal(2f, Time.timeScale);
+            Assert.Equal(gems + 30, gm.TotalGems);
+            Assert.StartsWith("Piñata x2: 39", ((Text)Field(pinata, "timerText")).text);
+            pinata.CancelInvoke("EndTimeSpeed");
+            pinata.Invoke("EndTimeSpeed", 1f);
+            Play.Run("wait 1");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(1f, music.pitch);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void TheStickyFingerBoxGivesTheGoldenFingerForFreeWhichClicksForFiveMinutesAcrossARestart()
+        {
+            StartWith();
+            Play.Run("wait 30");
+            GameObject box = GameObject.Find("StickyFingerBox(Clone)");
+            Assert.False(box.transform.parent.GetComponent<Cell>().IsEmpty);
+            Play.Run("tap StickyFingerBox(Clone)", "wait 1");
+            var finger = Play.Get<GoldenFinger>();
+            Assert.True(finger.StartPanel.activeSelf);
+            Assert.Null(GameObject.Find("StickyFingerBox(Clone)"));
+            Play.Run("tap GoldenFinger OnClick_TryForFree", "wait 1");
+            Assert.True(finger.IsForFreeActivated());
+            Assert.True(finger.GoldenFingerOnClicker.activeSelf);
+            Assert.Equal("4:58", finger.TimerText.text);
+
+            Play.Restart();
+            Play.Run("wait 0.1");
+            finger = Play.Get<GoldenFinger>();
+            Assert.True(finger.IsForFreeActivated());
+            Assert.True(finger.GoldenFingerOnClicker.activeSelf);
+            Assert.StartsWith("4:5", finger.TimerText.text);
+            SetField(finger, "_timer", 1f);
+            Play.Run("wait 1.5");
+            Assert.False(finger.IsForFreeActivated());
+            Assert.True(finger.EndPanel.activeSelf);
+            Assert.False(finger.GoldenFingerOnClicker.activeSelf);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void FasterDropsCostATicketHalveTheDropIntervalForFiveMinutesAndSurviveARestart()
+        {
+            StartWith();
+            var tickets = Play.Get<Tickets.Tickets>();
+            var faster = Play.Get<Tickets.FasterWeaponDrop>();
+            float interval = (float)Field(Play.Get<Clicker>(), "_destinationSeconds");
+            faster.OnClick_Activate(); // its buy button; Tickets holds four OnClick_Activate
+            Assert.False(faster.IsActivated()); // no ticket
+            tickets.AddTickets(1);
+            faster.OnClick_Activate();
+            Play.Run("wait 1");
+            Assert.True(faster.IsActivated());
+            Assert.Equal(0, tickets.GetTicketsCount());
+            Assert.Equal(interval / 2, (float)Field(Play.Get<Clicker>(), "_destinationSeconds"), 3);
+            Assert.InRange((float)Field(faster, "timer"), 298f, 299.5f);
+
+            Play.Restart();
+            faster = Play.Get<Tickets.FasterWeaponDrop>();
+            Assert.True(faster.IsActivated());
+            Assert.InRange((float)Field(faster, "timer"), 297f, 299f);
+            SetField(faster, "timer", 0.5f);
+            Play.Run("wait 1");
+            Assert.False(faster.IsActivated());
+            Assert.Equal(interval, (float)Field(Play.Get<Clicker>(), "_destinationSeconds"), 3);
             Play.NoExceptions();
         }
     }
