@@ -258,6 +258,12 @@ namespace Host
                 });
             }
 
+            // The config's debug panel: one text that Config, ConfigHandler and ABTestsManager append to.
+            Text debug = Child(Get<Configuration.Config>().gameObject, "DebugText", typeof(Text)).GetComponent<Text>();
+            Set(Get<Configuration.Config>(), "debugText", debug);
+            Set(Get<Configuration.ConfigHandler>(), "debugText", debug);
+            Set(Get<Configuration.ABTestsManager>(), "debugText", debug);
+
             // Tanks: 20, the first x10 for 1000 gun parts as the fixed texts say.
             Set(Get<Prestige.StarsPrestige>(), "tankPrestigesList", Enumerable.Range(0, 20).Select(i => new Prestige.TankPrestige { GunsPartCost = 1000 * (i + 1), Xfactor = 10 * (i + 1) }).ToList());
         }

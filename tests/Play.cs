@@ -18,7 +18,22 @@ namespace Tests
         {
             Data = data ?? Directory.CreateTempSubdirectory("game").FullName;
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Data);
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_WWW_HOST")))
+            {
+                // Offline unless a test names its server: a closed loopback port fails at once, with no DNS lookup.
+                Environment.SetEnvironmentVariable("UNITY_WWW_HOST", ClosedPort());
+            }
             Scene.Load();
+        }
+
+        /// <summary>http://127.0.0.1:PORT where nothing listens.</summary>
+        public static string ClosedPort()
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return "http://127.0.0.1:" + port;
         }
 
         /// <summary>Starts on a new data folder that holds a save with these PlayerPrefs ints.</summary>
