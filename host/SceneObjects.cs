@@ -106,8 +106,9 @@ namespace Host
             Set(Get<GameEvents.WeaponBox.WeaponBoxSpawner>(), "weaponBoxPrefab", Box(GameEvents.EventType.WeaponBox).gameObject);
             Set(Get<GameEvents.TwoInOne.TwoInOneBoxSpawner>(), "weaponBoxPrefab", Box(GameEvents.EventType.TicketsBox).gameObject);
             Set(Get<StickyFinger.BoxSpawner>(), "BoxPrefab", Prefab("StickyFingerBox", typeof(StickyFinger.BoxButton), typeof(Button), typeof(Animator)));
-            Set(Get<RateMeBoxSpawner>(), "rateMeBoxPrefab", Prefab("RateMeBox", typeof(Button), typeof(Animator)));
-            Set(Get<SharingBoxSpawner>(), "sharingBoxPrefab", Prefab("SharingBox", typeof(Button)));
+            // The rate-me and share boxes leave their cell when tapped.
+            Set(Get<RateMeBoxSpawner>(), "rateMeBoxPrefab", Prefab("RateMeBox", typeof(Button), typeof(Animator), typeof(RemoveBoxAndMakeCellEmptyOnClick)));
+            Set(Get<SharingBoxSpawner>(), "sharingBoxPrefab", Prefab("SharingBox", typeof(Button), typeof(RemoveBoxAndMakeCellEmptyOnClick)));
             Set(Get<GemsRain.GemsRain>(), "gemPrefab", Prefab("FallingGem", typeof(GemsRain.FallingGem), typeof(Button)));
             Set(Get<Features.ScreenTap.ScreenTap>(), "tapObj", Prefab("ScreenTapObject", typeof(Features.ScreenTap.ScreenTapObject), typeof(Animator)).GetComponent<Features.ScreenTap.ScreenTapObject>());
             Set(Get<MysteryBox>(), "mysteryBoxCratePrefab", Prefab("MysteryBoxCrate", typeof(MysteryBoxCrate)));
@@ -289,6 +290,9 @@ namespace Host
             Set(Get<GameEvents.GameEvents>(), "DestroyBoxTimer", 10f);
             ((Text)GetField(Get<Features.WhatsNew.WhatsNew>(), "versionText")).text = "1.10";
             Get<GiftBox>().FeatureActivated = true;
+            Get<Share>().MessageToShare = "Merge weapons with me! ";
+            Set(Get<Share>(), "linkToPlayMarket", "https://play.google.com/store/apps/details?id=" + Application.identifier);
+            Set(Get<Share>(), "linkToAppStore", "https://apps.apple.com/app/idYOUR_APP_ID");
             Get<WatchToGetMinionFromShop>().MinionImage.gameObject.AddComponent<Animator>();
             Child(Get<WelcomeBack>().Panel, "PanelAnimator", typeof(Animator));
             Object("DeactivateGOWithDelay", typeof(DeactivateGOWithDelay));

@@ -11,6 +11,9 @@ public class MoPubAndroid : MoPubBase
 
     public static void InitializeSdk(SdkConfiguration sdkConfiguration)
     {
+        // A new session (a start) has nothing loaded until it requests it.
+        loadedInterstitials.Clear();
+        loadedRewardedVideos.Clear();
         MoPubManager.PostSdkInitialized(sdkConfiguration.AdUnitId);
     }
 
