@@ -33,6 +33,18 @@ namespace Tests
             WaitForConfig();
         }
 
+        static Cell Cell(int i) => Play.Get<Map>().Cells[i];
+
+        /// <summary>Merges two weapons of tier-1 into tier on a finished tutorial and closes the discovery screen.</summary>
+        static void Discover(int tier)
+        {
+            Play.StartWith(("TutorialStep", (int)TutorialStep.Finished), ("LastUnlockedMinion", tier - 1));
+            var minions = Play.Get<MinionsManager>();
+            minions.SpawnMinionExecute(Cell(0), Cell(0).transform, tier - 1, 0f, true);
+            minions.SpawnMinionExecute(Cell(1), Cell(1).transform, tier - 1, 0f, true);
+            Play.Run("wait 0.6", "drag Cell0 Cell1", "wait 1.6", "tap DiscoveredCloseButton");
+        }
+
         /// <summary>The download is real: frames run until the config is applied (or its parse failed).</summary>
         static void WaitForConfig(bool parseFails = false)
         {
@@ -124,6 +136,154 @@ namespace Tests
 
             Play.Run("tap Settings OnClick_Music", "tap Settings OnClick_Sound");
             Assert.Equal(new[] { 0.6f, 1f }, new[] { settings.MusicAudioSource.volume, settings.SoundAudioSource.volume });
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void OfflineTheDefaultsApplyAndAMalformedDownloadKeepsTheCacheAndCohort()
+        {
+            Play.Start();
+            WaitForConfig();
+            var spawner = Play.Get<BoxesSpawner>();
+            Assert.Equal(new[] { 100f, 120f }, new[] { spawner.SpawnBoxMinSec, spawner.SpawnBoxMaxSec });
+            Assert.Equal(5, Play.Get<Tickets.FastForwardTime>().TicketsCost);
+            Assert.True(AdsManager.Instance.BannerEnabledInConfig);
+            Assert.False(PlayerPrefs.HasKey("ABTEST"));
+            Assert.False(File.Exists(Path.Combine(Play.Data, "save.txt")));
+            Play.NoExceptions();
+
+            using (var server = new ConfigServer.ConfigServer())
+            {
+                Environment.SetEnvironmentVariable("UNITY_WWW_HOST", server.Url);
+                Play.Restart();
+                WaitForConfig();
+            }
+            string cohort = PlayerPrefs.GetString("ABTEST");
+            using (var server = new ConfigServer.ConfigServer(ConfigServer.ConfigServer.Malformed))
+            {
+                Environment.SetEnvironmentVariable("UNITY_WWW_HOST", server.Url);
+                Play.Restart();
+                WaitForConfig(parseFails: true);
+            }
+            Assert.IsType<LitJson.JsonException>(Assert.Single(EngineLoop.Exceptions));
+            Assert.Equal(ConfigServer.ConfigServer.SampleConfig, File.ReadAllText(Path.Combine(Play.Data, "save.txt")));
+            Assert.Equal(cohort, PlayerPrefs.GetString("ABTEST"));
+        }
+
+        [Fact]
+        public void AMissingKeyKeepsItsDefaultAnUnknownOneIsIgnoredAndACommaWeightParses()
+        {
+            const string body = "{\"DefaultValues\": {\"BoosterBoxTimeMin\": 10, \"no_such_key\": 1}, \"ABTests\": [{\"id\": \"eu\", \"CohortWeight\": \"100,0\", \"values\": {\"fast_forward_tickets_cost\": 7}}]}";
+            using (var server = new ConfigServer.ConfigServer(body))
+            {
+                StartWith(server.Url);
+            }
+            var spawner = Play.Get<BoxesSpawner>();
+            Assert.Equal(new[] { 10f, 120f }, new[] { spawner.SpawnBoxMinSec, spawner.SpawnBoxMaxSec });
+            Assert.False(Play.Get<Config>().config.Paramethers.ContainsKey("no_such_key"));
+            Assert.Equal(100f, Play.Get<Config>().config.aBTests.Single().CohortWeight);
+            Assert.Equal("eu", PlayerPrefs.GetString("ABTEST"));
+            Assert.Equal(7, Play.Get<Tickets.FastForwardTime>().TicketsCost);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void TheVideoIsRequestedOnceTheSdkStartsAndTheBadgeShowsWhileNoneIsReady()
+        {
+            Assert.Contains("OnSdkInitializedEvent", Play.Log(() => Play.Start(null)));
+            Assert.True(AdsManager.Instance.IsVideoAvailable());
+            Play.Run("wait 5");
+            AdsManager.Instance.ShowRewardedVideo(VideoType.Ticket);
+            Assert.False(AdsManager.Instance.IsVideoAvailable());
+            var badge = Play.Field<GameObject>(Play.Get<Features.VideoNotAvailableBadge>(), "badge");
+            Play.Run("tap " + Play.Get<Features.VideoNotAvailableBadge>().transform.parent.name + "/VideoNotAvailableBadge OnClick_AnyVideoButton", "wait 0.5");
+            Assert.True(badge.activeInHierarchy);
+            // The next video is requested a second after the show; once it is ready the badge goes.
+            Play.Run("wait 1");
+            Assert.True(AdsManager.Instance.IsVideoAvailable());
+            Assert.False(badge.activeInHierarchy);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void AnInterstitialShowsOnAPanelCloseOnlyOnceItsPacingRanOut()
+        {
+            Play.Start();
+            Play.Run("wait 5");
+            Assert.DoesNotContain("showing interstitial", Play.Log("tap InterstitialsManager OnClick_ClosePanel", "wait 1"));
+            Play.Run("tap InterstitialsManager Test_DecreaseTimer", "wait 5");
+            Assert.DoesNotContain("showing interstitial", Play.Log("tap InterstitialsManager OnClick_ClosePanel", "wait 1"));
+            Play.Run("wait 5");
+            Assert.Contains("showing interstitial", Play.Log("tap InterstitialsManager OnClick_ClosePanel", "wait 4"));
+            // A new one is loaded, but the pacing starts over.
+            Assert.True(Play.Get<InterstitialsManager>().IsInterstitialLoaded());
+            Assert.DoesNotContain("showing interstitial", Play.Log("tap InterstitialsManager OnClick_ClosePanel", "wait 1"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void TheBannerFollowsTheConfigsBannerEnabled()
+        {
+            using (var server = new ConfigServer.ConfigServer())
+            {
+                Environment.SetEnvironmentVariable("UNITY_WWW_HOST", server.Url);
+                string log = Play.Log(() =>
+                {
+                    Play.StartWith(("TutorialStep", (int)TutorialStep.Finished));
+                    WaitForConfig();
+                });
+                Assert.Contains(" created", log);
+                Assert.True(log.IndexOf(" created") < log.LastIndexOf(" hidden"));
+            }
+            Assert.DoesNotContain(" shown", Play.Log("tap SharingBoxSpawner OnClick_Close", "wait 16"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void TheRateBoxDropsAtADiscoveryTierOpensThePanelAndAfterNeverOrRateNeverComesBack()
+        {
+            Discover(5);
+            Play.Run("wait 29");
+            Assert.Null(GameObject.Find("RateMeBox(Clone)"));
+            Play.Run("wait 2");
+            Cell cell = GameObject.Find("RateMeBox(Clone)").transform.parent.GetComponent<Cell>();
+            Assert.False(cell.IsEmpty);
+            Play.Run("tap RateMeBox(Clone)", "wait 1");
+            Assert.Contains("RateMeBoxSpawner/Panel: [open]", Play.Run("show"));
+            Assert.True(cell.IsEmpty);
+            Assert.Null(GameObject.Find("RateMeBox(Clone)"));
+
+            Play.Run("tap RateMeBoxSpawner OnClick_Never", "tap RateMeBoxSpawner AllowToSpawn", "wait 1");
+            Assert.Null(GameObject.Find("RateMeBox(Clone)"));
+            Assert.Contains("Application.OpenURL: market://details?id=" + Application.identifier, Play.Log("tap RateMeBoxSpawner OnClick_Rate"));
+            Play.Restart();
+            Play.Run("tap RateMeBoxSpawner AllowToSpawn", "wait 1");
+            Assert.Null(GameObject.Find("RateMeBox(Clone)"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void TheShareBoxAtTierSevenSharesTheScreenshotAndTheRewardPanelPays()
+        {
+            Discover(7);
+            Play.Run("wait 9");
+            Play.Run("tap SharingBox(Clone)", "wait 1.5");
+            string shown = Play.Run("show");
+            double reward = Play.Get<GameManager>().CoinsSec * 180;
+            Assert.Contains("SharingBoxSpawner/SharePanel: [open]", shown);
+            Assert.Contains("GET  <color=#ffa500ff>" + Utilities.NiceCurrencyFormat(reward) + " COINS", shown);
+            string screenshot = Path.Combine(Play.Data, "screenshot.png");
+            Assert.True(File.Exists(screenshot));
+            Assert.NotNull(Play.Field<UnityEngine.UI.Image>(Play.Get<Share>(), "screenshotImg").sprite);
+
+            string log = Play.Log("tap SharingBoxSpawner OnClick_Share");
+            Assert.Contains("NativeShare: share files [" + screenshot + "]", log);
+            Assert.Contains("text \"" + Play.Get<Share>().MessageToShare + "https://play.google.com", log);
+            Play.Run("wait 5.5");
+            Assert.Contains("SharingBoxSpawner/RewardText: " + Utilities.NiceCurrencyFormat(reward), Play.Run("show"));
+            double coins = Play.Get<GameManager>().TotalCoins;
+            Play.Run("tap SharingBoxSpawner OnClick_GetReward", "wait 3");
+            Assert.True(Play.Get<GameManager>().TotalCoins >= coins + reward);
             Play.NoExceptions();
         }
 
