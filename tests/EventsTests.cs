@@ -45,6 +45,8 @@ namespace Tests
                 spawner.RemoveBox(other);
             }
             spawner.AddBox(kind);
+            // A retry the spawner left pending (no kind qualified during a speed boost) would drop a second box.
+            spawner.CancelInvoke("SpawnBox");
             SetField(spawner, "timer", 0f);
             Play.Run("wait 1");
             GameEvents.GameEvent box = Assert.Single(Boxes(), b => b.EventType == kind);
