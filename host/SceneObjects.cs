@@ -106,8 +106,9 @@ namespace Host
             Set(Get<GameEvents.WeaponBox.WeaponBoxSpawner>(), "weaponBoxPrefab", Box(GameEvents.EventType.WeaponBox).gameObject);
             Set(Get<GameEvents.TwoInOne.TwoInOneBoxSpawner>(), "weaponBoxPrefab", Box(GameEvents.EventType.TicketsBox).gameObject);
             Set(Get<StickyFinger.BoxSpawner>(), "BoxPrefab", Prefab("StickyFingerBox", typeof(StickyFinger.BoxButton), typeof(Button), typeof(Animator)));
-            Set(Get<RateMeBoxSpawner>(), "rateMeBoxPrefab", Prefab("RateMeBox", typeof(Button), typeof(Animator)));
-            Set(Get<SharingBoxSpawner>(), "sharingBoxPrefab", Prefab("SharingBox", typeof(Button)));
+            // The rate-me and share boxes leave their cell when tapped.
+            Set(Get<RateMeBoxSpawner>(), "rateMeBoxPrefab", Prefab("RateMeBox", typeof(Button), typeof(Animator), typeof(RemoveBoxAndMakeCellEmptyOnClick)));
+            Set(Get<SharingBoxSpawner>(), "sharingBoxPrefab", Prefab("SharingBox", typeof(Button), typeof(RemoveBoxAndMakeCellEmptyOnClick)));
             Set(Get<GemsRain.GemsRain>(), "gemPrefab", Prefab("FallingGem", typeof(GemsRain.FallingGem), typeof(Button)));
             Set(Get<Features.ScreenTap.ScreenTap>(), "tapObj", Prefab("ScreenTapObject", typeof(Features.ScreenTap.ScreenTapObject), typeof(Animator)).GetComponent<Features.ScreenTap.ScreenTapObject>());
             Set(Get<MysteryBox>(), "mysteryBoxCratePrefab", Prefab("MysteryBoxCrate", typeof(MysteryBoxCrate)));
@@ -259,6 +260,12 @@ namespace Host
                 });
             }
 
+            // The config's debug panel: one text that Config, ConfigHandler and ABTestsManager append to.
+            Text debug = Child(Get<Configuration.Config>().gameObject, "DebugText", typeof(Text)).GetComponent<Text>();
+            Set(Get<Configuration.Config>(), "debugText", debug);
+            Set(Get<Configuration.ConfigHandler>(), "debugText", debug);
+            Set(Get<Configuration.ABTestsManager>(), "debugText", debug);
+
             // Tanks: 20, the first x10 for 1000 gun parts as the fixed texts say.
             Set(Get<Prestige.StarsPrestige>(), "tankPrestigesList", Enumerable.Range(0, 20).Select(i => new Prestige.TankPrestige { GunsPartCost = 1000 * (i + 1), Xfactor = 10 * (i + 1) }).ToList());
         }
@@ -286,6 +293,9 @@ namespace Host
             Set(Get<UIManager>(), "allPanels", EngineLoop.AllObjects().Where(go => new[] { "ShopPanel", "DailyRewardPanel", "WeaponsCollectionPanel", "TicketsPanel", "PrestigePanel", "LevelUpPanel" }.Contains(go.name)).ToList());
             ((Text)GetField(Get<Features.WhatsNew.WhatsNew>(), "versionText")).text = "1.10";
             Get<GiftBox>().FeatureActivated = true;
+            Get<Share>().MessageToShare = "Merge weapons with me! ";
+            Set(Get<Share>(), "linkToPlayMarket", "https://play.google.com/store/apps/details?id=" + Application.identifier);
+            Set(Get<Share>(), "linkToAppStore", "https://apps.apple.com/app/idYOUR_APP_ID");
             Get<WatchToGetMinionFromShop>().MinionImage.gameObject.AddComponent<Animator>();
             ((Animator)GetField(Get<Pinata.Pinata>(), "imageAnimator")).gameObject.AddComponent<Image>(); // the piñata's tap image
             Child(Get<WelcomeBack>().Panel, "PanelAnimator", typeof(Animator));
