@@ -34,7 +34,7 @@ namespace Tests
         {
             Play.Start();
             var tickets = Play.Get<Tickets.Tickets>();
-            Play.Run("tap Tickets OnClick_Watch", "wait 1", "tap Tickets OnClick_Nice", "wait 2");
+            Play.Run("wait 3", "tap Tickets OnClick_Watch", "wait 1", "tap Tickets OnClick_Nice", "wait 2");
             Assert.Equal(1, tickets.GetTicketsCount());
             Assert.Equal("1", tickets.GetTicketsCountTopText().text);
 

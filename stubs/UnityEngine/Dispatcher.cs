@@ -14,6 +14,11 @@ namespace UnityEngine
             queue.Enqueue(action);
         }
 
+        internal static void Clear()
+        {
+            queue.Clear();
+        }
+
         internal static void Run()
         {
             int n = queue.Count;

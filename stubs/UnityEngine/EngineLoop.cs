@@ -70,6 +70,7 @@ namespace UnityEngine
             Exceptions.Clear();
             Time.Reset();
             Random.Reset();
+            Dispatcher.Clear();
             Input.Reset();
             PlayerPrefs.Reload();
             DG.Tweening.DOTween.Clear();
