@@ -16,10 +16,7 @@ public class Crate : MonoBehaviour
 
     private void SpawnMinion()
     {
-        // Спавн оружия уровня boxTierBet если upgradesManager.upgrades[1] активен
-        MinionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.
-            Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
-
+        // The tier was set when the crate dropped (CratesManager.SpawnCrate).
         // The extra tier is rolled (capped) by MinionsManager.SpawnMinion.
         // Спавн оружия в ячейку, в которой лежит крата
         SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(transform.parent.GetComponent<Cell>(),

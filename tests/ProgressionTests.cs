@@ -75,6 +75,11 @@ namespace Tests
             int crates = UnityEngine.Object.FindObjectsOfType<Crate>().Length;
             Play.Run("tap DailyReward OnClick_Claim", "wait 1");
             Assert.Equal(crates + 1, UnityEngine.Object.FindObjectsOfType<Crate>().Length);
+            Crate crate = UnityEngine.Object.FindObjectOfType<Crate>();
+            Cell cell = crate.transform.parent.GetComponent<Cell>();
+            crate.OnClick_Unbox();
+            Play.Run("wait 1");
+            Assert.Equal(9, cell.Item.GetComponent<Minion>().Index);
             Assert.Equal(1, PlayerPrefs.GetInt("DailyRewardCurrentDay"));
             var timer = Play.Get<DailyReward.Timer>();
             Assert.InRange((timer.GetTimeToEnd() - DateTime.Now).TotalHours, 23.9, 24);
@@ -299,6 +304,11 @@ namespace Tests
             Play.Run("tap ShopItem4 OnClick_Watch", "wait 1");
             Assert.Equal(crates + 1, UnityEngine.Object.FindObjectsOfType<Crate>().Length);
             Assert.True(Play.Get<WatchToGetMinionFromShop>().SuccessPanel.activeSelf);
+            Crate crate = UnityEngine.Object.FindObjectOfType<Crate>();
+            Cell cell = crate.transform.parent.GetComponent<Cell>();
+            crate.OnClick_Unbox();
+            Play.Run("wait 1");
+            Assert.Equal(4, cell.Item.GetComponent<Minion>().Index);
             Play.NoExceptions();
         }
     }
