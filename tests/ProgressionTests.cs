@@ -125,6 +125,13 @@ namespace Tests
             Play.Run("wait 1");
             Assert.Equal(1, unpacker.GetCurrPoints());
 
+            // A drag merge counts for the merger.
+            Cell free = Play.Get<Map>().Cells.First(c => c.IsEmpty);
+            Play.Get<MinionsManager>().SpawnMinionExecute(free, free.transform, 3, 0f, true);
+            Play.Run("wait 1", $"drag Cell{free.CellIndex} Cell1", "wait 1");
+            Assert.Equal(4, Play.Get<Map>().Cells[1].Item.GetComponent<Minion>().Index);
+            Assert.Equal(1, merger.GetCurrPoints());
+
             // Top tier: the third reward is paid, not the second again.
             merger.SetCurrLevel(2);
             merger.SetCurrPoints(merger.Points[2] - 1);
