@@ -16,7 +16,13 @@ public class Crate : MonoBehaviour
 
     private void SpawnMinion()
     {
-        // The tier was set when the crate dropped (CratesManager.SpawnCrate).
+        // Спавн оружия уровня boxTierBet если upgradesManager.upgrades[1] активен
+        if (!fromShop)
+        {
+            MinionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.
+                Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
+        }
+
         // The extra tier is rolled (capped) by MinionsManager.SpawnMinion.
         // Спавн оружия в ячейку, в которой лежит крата
         SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(transform.parent.GetComponent<Cell>(),

@@ -80,12 +80,10 @@ public class CratesManager : SingletonBehaviour<CratesManager>
             
             crate.transform.localScale = new Vector3(MapSettings.Instance.GetCrateScale(SingletonBehaviour<LevelSystem>.Instance.CurrentLevel), MapSettings.Instance.GetCrateScale(SingletonBehaviour<LevelSystem>.Instance.CurrentLevel), 1f);
 
-            // A crate from the shop or the daily reward keeps the tier it was given.
-            if (!boughtFromShop)
-            {
-                minionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[1].CurrentLevel;
-            }
+            // A crate from the shop or the daily reward opens as the tier it was given.
             crate.GetComponent<Crate>().MinionIndex = minionIndex;
+            crate.GetComponent<Crate>().fromShop = boughtFromShop;
+            minionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[1].CurrentLevel;
 
             crate.GetComponent<RectTransform>().DOAnchorPosY(0, 0.5f);
 
