@@ -80,7 +80,7 @@ namespace Host
             Set(Get<CratesManager>(), "CratePrefab", Prefab("CratePrefab", typeof(Crate)));
             Set(Get<CratesManager>(), "ShadowPrefab", Prefab("ShadowPrefab"));
             Set(Get<CratesManager>(), "FusionPrefab", Prefab("FusionPrefab", typeof(Fusion), typeof(FusionAnimation)));
-            Set(Get<GiftBox>(), "GiftPrefab", Prefab("GiftPrefab"));
+            Set(Get<GiftBox>(), "GiftPrefab", Prefab("GiftPrefab", typeof(Crate)));
             GameObject gem = Prefab("GemPrefab", typeof(CoinsProduce));
             foreach (Type type in new[] { typeof(Upgrades.For_Coins.MoreGems), typeof(Upgrades.For_Gems.MoreGems) })
             {

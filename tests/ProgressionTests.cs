@@ -249,6 +249,25 @@ namespace Tests
         }
 
         [Fact]
+        public void GiftBoxStartsOnReachingLevelSixCountsDownAndItsGiftIsACrate()
+        {
+            StartAt(9, ("CurrLevel", "int", "5"), ("CurrLevelPoints", "string", "1E+30"));
+            var gift = Play.Get<GiftBox>();
+            Assert.False(Play.Field<bool>(gift, "_activated"));
+            Play.Run("tap LevelsManager OnClick_TapToLevelUp", "tap LevelsManager OnClick_Collect");
+            Assert.True(Play.Field<bool>(gift, "_activated"));
+
+            int crates = UnityEngine.Object.FindObjectsOfType<Crate>().Length;
+            Play.Run("wait 89", "tap GiftBox OnClick_GetGift");
+            Assert.Equal(crates, UnityEngine.Object.FindObjectsOfType<Crate>().Length);
+            Play.Run("wait 2", "tap GiftBox OnClick_GetGift");
+            Assert.Equal(crates + 1, UnityEngine.Object.FindObjectsOfType<Crate>().Length);
+            Assert.True(gift.ButtonTimerGO.activeSelf);
+            Assert.Equal(1, PlayerPrefs.GetInt("GiftLevel"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void WhatsNewShowsOnceAfterTheVersionChanges()
         {
             StartAt(9, ("WhatsNewLastVersion", "string", "1.09"));

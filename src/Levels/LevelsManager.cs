@@ -272,6 +272,7 @@ namespace Levels
             levelText.text = levelText.text = "LEVEL " + (currentLevel + 1).ToString(); ;
 
             FacebookAnalyticsManager.TrackEvent("player_level_up", currentLevel);
+            GiftBox.Instance.StartIfAvailable();
         }
 
         private void OnVideoEffectClose()
