@@ -184,6 +184,36 @@ namespace Tests
         }
 
         [Fact]
+        public void DetailsViewShowsNameAndProductionAndStepsBetweenUnlockedWeapons()
+        {
+            StartAt(9, ("TotalGold", "int", "50"));
+            var details = Play.Get<MinionsCollection.DetailsView>();
+            string Label(string name) => Play.Field<UnityEngine.UI.Text>(details, name).text;
+            bool Shown(string name) => Play.Field<GameObject>(details, name).activeSelf;
+            Play.Run("tap ItemsCollection OnClick_CollectionPanel", "tap normalItem3 OnClick_DetailsView");
+            Assert.True(Play.Field<GameObject>(details, "panel").activeSelf);
+            Assert.Equal("4", Label("numberText"));
+            Assert.Equal(Play.Get<MinionsManager>().Names[3].Split('.')[1], Label("weaponNameText"));
+            double yield = Engine.GameMath.GetCoinsAmountMinionProduce(3);
+            Assert.Equal(Utilities.NiceCurrencyFormat(yield, 2), Label("baseProductionText"));
+            Assert.Equal(Utilities.NiceCurrencyFormat(yield * 1.5, 2), Label("currentProductionText"));
+
+            Play.Run("tap ItemsCollection OnClick_NextMinion");
+            Assert.Equal("5", Label("numberText"));
+            Play.Run("tap ItemsCollection OnClick_PreviousMinion", "tap ItemsCollection OnClick_PreviousMinion");
+            Assert.Equal("3", Label("numberText"));
+
+            // Next stops at the last unlocked weapon, previous at the first.
+            Play.Run("tap normalItem9 OnClick_DetailsView");
+            Assert.False(Shown("buttonNext"));
+            Assert.True(Shown("buttonPrevious"));
+            Play.Run("tap normalItem0 OnClick_DetailsView");
+            Assert.True(Shown("buttonNext"));
+            Assert.False(Shown("buttonPrevious"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void GoldPrestigeResetsTheRunForGunPartsThatRaiseYieldsAndThePremiumOneCostsFiftyTickets()
         {
             StartAt(9);
