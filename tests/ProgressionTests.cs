@@ -344,6 +344,33 @@ namespace Tests
         }
 
         [Fact]
+        public void ATicketPackGrantsNothingUnpaidAndItsTicketsAfterNiceWhenPaid()
+        {
+            StartAt(9);
+            var tickets = Play.Get<Tickets.Tickets>();
+            var panel = Play.Field<GameObject>(Play.Get<Tickets.ClaimTicketsEffect>(), "watchedPanelResult");
+            Play.Run("tap Tickets15", "wait 1");
+            Assert.False(panel.activeSelf);
+            try
+            {
+                IAPButton.TestPaid = true;
+                Play.Run("tap Tickets15", "wait 5");
+            }
+            finally
+            {
+                IAPButton.TestPaid = false;
+            }
+            Assert.True(panel.activeSelf);
+            Assert.Equal(0, tickets.GetTicketsCount());
+            Play.Run("tap Tickets OnClick_Nice", "wait 0.5");
+            Assert.False(panel.activeSelf);
+            Play.Run("wait 1.1");
+            Assert.Equal(15, tickets.GetTicketsCount());
+            Assert.Equal("15", tickets.GetTicketsCountTopText().text);
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void ShopTabsSwitchTheWatchOfferDropsACrate()
         {
             StartAt(9, ("CurrLevel", "int", "6"), ("CurrLevelPoints", "string", "0"));
