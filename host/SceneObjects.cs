@@ -282,6 +282,9 @@ namespace Host
             Set(Get<GameEvents.TwoInOne.TwoInOneBoxSpawner>(), "featureEnable", true);
             Set(Get<GameEvents.GameEvents>(), "DestroyBoxTimer", 10f);
             ((Text)GetField(Get<Features.WhatsNew.WhatsNew>(), "versionText")).text = "1.10";
+            // What's new buttons are hidden until Init shows them.
+            Inactive((GameObject)GetField(Get<Features.WhatsNew.WhatsNew>(), "buttonOnScene"));
+            Inactive((GameObject)GetField(Get<Features.WhatsNew.WhatsNew>(), "buttonInSettings"));
             Get<GiftBox>().FeatureActivated = true;
             Get<WatchToGetMinionFromShop>().MinionImage.gameObject.AddComponent<Animator>();
             Child(Get<WelcomeBack>().Panel, "PanelAnimator", typeof(Animator));

@@ -305,6 +305,18 @@ namespace Tests
             Assert.True(button.activeSelf);
             Play.Run("tap WhatsNew OnClick_OpenPanel");
             Assert.False(button.activeSelf);
+
+            Restart();
+            var whatsNew = Play.Get<Features.WhatsNew.WhatsNew>();
+            Assert.False(whatsNew.GetButtonOnScene().activeSelf);
+            Assert.True(Play.Field<GameObject>(whatsNew, "buttonInSettings").activeSelf);
+
+            // A new player only has the version recorded.
+            FreshProcess();
+            Play.Start();
+            Play.Run("wait 3");
+            Assert.False(Play.Get<Features.WhatsNew.WhatsNew>().GetButtonOnScene().activeSelf);
+            Assert.Equal("1.10", PlayerPrefs.GetString("WhatsNewLastVersion"));
             Play.NoExceptions();
         }
 
