@@ -285,6 +285,7 @@ namespace Host
             // What's new buttons are hidden until Init shows them.
             Inactive((GameObject)GetField(Get<Features.WhatsNew.WhatsNew>(), "buttonOnScene"));
             Inactive((GameObject)GetField(Get<Features.WhatsNew.WhatsNew>(), "buttonInSettings"));
+            Inactive(Get<Purchase.SpecialOffer>().ButtonOnScene);
             Get<GiftBox>().FeatureActivated = true;
             Get<WatchToGetMinionFromShop>().MinionImage.gameObject.AddComponent<Animator>();
             Child(Get<WelcomeBack>().Panel, "PanelAnimator", typeof(Animator));

@@ -321,6 +321,22 @@ namespace Tests
         }
 
         [Fact]
+        public void TheOfferButtonShowsFromTierFiveOnDiscoveryAndAfterARestart()
+        {
+            StartAt(4);
+            Assert.False(Play.Get<Purchase.SpecialOffer>().ButtonOnScene.activeSelf);
+            Cell free = Play.Get<Map>().Cells.First(c => c.IsEmpty);
+            Play.Get<MinionsManager>().SpawnMinionExecute(free, free.transform, 4, 0f, true);
+            Play.Run("wait 1", $"drag Cell{free.CellIndex} Cell0", "wait 8");
+            Assert.Equal(5, Play.Get<MinionsManager>().LastUnlockedMinion);
+            Assert.True(Play.Get<Purchase.SpecialOffer>().ButtonOnScene.activeSelf);
+
+            Restart();
+            Assert.True(Play.Get<Purchase.SpecialOffer>().ButtonOnScene.activeSelf);
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void OffersShowTheirContentsAndGrantOnlyWhenBillingAnswersPaid()
         {
             StartAt(5);

@@ -76,11 +76,11 @@ namespace Purchase
 
         /// <summary>
         /// Runs 1.5 s after Start. The offer button appears once the last unlocked minion index is
-        /// at least 6, or the player holds any gun parts or has any tank.
+        /// at least 5 (as on its discovery), or the player holds any gun parts or has any tank.
         /// </summary>
         private void Init()
         {
-            if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion >= 6 || SingletonBehaviour<GameManager>.Instance.TotalGold>0
+            if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion >= 5 || SingletonBehaviour<GameManager>.Instance.TotalGold>0
                   || SingletonBehaviour<GameManager>.Instance.TotalStars > 0)
             {
                 ButtonOnScene.SetActive(true);
