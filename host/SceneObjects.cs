@@ -80,7 +80,7 @@ namespace Host
             Set(Get<CratesManager>(), "CratePrefab", Prefab("CratePrefab", typeof(Crate)));
             Set(Get<CratesManager>(), "ShadowPrefab", Prefab("ShadowPrefab"));
             Set(Get<CratesManager>(), "FusionPrefab", Prefab("FusionPrefab", typeof(Fusion), typeof(FusionAnimation)));
-            Set(Get<GiftBox>(), "GiftPrefab", Prefab("GiftPrefab"));
+            Set(Get<GiftBox>(), "GiftPrefab", Prefab("GiftPrefab", typeof(Crate)));
             GameObject gem = Prefab("GemPrefab", typeof(CoinsProduce));
             foreach (Type type in new[] { typeof(Upgrades.For_Coins.MoreGems), typeof(Upgrades.For_Gems.MoreGems) })
             {
@@ -292,6 +292,10 @@ namespace Host
             // The screens the piñata and the finger helper wait to see closed (UIManager.AllPanelsClosed).
             Set(Get<UIManager>(), "allPanels", EngineLoop.AllObjects().Where(go => new[] { "ShopPanel", "DailyRewardPanel", "WeaponsCollectionPanel", "TicketsPanel", "PrestigePanel", "LevelUpPanel" }.Contains(go.name)).ToList());
             ((Text)GetField(Get<Features.WhatsNew.WhatsNew>(), "versionText")).text = "1.10";
+            // What's new buttons are hidden until Init shows them.
+            Inactive((GameObject)GetField(Get<Features.WhatsNew.WhatsNew>(), "buttonOnScene"));
+            Inactive((GameObject)GetField(Get<Features.WhatsNew.WhatsNew>(), "buttonInSettings"));
+            Inactive(Get<Purchase.SpecialOffer>().ButtonOnScene);
             Get<GiftBox>().FeatureActivated = true;
             Get<Share>().MessageToShare = "Merge weapons with me! ";
             Set(Get<Share>(), "linkToPlayMarket", "https://play.google.com/store/apps/details?id=" + Application.identifier);

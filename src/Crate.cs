@@ -17,8 +17,11 @@ public class Crate : MonoBehaviour
     private void SpawnMinion()
     {
         // Спавн оружия уровня boxTierBet если upgradesManager.upgrades[1] активен
-        MinionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.
-            Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
+        if (!fromShop)
+        {
+            MinionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.
+                Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
+        }
 
         // The extra tier is rolled (capped) by MinionsManager.SpawnMinion.
         // Спавн оружия в ячейку, в которой лежит крата

@@ -75,6 +75,11 @@ namespace Tests
             int crates = UnityEngine.Object.FindObjectsOfType<Crate>().Length;
             Play.Run("tap DailyReward OnClick_Claim", "wait 1");
             Assert.Equal(crates + 1, UnityEngine.Object.FindObjectsOfType<Crate>().Length);
+            Crate crate = UnityEngine.Object.FindObjectOfType<Crate>();
+            Cell cell = crate.transform.parent.GetComponent<Cell>();
+            crate.OnClick_Unbox();
+            Play.Run("wait 1");
+            Assert.Equal(9, cell.Item.GetComponent<Minion>().Index);
             Assert.Equal(1, PlayerPrefs.GetInt("DailyRewardCurrentDay"));
             var timer = Play.Get<DailyReward.Timer>();
             Assert.InRange((timer.GetTimeToEnd() - DateTime.Now).TotalHours, 23.9, 24);
@@ -119,6 +124,13 @@ namespace Tests
             crate.OnClick_Unbox();
             Play.Run("wait 1");
             Assert.Equal(1, unpacker.GetCurrPoints());
+
+            // A drag merge counts for the merger.
+            Cell free = Play.Get<Map>().Cells.First(c => c.IsEmpty);
+            Play.Get<MinionsManager>().SpawnMinionExecute(free, free.transform, 3, 0f, true);
+            Play.Run("wait 1", $"drag Cell{free.CellIndex} Cell1", "wait 1");
+            Assert.Equal(4, Play.Get<Map>().Cells[1].Item.GetComponent<Minion>().Index);
+            Assert.Equal(1, merger.GetCurrPoints());
 
             // Top tier: the third reward is paid, not the second again.
             merger.SetCurrLevel(2);
@@ -168,6 +180,36 @@ namespace Tests
             Assert.Equal(1, items.GetRarityLevel(9));
             Assert.Equal(left, items.GetWEpx());
             Assert.Equal(yield * 1.2f, Engine.GameMath.GetCoinsAmountMinionProduce(9), 3);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void DetailsViewShowsNameAndProductionAndStepsBetweenUnlockedWeapons()
+        {
+            StartAt(9, ("TotalGold", "int", "50"));
+            var details = Play.Get<MinionsCollection.DetailsView>();
+            string Label(string name) => Play.Field<UnityEngine.UI.Text>(details, name).text;
+            bool Shown(string name) => Play.Field<GameObject>(details, name).activeSelf;
+            Play.Run("tap ItemsCollection OnClick_CollectionPanel", "tap normalItem3 OnClick_DetailsView");
+            Assert.True(Play.Field<GameObject>(details, "panel").activeSelf);
+            Assert.Equal("4", Label("numberText"));
+            Assert.Equal(Play.Get<MinionsManager>().Names[3].Split('.')[1], Label("weaponNameText"));
+            double yield = Engine.GameMath.GetCoinsAmountMinionProduce(3);
+            Assert.Equal(Utilities.NiceCurrencyFormat(yield, 2), Label("baseProductionText"));
+            Assert.Equal(Utilities.NiceCurrencyFormat(yield * 1.5, 2), Label("currentProductionText"));
+
+            Play.Run("tap ItemsCollection OnClick_NextMinion");
+            Assert.Equal("5", Label("numberText"));
+            Play.Run("tap ItemsCollection OnClick_PreviousMinion", "tap ItemsCollection OnClick_PreviousMinion");
+            Assert.Equal("3", Label("numberText"));
+
+            // Next stops at the last unlocked weapon, previous at the first.
+            Play.Run("tap normalItem9 OnClick_DetailsView");
+            Assert.False(Shown("buttonNext"));
+            Assert.True(Shown("buttonPrevious"));
+            Play.Run("tap normalItem0 OnClick_DetailsView");
+            Assert.True(Shown("buttonNext"));
+            Assert.False(Shown("buttonPrevious"));
             Play.NoExceptions();
         }
 
@@ -237,6 +279,25 @@ namespace Tests
         }
 
         [Fact]
+        public void GiftBoxStartsOnReachingLevelSixCountsDownAndItsGiftIsACrate()
+        {
+            StartAt(9, ("CurrLevel", "int", "5"), ("CurrLevelPoints", "string", "1E+30"));
+            var gift = Play.Get<GiftBox>();
+            Assert.False(Play.Field<bool>(gift, "_activated"));
+            Play.Run("tap LevelsManager OnClick_TapToLevelUp", "tap LevelsManager OnClick_Collect");
+            Assert.True(Play.Field<bool>(gift, "_activated"));
+
+            int crates = UnityEngine.Object.FindObjectsOfType<Crate>().Length;
+            Play.Run("wait 89", "tap GiftBox OnClick_GetGift");
+            Assert.Equal(crates, UnityEngine.Object.FindObjectsOfType<Crate>().Length);
+            Play.Run("wait 2", "tap GiftBox OnClick_GetGift");
+            Assert.Equal(crates + 1, UnityEngine.Object.FindObjectsOfType<Crate>().Length);
+            Assert.True(gift.ButtonTimerGO.activeSelf);
+            Assert.Equal(1, PlayerPrefs.GetInt("GiftLevel"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void WhatsNewShowsOnceAfterTheVersionChanges()
         {
             StartAt(9, ("WhatsNewLastVersion", "string", "1.09"));
@@ -244,6 +305,34 @@ namespace Tests
             Assert.True(button.activeSelf);
             Play.Run("tap WhatsNew OnClick_OpenPanel");
             Assert.False(button.activeSelf);
+
+            Restart();
+            var whatsNew = Play.Get<Features.WhatsNew.WhatsNew>();
+            Assert.False(whatsNew.GetButtonOnScene().activeSelf);
+            Assert.True(Play.Field<GameObject>(whatsNew, "buttonInSettings").activeSelf);
+
+            // A new player only has the version recorded.
+            FreshProcess();
+            Play.Start();
+            Play.Run("wait 3");
+            Assert.False(Play.Get<Features.WhatsNew.WhatsNew>().GetButtonOnScene().activeSelf);
+            Assert.Equal("1.10", PlayerPrefs.GetString("WhatsNewLastVersion"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void TheOfferButtonShowsFromTierFiveOnDiscoveryAndAfterARestart()
+        {
+            StartAt(4);
+            Assert.False(Play.Get<Purchase.SpecialOffer>().ButtonOnScene.activeSelf);
+            Cell free = Play.Get<Map>().Cells.First(c => c.IsEmpty);
+            Play.Get<MinionsManager>().SpawnMinionExecute(free, free.transform, 4, 0f, true);
+            Play.Run("wait 1", $"drag Cell{free.CellIndex} Cell0", "wait 8");
+            Assert.Equal(5, Play.Get<MinionsManager>().LastUnlockedMinion);
+            Assert.True(Play.Get<Purchase.SpecialOffer>().ButtonOnScene.activeSelf);
+
+            Restart();
+            Assert.True(Play.Get<Purchase.SpecialOffer>().ButtonOnScene.activeSelf);
             Play.NoExceptions();
         }
 
@@ -283,6 +372,33 @@ namespace Tests
         }
 
         [Fact]
+        public void ATicketPackGrantsNothingUnpaidAndItsTicketsAfterNiceWhenPaid()
+        {
+            StartAt(9);
+            var tickets = Play.Get<Tickets.Tickets>();
+            var panel = Play.Field<GameObject>(Play.Get<Tickets.ClaimTicketsEffect>(), "watchedPanelResult");
+            Play.Run("tap Tickets15", "wait 1");
+            Assert.False(panel.activeSelf);
+            try
+            {
+                IAPButton.TestPaid = true;
+                Play.Run("tap Tickets15", "wait 5");
+            }
+            finally
+            {
+                IAPButton.TestPaid = false;
+            }
+            Assert.True(panel.activeSelf);
+            Assert.Equal(0, tickets.GetTicketsCount());
+            Play.Run("tap Tickets OnClick_Nice", "wait 0.5");
+            Assert.False(panel.activeSelf);
+            Play.Run("wait 1.1");
+            Assert.Equal(15, tickets.GetTicketsCount());
+            Assert.Equal("15", tickets.GetTicketsCountTopText().text);
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void ShopTabsSwitchTheWatchOfferDropsACrate()
         {
             StartAt(9, ("CurrLevel", "int", "6"), ("CurrLevelPoints", "string", "0"));
@@ -299,6 +415,11 @@ namespace Tests
             Play.Run("tap ShopItem4 OnClick_Watch", "wait 1");
             Assert.Equal(crates + 1, UnityEngine.Object.FindObjectsOfType<Crate>().Length);
             Assert.True(Play.Get<WatchToGetMinionFromShop>().SuccessPanel.activeSelf);
+            Crate crate = UnityEngine.Object.FindObjectOfType<Crate>();
+            Cell cell = crate.transform.parent.GetComponent<Cell>();
+            crate.OnClick_Unbox();
+            Play.Run("wait 1");
+            Assert.Equal(4, cell.Item.GetComponent<Minion>().Index);
             Play.NoExceptions();
         }
     }
