@@ -145,7 +145,9 @@ namespace Host
             if (arg != null)
             {
                 Type type = method.GetParameters()[0].ParameterType;
-                args = new[] { type.IsEnum ? Enum.Parse(type, arg, true) : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture) };
+                // A scene button may pass an object of the scene, open or closed, named by its name or path.
+                args = new[] { type == typeof(GameObject) ? EngineLoop.AllObjects().FirstOrDefault(o => EngineLoop.Matches(o, arg)) ?? throw new ArgumentException("no object '" + arg + "'")
+                    : type.IsEnum ? Enum.Parse(type, arg, true) : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture) };
             }
             try
             {

@@ -201,12 +201,15 @@ namespace Host
             Set(tutorial, "stepsGO", Enumerable.Range(0, 10).Select(i => Inactive(Child(tutorial.gameObject, "Step" + i))).ToArray());
             Child(tutorial.stepsGO[0], "Next", typeof(Button)).GetComponent<Button>().onClick.AddListener(tutorial.OnClick_Next);
 
-            // Pick-a-box: its boxes are direct children of the game.
+            // Pick-a-box: its boxes are direct children of the game, each animated, its hidden reward a coin with its amount label.
             GameObject pick = Get<PickABoxMinigame.Game>().gameObject;
             for (int i = 0; i < 3; i++)
             {
-                Child(pick, "Box" + i, typeof(PickABoxMinigame.Box));
+                GameObject box = Child(pick, "Box" + i, typeof(PickABoxMinigame.Box), typeof(Animator));
+                Set(box.GetComponent<PickABoxMinigame.Box>(), "rewardGameObject", Child(box, "Reward", typeof(Image)));
+                Child(box.transform.GetChild(0).gameObject, "AmountText", typeof(Text));
             }
+            Set(Get<PickABoxMinigame.CoinsReward>(), "rewardEffect", Add(Child(pick, "RewardEffect"), typeof(RewardEffect)));
 
             // Daily reward: one day cell a reward.
             Set(Get<DailyReward.DailyReward>(), "rewardsLst", Enumerable.Range(0, 7).Select(i => (DailyReward.Reward)Add(Child(Get<DailyReward.DailyReward>().gameObject, "Day" + (i + 1)), typeof(DailyReward.Reward))).ToList());
