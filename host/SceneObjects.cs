@@ -285,6 +285,10 @@ namespace Host
             Set(Get<GameEvents.WeaponBox.WeaponBoxManager>(), "weaponsToSpawn", 18);
             Set(Get<GameEvents.TwoInOne.TwoInOneBoxSpawner>(), "featureEnable", true);
             Set(Get<GameEvents.GameEvents>(), "DestroyBoxTimer", 10f);
+            // The extend offer as the config's defaults have it, before the download has ended.
+            Get<Tickets.ExtendBonusForVideo>().FeatureEnabled = true;
+            Get<Tickets.ExtendBonusForVideo>().FrequencyTimerSec = 60;
+            Get<Tickets.ExtendBonusForVideo>().SecondsLeftToDisplayOffer = 30;
             // The screens the piñata and the finger helper wait to see closed (UIManager.AllPanelsClosed).
             Set(Get<UIManager>(), "allPanels", EngineLoop.AllObjects().Where(go => new[] { "ShopPanel", "DailyRewardPanel", "WeaponsCollectionPanel", "TicketsPanel", "PrestigePanel", "LevelUpPanel" }.Contains(go.name)).ToList());
             ((Text)GetField(Get<Features.WhatsNew.WhatsNew>(), "versionText")).text = "1.10";

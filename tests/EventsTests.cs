@@ -287,5 +287,137 @@ namespace Tests
             Assert.Equal(interval, (float)Field(Play.Get<Clicker>(), "_destinationSeconds"), 3);
             Play.NoExceptions();
         }
+
+        [Fact]
+        public void PickABoxShowsThePickedCoinsTriplesThemForAVideoAndCollectAddsThem()
+        {
+            StartWith(("AllMinionsCount", 2), ("AllMinionsCellsIndexes0", 0), ("AllMinionsCellsIndexes1", 5));
+            Play.Run("tap DeactivateGOWithDelay OnClick_Activate Game", "wait 1.5"); // a scene button opens the minigame
+            var reward = Play.Get<PickABoxMinigame.CoinsReward>();
+            var gm = Play.Get<GameManager>();
+            Assert.True(gm.CoinsSec > 0);
+            PickABoxMinigame.Box[] boxes = reward.GetComponentsInChildren<PickABoxMinigame.Box>();
+            Assert.Equal(new[] { 40d, 50d, 60d }, boxes.Select(b => (double)b.GetRewardValue() / gm.CoinsSec).OrderBy(f => f));
+            double picked = (double)boxes[1].GetRewardValue();
+            Play.Run("tap Game/Box1", "wait 1");
+            Text amount = (Text)Field(reward, "rewardAmountText");
+            Assert.True(amount.gameObject.activeSelf);
+            Assert.Equal(Utilities.NiceCurrencyFormat(picked, 2), amount.text);
+            Play.Run("tap Game OnClick_Watch", "wait 1");
+            Assert.Equal(Utilities.NiceCurrencyFormat(picked * 3, 2), amount.text);
+            Assert.Equal("HERE ARE YOUR COINS!", ((Text)Field(reward, "_watchAdText")).text);
+            double coins = gm.TotalCoins;
+            Play.Run("tap Game OnClick_Close", "wait 2.5");
+            Assert.InRange(gm.TotalCoins - coins, picked * 3, picked * 3 + 5 * gm.CoinsSec);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void DoubleCoinsDoublesEveryYieldForItsTimeVideosAddTimeKeptAcrossARestartAndTheEndOffersTenMoreMinutes()
+        {
+            StartWith(("AllMinionsCount", 2), ("AllMinionsCellsIndexes0", 0), ("AllMinionsCellsIndexes1", 5));
+            Play.Get<Clicker>().enabled = false;
+            var x2 = Play.Get<DoubleCoinsProduction>();
+            x2.SetX2BoostLength(120); // the config's default, which comes when the download has failed
+            Play.Run("wait 1");
+            Minion weapon = Play.Weapons()[0];
+            double yield = weapon.GetProduceCoinsValue();
+            Play.Run("tap DoubleCoinsProduction OnClick_Watch", "wait 2");
+            Assert.True(x2.IsActivated());
+            Assert.Equal(2 * yield, weapon.GetProduceCoinsValue());
+            Assert.Equal("1h:59m", x2.TimerText.text);
+            Play.Run("tap DoubleCoinsProduction OnClick_Watch", "wait 2");
+            Assert.Equal("3h:59m", x2.TimerText.text);
+            Assert.InRange(x2.TimerSliderImg.fillAmount, 3.9f / 24, 4f / 24);
+            SetField(x2, "timeToEffectEnd", System.DateTime.Now.AddHours(23));
+            Play.Run("tap DoubleCoinsProduction OnClick_Watch", "wait 2");
+            Assert.Equal("23h:59m", x2.TimerText.text); // 24 h at most
+            Assert.False(x2.WatchBtnGO.activeSelf);
+
+            Play.Restart();
+            Play.Run("wait 21"); // the extend offer waits 20 s after the level loads
+            x2 = Play.Get<DoubleCoinsProduction>();
+            Assert.True(x2.IsActivated());
+            Assert.Equal("23h:59m", x2.TimerText.text);
+            SetField(x2, "timeToEffectEnd", System.DateTime.Now.AddSeconds(25)); // the real clock, near the end
+            Play.Run("wait 0.5");
+            var extend = Play.Get<Tickets.ExtendBonusForVideo>();
+            Assert.True(((GameObject)Field(extend, "panel")).activeSelf);
+            Assert.StartsWith("X2 BOOST WILL END IN: <color=#FB2020>2", ((Text)Field(extend, "descriptionText")).text);
+            Play.Run("tap ExtendBonusForVideo OnClick_WatchVideo", "wait 1");
+            Assert.Equal("0h:10m", x2.TimerText.text);
+            Assert.False(((GameObject)Field(extend, "panel")).activeSelf);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void TicketVideosGiveOneUpToFiveThenLockForThreeHoursAcrossARestart()
+        {
+            StartWith();
+            var tickets = Play.Get<Tickets.Tickets>();
+            GameObject claimPanel = (GameObject)Field(Play.Get<Tickets.ClaimTicketsEffect>(), "watchedPanelResult");
+            for (int n = 1; n <= 5; n++)
+            {
+                Play.Run("tap Tickets OnClick_Watch", "wait 1.2");
+                Assert.True(claimPanel.activeSelf);
+                Play.Run("tap Tickets OnClick_Nice", "wait 1.6"); // its button, in the panel
+                Assert.Equal(n, tickets.GetTicketsCount());
+            }
+            Play.Run("tap Tickets OnClick_Watch", "wait 1.2");
+            Assert.False(claimPanel.activeSelf);
+
+            Play.Restart();
+            Play.Run("wait 0.6");
+            var video = Play.Get<Tickets.TicketForVideo>();
+            Assert.Equal(5, Play.Get<Tickets.Tickets>().GetTicketsCount());
+            Assert.Equal(0, (int)Field(video, "availableTickets"));
+            Assert.StartsWith("2h:59m:5", ((Text)Field(video, "timerText")).text);
+            Play.Run("tap Tickets OnClick_Watch", "wait 1.2");
+            Assert.False(((GameObject)Field(Play.Get<Tickets.ClaimTicketsEffect>(), "watchedPanelResult")).activeSelf);
+            SetField(video, "timeToAllowUserWatchVideoForTicket", System.DateTime.Now); // three hours on
+            Play.Run("wait 0.1");
+            Assert.Equal(5, (int)Field(video, "availableTickets"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void FiveTicketsFastForwardTimeAndOneMagnetsPairsTogetherForFiveMinutesAcrossARestartWithAnExtendOffer()
+        {
+            StartWith(("AllMinionsCount", 3), ("AllMinionsCellsIndexes0", 0), ("AllMinionsCellsIndexes1", 5), ("AllMinionsIndexes2", 1), ("AllMinionsCellsIndexes2", 9));
+            Play.Get<Clicker>().enabled = false;
+            var tickets = Play.Get<Tickets.Tickets>();
+            var gm = Play.Get<GameManager>();
+            tickets.AddTickets(5);
+            var magnet = Play.Get<Tickets.MagnetMerge>();
+            magnet.OnClick_Activate();
+            Assert.Equal(4, tickets.GetTicketsCount());
+            Play.Run("wait 4.5");
+            Assert.Equal(new[] { 1, 1 }, Play.Weapons().Select(m => m.Index));
+            Assert.InRange((float)Field(magnet, "timer"), 295f, 296f);
+
+            double coins = gm.TotalCoins;
+            Play.Get<Tickets.FastForwardTime>().OnClick_Activate();
+            Assert.Equal(4, tickets.GetTicketsCount()); // 5 needed
+            Assert.Equal(coins, gm.TotalCoins);
+            tickets.AddTickets(1);
+            double yields = Play.Weapons().Sum(m => m.GetProduceCoinsValue());
+            Play.Get<Tickets.FastForwardTime>().OnClick_Activate();
+            Assert.Equal(0, tickets.GetTicketsCount());
+            Assert.Equal(coins + yields * 22200, gm.TotalCoins);
+
+            Play.Restart();
+            Play.Run("wait 21"); // the extend offer waits 20 s after the level loads
+            magnet = Play.Get<Tickets.MagnetMerge>();
+            Assert.True(magnet.IsActivated());
+            Assert.InRange((float)Field(magnet, "timer"), 273f, 275f);
+            SetField(magnet, "timer", 25f);
+            Play.Run("wait 0.5");
+            var extend = Play.Get<Tickets.ExtendBonusForVideo>();
+            Assert.True(((GameObject)Field(extend, "panel")).activeSelf);
+            Assert.StartsWith("MAGNET WILL END IN: <color=#FB2020>24", ((Text)Field(extend, "descriptionText")).text);
+            Play.Run("tap ExtendBonusForVideo OnClick_WatchVideo", "wait 1");
+            Assert.InRange((float)Field(magnet, "timer"), 623f, 624f);
+            Play.NoExceptions();
+        }
     }
 }
