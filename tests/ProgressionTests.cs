@@ -288,6 +288,7 @@ namespace Tests
             Assert.True(Play.Field<bool>(gift, "_activated"));
 
             int crates = UnityEngine.Object.FindObjectsOfType<Crate>().Length;
+            Play.Get<Clicker>().enabled = false; // no drops: the gift needs a free cell
             Play.Run("wait 89", "tap GiftBox OnClick_GetGift");
             Assert.Equal(crates, UnityEngine.Object.FindObjectsOfType<Crate>().Length);
             Play.Run("wait 2", "tap GiftBox OnClick_GetGift");
