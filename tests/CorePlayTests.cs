@@ -25,8 +25,6 @@ namespace Tests
             Play.Run("wait 0.1");
         }
 
-        static Cell Cell(int i) => Play.Get<Map>().Cells[i];
-
         [Fact]
         public void TutorialRunsFromWelcomeToFinishedWithTheHud()
         {
@@ -75,7 +73,7 @@ namespace Tests
             Assert.Equal(15, Play.Weapons().Length);
             Play.Run("wait 4.5");
             Assert.Equal(16, Play.Weapons().Length);
-            Assert.NotNull(Cell(freed).Item);
+            Assert.NotNull(Play.Cell(freed).Item);
             Play.NoExceptions();
         }
         [Fact]
@@ -104,13 +102,13 @@ namespace Tests
             var minions = Play.Get<MinionsManager>();
             foreach ((int cell, int tier) in new[] { (0, 0), (1, 0), (2, 2), (3, 504), (4, 504) })
             {
-                minions.SpawnMinionExecute(Cell(cell), Cell(cell).transform, tier, 0f, true);
+                minions.SpawnMinionExecute(Play.Cell(cell), Play.Cell(cell).transform, tier, 0f, true);
             }
             Play.Run("wait 0.6");
             Play.Run("drag Cell0 Cell1", "drag Cell1 Cell2", "drag Cell2 Cell5", "drag Cell3 Cell4", "drag Cell5 UIManager", "wait 0.6");
             Assert.Equal(new[] { (1, 2), (3, 504), (4, 504), (5, 1) }, Play.Weapons().Select(m => (m.GetCell().CellIndex, m.Index)));
-            Assert.True(Cell(0).IsEmpty && Cell(2).IsEmpty && !Cell(5).IsEmpty);
-            Assert.Equal("2", Cell(5).NumberText.text);
+            Assert.True(Play.Cell(0).IsEmpty && Play.Cell(2).IsEmpty && !Play.Cell(5).IsEmpty);
+            Assert.Equal("2", Play.Cell(5).NumberText.text);
             Play.NoExceptions();
         }
 
@@ -119,8 +117,8 @@ namespace Tests
         {
             StartFinished();
             var minions = Play.Get<MinionsManager>();
-            minions.SpawnMinionExecute(Cell(0), Cell(0).transform, 0, 0f, true);
-            minions.SpawnMinionExecute(Cell(5), Cell(5).transform, 3, 0f, true);
+            minions.SpawnMinionExecute(Play.Cell(0), Play.Cell(0).transform, 0, 0f, true);
+            minions.SpawnMinionExecute(Play.Cell(5), Play.Cell(5).transform, 3, 0f, true);
             Play.Get<GameManager>().TotalGold = 50;
             Play.Run("tap DoubleCoinsProduction DoubleProductionStart", "wait 0.1");
             double before = Play.Get<GameManager>().TotalCoins;
@@ -138,7 +136,7 @@ namespace Tests
             StartFinished();
             var levels = Levels.LevelsManager.Instance;
             var game = Play.Get<GameManager>();
-            Play.Get<MinionsManager>().SpawnMinionExecute(Cell(0), Cell(0).transform, 0, 0f, true);
+            Play.Get<MinionsManager>().SpawnMinionExecute(Play.Cell(0), Play.Cell(0).transform, 0, 0f, true);
             foreach (bool video in new[] { false, true })
             {
                 levels.SetCurrentPoints(4999 * (video ? 3.2 : 1));
@@ -167,7 +165,7 @@ namespace Tests
             var minions = Play.Get<MinionsManager>();
             foreach ((int cell, int tier) in new[] { (0, 2), (1, 2), (4, 3), (5, 3) })
             {
-                minions.SpawnMinionExecute(Cell(cell), Cell(cell).transform, tier, 0f, true);
+                minions.SpawnMinionExecute(Play.Cell(cell), Play.Cell(cell).transform, tier, 0f, true);
             }
             Play.Run("wait 0.6", "drag Cell0 Cell1", "wait 1.6");
             Assert.Contains("NameText: 4. Silent Shot", Play.Run("show"));

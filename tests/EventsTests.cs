@@ -22,11 +22,6 @@ namespace Tests
             Play.Start(Play.Data);
         }
 
-        static object Field(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-        }
-
         static void SetField(object target, string name, object value)
         {
             target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
@@ -64,7 +59,7 @@ namespace Tests
             Play.Get<Clicker>().enabled = false; // no crates: the cells are the boxes' alone
             Play.Get<GameEvents.WeaponBox.WeaponBoxSpawner>().enabled = false; // nor its own weapon box, 60 s after start
             var spawner = Play.Get<GameEvents.BoxesSpawner>();
-            Assert.InRange((float)Field(spawner, "timer"), 85f, 120f);
+            Assert.InRange((float)Play.Field<object>(spawner, "timer"), 85f, 120f);
 
             DropAndOpen(GameEvents.EventType.MagnetBox);
             Assert.True(Play.Get<Tickets.MagnetMerge>().IsActivated());
@@ -87,11 +82,9 @@ namespace Tests
 
             DropAndOpen(GameEvents.EventType.WeaponBox);
             Play.Run("wait 12");
-            Assert.Equal(18, (int)Field(Play.Get<GameEvents.WeaponBox.WeaponBoxManager>(), "spawnedWeaponCounter"));
+            Assert.Equal(18, (int)Play.Field<object>(Play.Get<GameEvents.WeaponBox.WeaponBoxManager>(), "spawnedWeaponCounter"));
             Play.NoExceptions();
         }
-
-        static Cell Cell(int i) => Play.Get<Map>().Cells[i];
 
         [Fact]
         public void AnUntouchedBoxDrainsAndGoesAndTheFirstWeaponBoxAtTierThreeOpensFreeOrForTwoTickets()
@@ -99,12 +92,12 @@ namespace Tests
             StartWith(("LastUnlockedMinion", 2));
             Play.Get<Clicker>().enabled = false;
             var minions = Play.Get<MinionsManager>();
-            minions.SpawnMinionExecute(Cell(0), Cell(0).transform, 2, 0f, true);
-            minions.SpawnMinionExecute(Cell(1), Cell(1).transform, 2, 0f, true);
+            minions.SpawnMinionExecute(Play.Cell(0), Play.Cell(0).transform, 2, 0f, true);
+            minions.SpawnMinionExecute(Play.Cell(1), Play.Cell(1).transform, 2, 0f, true);
             Play.Run("wait 0.6", "drag Cell0 Cell1", "wait 1.6", "tap DiscoveredCloseButton", "wait 5");
             GameEvents.GameEvent box = Assert.Single(Boxes());
             Assert.Equal(GameEvents.EventType.WeaponBox, box.EventType);
-            Image bar = (Image)Field(box.GetComponent<GameEvents.DestroyBoxSlider>(), "progressbar");
+            Image bar = (Image)Play.Field<object>(box.GetComponent<GameEvents.DestroyBoxSlider>(), "progressbar");
             Assert.InRange(bar.fillAmount, 0.4f, 0.6f);
             Play.Run("wait 6");
             Assert.Empty(Boxes());
@@ -118,7 +111,7 @@ namespace Tests
             Play.Run("wait 1");
             box = Assert.Single(Boxes());
             Play.Run("tap " + box.name + " OnClick_Unbox", "wait 1");
-            Assert.True(((GameObject)Field(Play.Get<GameEvents.GameEvents>(), "freePart")).activeInHierarchy);
+            Assert.True(((GameObject)Play.Field<object>(Play.Get<GameEvents.GameEvents>(), "freePart")).activeInHierarchy);
             var tickets = Play.Get<Tickets.Tickets>();
             tickets.DecreaseTicketsCount(tickets.GetTicketsCount() - 1); // one ticket: the discovery's
             Play.Run("tap GameEvents OnClick_GetForTickets");
@@ -138,8 +131,8 @@ namespace Tests
             Play.Run("wait 3");
             var twoInOne = Play.Get<GameEvents.TwoInOne.TwoInOneBoxSpawner>();
             var weaponSpawner = Play.Get<GameEvents.WeaponBox.WeaponBoxSpawner>();
-            Assert.InRange((float)Field(twoInOne, "timer"), 80f, 90f);
-            Assert.InRange((float)Field(weaponSpawner, "timer"), 50f, 60f);
+            Assert.InRange((float)Play.Field<object>(twoInOne, "timer"), 80f, 90f);
+            Assert.InRange((float)Play.Field<object>(weaponSpawner, "timer"), 50f, 60f);
             var tickets = Play.Get<Tickets.Tickets>();
             tickets.AddTickets(1);
             SetField(twoInOne, "timer", 0f);
@@ -152,7 +145,7 @@ namespace Tests
             Assert.Equal(new[] { GameEvents.EventType.TicketsBox, GameEvents.EventType.WeaponBox }, boxes.Select(b => b.EventType).OrderBy(t => t));
             Play.Run("tap " + boxes.First(b => b.EventType == GameEvents.EventType.TicketsBox).name + " OnClick_Unbox", "wait 2");
             Assert.Equal(2, tickets.GetTicketsCount());
-            Assert.InRange((float)Field(twoInOne, "timer"), 85f, 90f);
+            Assert.InRange((float)Play.Field<object>(twoInOne, "timer"), 85f, 90f);
             Play.NoExceptions();
         }
 
@@ -161,7 +154,7 @@ namespace Tests
         {
             StartWith();
             var rain = Play.Get<GemsRain.GemsRain>();
-            Assert.Equal(180f, (float)Field(rain, "timer")); // MoreStorms' first interval
+            Assert.Equal(180f, (float)Play.Field<object>(rain, "timer")); // MoreStorms' first interval
             Assert.Contains("X-COINS STORM IN 02:5", Play.Run("show"));
             SetField(rain, "currTimer", 179.5f);
             Play.Run("wait 4.5");
@@ -173,7 +166,7 @@ namespace Tests
             Assert.Equal(14, Object.FindObjectsOfType<GemsRain.FallingGem>().Length);
             Play.Run("wait 6.5");
             Assert.Empty(Object.FindObjectsOfType<GemsRain.FallingGem>());
-            Assert.InRange((float)Field(rain, "currTimer"), 0f, 8f); // counting again
+            Assert.InRange((float)Play.Field<object>(rain, "currTimer"), 0f, 8f); // counting again
             Play.NoExceptions();
         }
 
@@ -190,11 +183,11 @@ namespace Tests
             Assert.Contains("DailyRewardPanel: [open]", Play.Run("show"));
             SetField(timer, "currTimer", 180f);
             Play.Run("wait 1");
-            Assert.False((bool)Field(pinata, "canTap"));
-            ((GameObject)Field(Play.Get<DailyReward.OpenDailyReward>(), "dailyRewardPanel")).SetActive(false); // its close button's animation
+            Assert.False((bool)Play.Field<object>(pinata, "canTap"));
+            ((GameObject)Play.Field<object>(Play.Get<DailyReward.OpenDailyReward>(), "dailyRewardPanel")).SetActive(false); // its close button's animation
             Play.Run("wait 0.5");
             Play.NoExceptions();
-            Assert.True((bool)Field(pinata, "canTap"));
+            Assert.True((bool)Play.Field<object>(pinata, "canTap"));
             for (int n = 0; n < 7; n++)
             {
                 Play.Run("tap Pinata OnTap_Pinata", "wait 0.2");
@@ -205,14 +198,14 @@ namespace Tests
             Assert.Equal(2f, Time.timeScale);
             Assert.Equal(1.5f, music.pitch);
             Assert.Equal(gems + 10, gm.TotalGems);
-            Assert.StartsWith("Piñata x2: 18", ((Text)Field(pinata, "timerText")).text);
+            Assert.StartsWith("Piñata x2: 18", ((Text)Play.Field<object>(pinata, "timerText")).text);
             pinata.CancelInvoke("EndTimeSpeed"); // 40 s at double speed: 20 s, cut short
             pinata.Invoke("EndTimeSpeed", 1f);
             Play.Run("wait 1");
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(1f, music.pitch);
-            Assert.Equal(240f, (float)Field(timer, "timer")); // the second interval
-            Assert.InRange((float)Field(timer, "currTimer"), 0f, 1f);
+            Assert.Equal(240f, (float)Play.Field<object>(timer, "timer")); // the second interval
+            Assert.InRange((float)Play.Field<object>(timer, "currTimer"), 0f, 1f);
 
             SetField(timer, "currTimer", 240f);
             Play.Run("wait 0.5");
@@ -223,7 +216,7 @@ namespace Tests
             Play.Run("wait 2.5", "tap Pinata OnClick_WatchVideoToDoublePinata", "wait 1");
             Assert.Equal(2f, Time.timeScale);
             Assert.Equal(gems + 30, gm.TotalGems);
-            Assert.StartsWith("Piñata x2: 39", ((Text)Field(pinata, "timerText")).text);
+            Assert.StartsWith("Piñata x2: 39", ((Text)Play.Field<object>(pinata, "timerText")).text);
             pinata.CancelInvoke("EndTimeSpeed");
             pinata.Invoke("EndTimeSpeed", 1f);
             Play.Run("wait 1");
@@ -268,7 +261,7 @@ namespace Tests
             StartWith();
             var tickets = Play.Get<Tickets.Tickets>();
             var faster = Play.Get<Tickets.FasterWeaponDrop>();
-            float interval = (float)Field(Play.Get<Clicker>(), "_destinationSeconds");
+            float interval = (float)Play.Field<object>(Play.Get<Clicker>(), "_destinationSeconds");
             faster.OnClick_Activate(); // its buy button; Tickets holds four OnClick_Activate
             Assert.False(faster.IsActivated()); // no ticket
             tickets.AddTickets(1);
@@ -276,17 +269,17 @@ namespace Tests
             Play.Run("wait 1");
             Assert.True(faster.IsActivated());
             Assert.Equal(0, tickets.GetTicketsCount());
-            Assert.Equal(interval / 2, (float)Field(Play.Get<Clicker>(), "_destinationSeconds"), 3);
-            Assert.InRange((float)Field(faster, "timer"), 298f, 299.5f);
+            Assert.Equal(interval / 2, (float)Play.Field<object>(Play.Get<Clicker>(), "_destinationSeconds"), 3);
+            Assert.InRange((float)Play.Field<object>(faster, "timer"), 298f, 299.5f);
 
             Play.Restart();
             faster = Play.Get<Tickets.FasterWeaponDrop>();
             Assert.True(faster.IsActivated());
-            Assert.InRange((float)Field(faster, "timer"), 297f, 299f);
+            Assert.InRange((float)Play.Field<object>(faster, "timer"), 297f, 299f);
             SetField(faster, "timer", 0.5f);
             Play.Run("wait 1");
             Assert.False(faster.IsActivated());
-            Assert.Equal(interval, (float)Field(Play.Get<Clicker>(), "_destinationSeconds"), 3);
+            Assert.Equal(interval, (float)Play.Field<object>(Play.Get<Clicker>(), "_destinationSeconds"), 3);
             Play.NoExceptions();
         }
 
@@ -302,12 +295,12 @@ namespace Tests
             Assert.Equal(new[] { 40d, 50d, 60d }, boxes.Select(b => (double)b.GetRewardValue() / gm.CoinsSec).OrderBy(f => f));
             double picked = (double)boxes[1].GetRewardValue();
             Play.Run("tap Game/Box1", "wait 1");
-            Text amount = (Text)Field(reward, "rewardAmountText");
+            Text amount = (Text)Play.Field<object>(reward, "rewardAmountText");
             Assert.True(amount.gameObject.activeSelf);
             Assert.Equal(Utilities.NiceCurrencyFormat(picked, 2), amount.text);
             Play.Run("tap Game OnClick_Watch", "wait 1");
             Assert.Equal(Utilities.NiceCurrencyFormat(picked * 3, 2), amount.text);
-            Assert.Equal("HERE ARE YOUR COINS!", ((Text)Field(reward, "_watchAdText")).text);
+            Assert.Equal("HERE ARE YOUR COINS!", ((Text)Play.Field<object>(reward, "_watchAdText")).text);
             double coins = gm.TotalCoins;
             Play.Run("tap Game OnClick_Close", "wait 2.5");
             Assert.InRange(gm.TotalCoins - coins, picked * 3, picked * 3 + 5 * gm.CoinsSec);
@@ -344,11 +337,11 @@ namespace Tests
             SetField(x2, "timeToEffectEnd", System.DateTime.Now.AddSeconds(25)); // the real clock, near the end
             Play.Run("wait 0.5");
             var extend = Play.Get<Tickets.ExtendBonusForVideo>();
-            Assert.True(((GameObject)Field(extend, "panel")).activeSelf);
-            Assert.StartsWith("X2 BOOST WILL END IN: <color=#FB2020>2", ((Text)Field(extend, "descriptionText")).text);
+            Assert.True(((GameObject)Play.Field<object>(extend, "panel")).activeSelf);
+            Assert.StartsWith("X2 BOOST WILL END IN: <color=#FB2020>2", ((Text)Play.Field<object>(extend, "descriptionText")).text);
             Play.Run("tap ExtendBonusForVideo OnClick_WatchVideo", "wait 1");
             Assert.Equal("0h:10m", x2.TimerText.text);
-            Assert.False(((GameObject)Field(extend, "panel")).activeSelf);
+            Assert.False(((GameObject)Play.Field<object>(extend, "panel")).activeSelf);
             Play.NoExceptions();
         }
 
@@ -357,7 +350,7 @@ namespace Tests
         {
             StartWith();
             var tickets = Play.Get<Tickets.Tickets>();
-            GameObject claimPanel = (GameObject)Field(Play.Get<Tickets.ClaimTicketsEffect>(), "watchedPanelResult");
+            GameObject claimPanel = (GameObject)Play.Field<object>(Play.Get<Tickets.ClaimTicketsEffect>(), "watchedPanelResult");
             for (int n = 1; n <= 5; n++)
             {
                 Play.Run("tap Tickets OnClick_Watch", "wait 1.2");
@@ -372,13 +365,13 @@ namespace Tests
             Play.Run("wait 0.6");
             var video = Play.Get<Tickets.TicketForVideo>();
             Assert.Equal(5, Play.Get<Tickets.Tickets>().GetTicketsCount());
-            Assert.Equal(0, (int)Field(video, "availableTickets"));
-            Assert.StartsWith("2h:59m:5", ((Text)Field(video, "timerText")).text);
+            Assert.Equal(0, (int)Play.Field<object>(video, "availableTickets"));
+            Assert.StartsWith("2h:59m:5", ((Text)Play.Field<object>(video, "timerText")).text);
             Play.Run("tap Tickets OnClick_Watch", "wait 1.2");
-            Assert.False(((GameObject)Field(Play.Get<Tickets.ClaimTicketsEffect>(), "watchedPanelResult")).activeSelf);
+            Assert.False(((GameObject)Play.Field<object>(Play.Get<Tickets.ClaimTicketsEffect>(), "watchedPanelResult")).activeSelf);
             SetField(video, "timeToAllowUserWatchVideoForTicket", System.DateTime.Now); // three hours on
             Play.Run("wait 0.1");
-            Assert.Equal(5, (int)Field(video, "availableTickets"));
+            Assert.Equal(5, (int)Play.Field<object>(video, "availableTickets"));
             Play.NoExceptions();
         }
 
@@ -395,7 +388,7 @@ namespace Tests
             Assert.Equal(4, tickets.GetTicketsCount());
             Play.Run("wait 4.5");
             Assert.Equal(new[] { 1, 1 }, Play.Weapons().Select(m => m.Index));
-            Assert.InRange((float)Field(magnet, "timer"), 295f, 296f);
+            Assert.InRange((float)Play.Field<object>(magnet, "timer"), 295f, 296f);
 
             double coins = gm.TotalCoins;
             Play.Get<Tickets.FastForwardTime>().OnClick_Activate();
@@ -411,14 +404,14 @@ namespace Tests
             Play.Run("wait 21"); // the extend offer waits 20 s after the level loads
             magnet = Play.Get<Tickets.MagnetMerge>();
             Assert.True(magnet.IsActivated());
-            Assert.InRange((float)Field(magnet, "timer"), 273f, 275f);
+            Assert.InRange((float)Play.Field<object>(magnet, "timer"), 273f, 275f);
             SetField(magnet, "timer", 25f);
             Play.Run("wait 0.5");
             var extend = Play.Get<Tickets.ExtendBonusForVideo>();
-            Assert.True(((GameObject)Field(extend, "panel")).activeSelf);
-            Assert.StartsWith("MAGNET WILL END IN: <color=#FB2020>24", ((Text)Field(extend, "descriptionText")).text);
+            Assert.True(((GameObject)Play.Field<object>(extend, "panel")).activeSelf);
+            Assert.StartsWith("MAGNET WILL END IN: <color=#FB2020>24", ((Text)Play.Field<object>(extend, "descriptionText")).text);
             Play.Run("tap ExtendBonusForVideo OnClick_WatchVideo", "wait 1");
-            Assert.InRange((float)Field(magnet, "timer"), 623f, 624f);
+            Assert.InRange((float)Play.Field<object>(magnet, "timer"), 623f, 624f);
             Play.NoExceptions();
         }
     }

@@ -22,6 +22,8 @@ namespace Tests
 
         public static void Start(string data = null)
         {
+            // The yield table is static: a new process starts without it.
+            ((System.Collections.Generic.List<double>)typeof(Engine.GameMath).GetField("minionsProduceList", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
             Data = data ?? Directory.CreateTempSubdirectory("game").FullName;
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Data);
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_WWW_HOST")))
@@ -94,6 +96,11 @@ namespace Tests
         {
             Run("quit");
             Start(Data);
+        }
+
+        public static Cell Cell(int i)
+        {
+            return Get<Map>().Cells[i];
         }
 
         public static T Get<T>() where T : UnityEngine.Object

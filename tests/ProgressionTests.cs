@@ -29,7 +29,6 @@ namespace Tests
                 prefs[e.key] = new[] { e.type, e.value };
             }
             File.WriteAllText(Path.Combine(data, "playerprefs.json"), JsonSerializer.Serialize(prefs));
-            FreshProcess();
             Play.Start(data);
             Play.Run("wait 4");
         }
@@ -37,29 +36,8 @@ namespace Tests
         static void Restart()
         {
             Play.Run("wait 4", "quit");
-            FreshProcess();
             Play.Start(Play.Data);
             Play.Run("wait 4");
-        }
-
-        /// <summary>The yield table is static: a new process starts without it.</summary>
-        static void FreshProcess()
-        {
-            var list = (List<double>)typeof(Engine.GameMath).GetField("minionsProduceList", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            list.Clear();
-        }
-
-        static object Field(object target, string name)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    return f.GetValue(target);
-                }
-            }
-            throw new MissingFieldException(name);
         }
 
         static DateTime SavedTime(string key)
@@ -156,9 +134,9 @@ namespace Tests
             StartAt(9);
             var items = MinionsCollection.ItemsCollection.Instance;
             Play.Run("tap ItemsCollection OnClick_CollectionPanel");
-            Assert.Equal("10/505", ((UnityEngine.UI.Text)Field(items, "collectedText")).text);
+            Assert.Equal("10/505", ((UnityEngine.UI.Text)Play.Field<object>(items, "collectedText")).text);
             Play.Run("tap ItemsCollection OnClick_OpenCategory 1");
-            Assert.True(((GameObject)Field(items, "bronzePanel")).activeSelf);
+            Assert.True(((GameObject)Play.Field<object>(items, "bronzePanel")).activeSelf);
             Play.Run("tap ItemsCollection OnClick_OpenCategory 0");
 
             double wexp = items.GetWEpx();
@@ -219,7 +197,7 @@ namespace Tests
             StartAt(9);
             var game = Play.Get<GameManager>();
             var gold = Play.Get<Prestige.GoldPrestige>();
-            int projected = (int)Field(gold, "goldAfterPrestige");
+            int projected = (int)Play.Field<object>(gold, "goldAfterPrestige");
             Assert.True(projected > 0);
             var tickets = Play.Get<Tickets.Tickets>();
             tickets.AddTickets(50);
@@ -266,12 +244,12 @@ namespace Tests
             Assert.True(back.Panel.activeSelf);
             double cps = Play.Weapons().Sum(m => m.GetProduceCoinsValue());
             double expected = cps / 2 * Math.Min(600, Upgrades.UpgradesManager.Instance.Upgrades[9].GetComponent<Upgrades.For_Gems.OfflineProduction>().GetCurrentOfflinePeriod()) / 100 * 2;
-            double earned = (double)Field(back, "earnedCoins");
+            double earned = (double)Play.Field<object>(back, "earnedCoins");
             Assert.Equal(1, earned / expected, 2);
             Assert.Equal(Utilities.NiceCurrencyFormat(earned, 2), back.CoinsAmountText.text);
             Play.Run("tap WelcomeBack OnClick_Double", "wait 1");
             Assert.False(back.Panel.activeSelf);
-            Assert.Equal(earned * 3, (double)Field(back, "earnedCoins"), 3);
+            Assert.Equal(earned * 3, (double)Play.Field<object>(back, "earnedCoins"), 3);
             double coins = Play.Get<GameManager>().TotalCoins;
             Play.Run("tap WelcomeBack OnClick_PlayTripleCoinEffect", "wait 3");
             Assert.True(Play.Get<GameManager>().TotalCoins >= coins + earned * 3);
@@ -313,7 +291,6 @@ namespace Tests
             Assert.True(Play.Field<GameObject>(whatsNew, "buttonInSettings").activeSelf);
 
             // A new player only has the version recorded.
-            FreshProcess();
             Play.Start();
             Play.Run("wait 3");
             Assert.False(Play.Get<Features.WhatsNew.WhatsNew>().GetButtonOnScene().activeSelf);
@@ -405,13 +382,13 @@ namespace Tests
             StartAt(9, ("CurrLevel", "int", "6"), ("CurrLevelPoints", "string", "0"));
             var tabs = Play.Get<Purchase.ShopCategorySelectorUI>();
             Play.Run("tap ShopCategorySelectorUI OnClick_SelectCategory 1");
-            Assert.True(((GameObject)Field(tabs, "bundlesPanel")).activeSelf);
-            Assert.False(((GameObject)Field(tabs, "ticketsPanel")).activeSelf);
+            Assert.True(((GameObject)Play.Field<object>(tabs, "bundlesPanel")).activeSelf);
+            Assert.False(((GameObject)Play.Field<object>(tabs, "ticketsPanel")).activeSelf);
 
             Play.Run("tap WatchToGetMinionFromShop OnClick_OnShopOpen");
             var shop = Play.Get<Shop>();
-            Assert.True(((GameObject)Field(shop.MinionItemsLst[4], "watchGO")).activeSelf);
-            Assert.False(((GameObject)Field(shop.MinionItemsLst[5], "watchGO")).activeSelf);
+            Assert.True(((GameObject)Play.Field<object>(shop.MinionItemsLst[4], "watchGO")).activeSelf);
+            Assert.False(((GameObject)Play.Field<object>(shop.MinionItemsLst[5], "watchGO")).activeSelf);
             int crates = UnityEngine.Object.FindObjectsOfType<Crate>().Length;
             Play.Run("tap ShopItem4 OnClick_Watch", "wait 1");
             Assert.Equal(crates + 1, UnityEngine.Object.FindObjectsOfType<Crate>().Length);

@@ -33,15 +33,13 @@ namespace Tests
             WaitForConfig();
         }
 
-        static Cell Cell(int i) => Play.Get<Map>().Cells[i];
-
         /// <summary>Merges two weapons of tier-1 into tier on a finished tutorial and closes the discovery screen.</summary>
         static void Discover(int tier)
         {
             Play.StartWith(("TutorialStep", (int)TutorialStep.Finished), ("LastUnlockedMinion", tier - 1));
             var minions = Play.Get<MinionsManager>();
-            minions.SpawnMinionExecute(Cell(0), Cell(0).transform, tier - 1, 0f, true);
-            minions.SpawnMinionExecute(Cell(1), Cell(1).transform, tier - 1, 0f, true);
+            minions.SpawnMinionExecute(Play.Cell(0), Play.Cell(0).transform, tier - 1, 0f, true);
+            minions.SpawnMinionExecute(Play.Cell(1), Play.Cell(1).transform, tier - 1, 0f, true);
             Play.Run("wait 0.6", "drag Cell0 Cell1", "wait 1.6", "tap DiscoveredCloseButton");
         }
 
