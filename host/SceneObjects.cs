@@ -41,7 +41,7 @@ namespace Host
             "WatchToGetMinionCrate", "RemoveBoxAndMakeCellEmptyOnClick", "StickyFinger.BoxButton", "Engine.MinionDraggingHelper",
             "ParticleMoveToTarget", "ParticleMoveToTarget2", "ParticleMoveToTarget3", "MoveParticles", "ShineEffect",
             "Features.VideoNotAvailableBadge", "RewardEffect", "Upgrades.OfflineProductionCurrentPercents", "Tickets.TicketActivated",
-            "Prestige.PrestigeEffect", "PlayAnimationOnEnable", "PlayAnimationOnActivate", "DeactivateGOWithDelay",
+            "Prestige.PrestigeEffect", "PlayAnimationOnEnable", "PlayAnimationOnActivate",
         };
 
         static void BuildObjects()
@@ -310,7 +310,6 @@ namespace Host
             Get<WatchToGetMinionFromShop>().MinionImage.gameObject.AddComponent<Animator>();
             ((Animator)GetField(Get<Pinata.Pinata>(), "imageAnimator")).gameObject.AddComponent<Image>(); // the piñata's tap image
             Child(Get<WelcomeBack>().Panel, "PanelAnimator", typeof(Animator));
-            Object("DeactivateGOWithDelay", typeof(DeactivateGOWithDelay));
             foreach (string device in new[] { "Phone", "Tablet", "iPhone", "iPad" })
             {
                 Set(Get<MapSettings>(), device, new DeviceSettings

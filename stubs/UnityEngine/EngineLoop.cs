@@ -60,10 +60,13 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // The previous run's objects go as Unity tears a scene down (OnDisable, OnDestroy).
             foreach (GameObject go in objects.ToList())
             {
-                go.destroyed = true;
-                go.components.ForEach(c => c.destroyed = true);
+                if (!go.destroyed && go.transform.parent == null)
+                {
+                    DestroyNow(go);
+                }
             }
             objects.Clear();
             toDestroy.Clear();
