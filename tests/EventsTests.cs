@@ -11,15 +11,7 @@ namespace Tests
         /// <summary>Starts on a save past the tutorial with the given prefs.</summary>
         static void StartWith(params (string key, int value)[] prefs)
         {
-            Play.Start();
-            PlayerPrefs.SetString("TotalCoins", "0");
-            PlayerPrefs.SetInt("TutorialStep", 9);
-            foreach (var p in prefs)
-            {
-                PlayerPrefs.SetInt(p.key, p.value);
-            }
-            PlayerPrefs.Save();
-            Play.Start(Play.Data);
+            Play.StartWith(new[] { ("TutorialStep", 9) }.Concat(prefs).ToArray());
         }
 
         static void SetField(object target, string name, object value)

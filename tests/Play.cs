@@ -44,12 +44,13 @@ namespace Tests
             return "http://127.0.0.1:" + port;
         }
 
-        /// <summary>Starts on a new data folder that holds a save with these PlayerPrefs ints.</summary>
+        /// <summary>Starts on a new data folder that holds a save (the coins Save writes) with these PlayerPrefs ints.</summary>
         public static void StartWith(params (string Key, int Value)[] prefs)
         {
             Data = Directory.CreateTempSubdirectory("game").FullName;
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Data);
             EngineLoop.Reset();
+            PlayerPrefs.SetString("TotalCoins", "0");
             foreach ((string key, int value) in prefs)
             {
                 PlayerPrefs.SetInt(key, value);
