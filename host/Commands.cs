@@ -67,7 +67,7 @@ namespace Host
             {
                 output.WriteLine("error: " + e.Message);
             }
-            catch (FormatException e)
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException)
             {
                 output.WriteLine("error: " + e.Message);
             }
@@ -114,29 +114,72 @@ namespace Host
                 {
                     throw new ArgumentException("'" + go.name + "' has no handler " + method + (arg == null ? "()" : "(arg)"));
                 }
-                Call(found.Item1, found.Item2, arg);
+                Press(found.Item1, found.Item2, arg);
             }
             else if (go.GetComponent<Button>() is Button button && button.onClick.Count > 0)
             {
-                button.onClick.Invoke();
+                Press(button);
             }
             else
             {
-                var handlers = behaviours.SelectMany(b => Handlers(b, m => m.GetParameters().Length == 0
-                    && (m.Name.StartsWith("OnClick") || m.Name.StartsWith("OnTap") || m.Name.StartsWith("OnPick")))).ToList();
-                if (handlers.Count != 1)
+                // With no handler the tap is a touch on the screen alone.
+                var handlers = behaviours.SelectMany(b => Handlers(b, m => m.GetParameters().Length == 0)).ToList();
+                if (handlers.Count > 1)
                 {
-                    throw new ArgumentException("'" + go.name + "': name one handler of " + (handlers.Count == 0 ? "none" : string.Join(", ", handlers.Select(h => h.Item2.Name))));
+                    throw new ArgumentException("'" + go.name + "': name one handler of " + string.Join(", ", handlers.Select(h => h.Item2.Name)));
                 }
-                Call(handlers[0].Item1, handlers[0].Item2, null);
+                if (handlers.Count == 1)
+                {
+                    Press(handlers[0].Item1, handlers[0].Item2, null);
+                }
             }
             EngineLoop.Tick();
         }
 
+        /// <summary>The game's UI handlers that a scene button can call: public OnClick…, OnTap…, OnPick….</summary>
         static System.Collections.Generic.IEnumerable<(MonoBehaviour, MethodInfo)> Handlers(MonoBehaviour b, Func<MethodInfo, bool> match)
         {
-            return b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .Where(m => m.DeclaringType.Assembly == b.GetType().Assembly && match(m)).Select(m => (b, m));
+            return b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                .Where(m => m.DeclaringType.Assembly == b.GetType().Assembly && m.ReturnType == typeof(void)
+                    && (m.Name.StartsWith("OnClick") || m.Name.StartsWith("OnTap") || m.Name.StartsWith("OnPick")) && match(m))
+                .Select(m => (b, m));
+        }
+
+        /// <summary>A handler wired to a scene button is pressed through that button; any other is called.</summary>
+        static void Press(MonoBehaviour target, MethodInfo method, string arg)
+        {
+            Button[] wired = EngineLoop.AllObjects().SelectMany(o => o.GetComponents<Button>()).Where(b => b.onClick.Calls(target, method.Name)).ToArray();
+            if (wired.Length == 0)
+            {
+                Call(target, method, arg);
+            }
+            else
+            {
+                Press(wired.FirstOrDefault(Pressable) ?? wired[0]);
+            }
+        }
+
+        /// <summary>A button is pressed only while it is on show, enabled, interactable and takes touches.</summary>
+        static void Press(Button button)
+        {
+            if (!Pressable(button))
+            {
+                throw new ArgumentException("button '" + Path(button.transform) + "' is not on show, enabled and interactable");
+            }
+            try
+            {
+                button.onClick.Invoke();
+            }
+            catch (Exception e)
+            {
+                EngineLoop.Report(e);
+            }
+        }
+
+        static bool Pressable(Button button)
+        {
+            Image image = button.GetComponent<Image>();
+            return button.gameObject.activeInHierarchy && button.enabled && button.interactable && (image == null || image.raycastTarget);
         }
 
         static void Call(MonoBehaviour target, MethodInfo method, string arg)

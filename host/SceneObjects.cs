@@ -65,6 +65,7 @@ namespace Host
             }
             Object("Music", typeof(AudioSource));
             Set(Get<Settings>(), "MusicAudioSource", GameObject.Find("Music").GetComponent<AudioSource>());
+            Set(Get<Settings>(), "SoundAudioSource", Get<SoundManager>().GetComponent<AudioSource>());
             Object("Save", typeof(Save));
             foreach (string panel in new[] { "Game", "RateMeStars", "MopubTestPanel" })
             {
@@ -177,6 +178,8 @@ namespace Host
                 upgrade.UIItem = row.GetComponent<Upgrades.UpgradeUIItem>();
                 upgradesManager.Upgrades.Add(upgrade);
             }
+            // The level-up reward is a share of the better-boxes price.
+            Set(Get<Levels.LevelsManager>(), "betterBoxesUpgrade", upgradesManager.Upgrades[1].UIItem);
 
             // Weapons: 505 sprites (5 rarities x 101) and names filled by the game's own editor tools.
             var minions = Get<MinionsManager>();
@@ -360,6 +363,150 @@ namespace Host
             Get<UIManager>().TotalCoinsText.text = "0";
             Get<UIManager>().TotalGemsText.text = "0";
             Application.targetFrameRate = 30;
+            BuildButtons();
+        }
+
+        /// <summary>
+        /// The buttons the game shows, hides, enables or disables, itself or through its panel, each
+        /// wired to its handler (and to what else a scene button does): the button is the guard.
+        /// </summary>
+        static void BuildButtons()
+        {
+            var gold = Get<Prestige.GoldPrestige>();
+            Wire(((Image)GetField(gold, "restartBtnImage")).gameObject, gold.OnClick_Prestige);
+            Wire(((Image)GetField(gold, "premiumPrestigeBtnImage")).gameObject, gold.OnClick_OpenPremiumPrestigePanel);
+            Wire(In((GameObject)GetField(gold, "premiumPrestigePanel"), ((Image)GetField(gold, "spentTicketsBtnImage")).gameObject), gold.OnClick_PremiumPrestige);
+            var stars = Get<Prestige.StarsPrestige>();
+            Wire(((Image)GetField(stars, "completelyRestartButtonImage")).gameObject, stars.OnClick_CompletelyRestartGame);
+
+            // Free coins and the daily reward: a scene button the game shows from weapons 7 and 6 opens
+            // the panel, whose claim the game shows and hides.
+            var freeCoins = Get<Features.FreeCoinsWithTimer.FreeCoinsWithTimer>();
+            var freeCoinsPanel = (GameObject)GetField(freeCoins, "panel");
+            Wire(Inactive((GameObject)GetField(freeCoins, "button")), freeCoins.OnClick_OpenPanel);
+            Wire(In(freeCoinsPanel, (GameObject)GetField(freeCoins, "claimButton")), freeCoins.OnClick_GetReward);
+            var daily = Get<DailyReward.DailyReward>();
+            var dailyPanel = (GameObject)GetField(Get<DailyReward.OpenDailyReward>(), "dailyRewardPanel");
+            Wire(Inactive((GameObject)GetField(daily, "dailyRewardButton")), Get<DailyReward.OpenDailyReward>().OnClick_OpenPanel);
+            In(dailyPanel, (GameObject)GetField(daily, "rewardNotAvailable"));
+            Wire(Child(In(dailyPanel, (GameObject)GetField(daily, "rewardAvailable")), "ClaimButton"), daily.OnClick_Claim);
+
+            var levels = Get<Levels.LevelsManager>();
+            var levelUpPanel = (GameObject)GetField(levels, "levelUpPanel");
+            Wire(Child(levelUpPanel, "CollectButton"), levels.OnClick_Collect);
+            Wire(Child(levelUpPanel, "WatchButton"), levels.OnClick_Watch);
+
+            Wire(Child((GameObject)GetField(Get<Tickets.ClaimTicketsEffect>(), "watchedPanelResult"), "NiceButton"), Get<Tickets.ClaimTicketsEffect>().OnClick_Nice);
+
+            // The piñata's video double shows with the cards after Continue's reveal.
+            var pinata = Get<Pinata.Pinata>();
+            GameObject doublePinata = Inactive((GameObject)GetField(pinata, "doublePinataParent"));
+            Wire(In(doublePinata, ((RectTransform)GetField(pinata, "rewardedVideoButtonRT")).gameObject), pinata.OnClick_WatchVideoToDoublePinata);
+
+            // Pick-a-box: watch and close show after the pick; close also closes the minigame.
+            var reward = Get<PickABoxMinigame.CoinsReward>();
+            GameObject pick = reward.gameObject;
+            Wire(Inactive(In(pick, (GameObject)GetField(reward, "_watchBtnGo"))), reward.OnClick_Watch);
+            Wire(Inactive(In(pick, (GameObject)GetField(reward, "_closeBtnGo"))), reward.OnClick_Close, () => Get<DeactivateGOWithDelay>().OnClick_Deactivate(pick));
+
+            // The event box panel: its video part, its free part, paying tickets and close.
+            var events = Get<GameEvents.GameEvents>();
+            var eventPanel = (GameObject)GetField(events, "panel");
+            GameObject videoPart = In(eventPanel, (GameObject)GetField(events, "videoPart"));
+            GameObject freePart = In(eventPanel, (GameObject)GetField(events, "freePart"));
+            Wire(Child(videoPart, "WatchButton"), events.OnClick_WatchVideo, () => eventPanel.SetActive(false));
+            Wire(Child(eventPanel, "TicketsButton"), events.OnClick_GetForTickets);
+            Wire(Child(freePart, "GetForFreeButton"), events.OnClick_GetForFree, () => eventPanel.SetActive(false));
+            Wire(Child(eventPanel, "CloseButton"), events.OnClick_Close, () => eventPanel.SetActive(false));
+
+            // The ticket boosts: one buy button each, in the panel that spends tickets.
+            var weaponBox = Get<Tickets.DropWeaponBox>();
+            var fastForward = Get<Tickets.FastForwardTime>();
+            var spentTickets = Inactive((GameObject)GetField(weaponBox, "spentTicketsPanel"));
+            Wire(Child(weaponBox.gameObject, "SpentTicketsButton"), () => spentTickets.SetActive(true), weaponBox.OnSpentTicketsPanelOpen, fastForward.OnSpentTicketsPanelOpen);
+            Wire(Named(In(spentTickets, ((Image)GetField(weaponBox, "buyButton")).gameObject), "DropWeaponBoxButton"), weaponBox.OnClick_Activate);
+            Wire(Named(In(spentTickets, ((Image)GetField(fastForward, "buyButton")).gameObject), "FastForwardTimeButton"), fastForward.OnClick_Activate);
+            Wire(Child(spentTickets, "MagnetMergeButton"), Get<Tickets.MagnetMerge>().OnClick_Activate);
+            Wire(Child(spentTickets, "FasterWeaponDropButton"), Get<Tickets.FasterWeaponDrop>().OnClick_Activate);
+
+            // Welcome back: double for a video, close (collect) shown a second later, the doubled panel's collect.
+            var welcome = Get<WelcomeBack>();
+            Wire(Child(welcome.Panel, "DoubleButton"), welcome.OnClick_Double);
+            Wire(Inactive(In(welcome.Panel, welcome.CloseButton)), welcome.OnClick_PlayCoinEffect, () => welcome.Panel.SetActive(false));
+            Wire(Child(welcome.DoubledPanel, "CollectButton"), welcome.OnClick_PlayTripleCoinEffect, () => welcome.DoubledPanel.SetActive(false));
+
+            // Sharing: the share panel's button, then the reward panel's coin.
+            var share = Get<Share>();
+            Wire(Child((GameObject)GetField(share, "sharePanel"), "ShareButton"), share.OnClick_Share);
+            var shareReward = Get<ShareReward>();
+            Wire(In((GameObject)GetField(shareReward, "rewardPanel"), (GameObject)GetField(shareReward, "rewardCoin")), shareReward.OnClick_GetReward);
+
+            // The piñata's video result closes through its effect, shown for a second after the video.
+            var videoResult = Inactive((GameObject)GetField(pinata, "xCoinsTextVideoResult"));
+            Inactive((GameObject)GetField(pinata, "xCoinsIconVideoResult"));
+            Wire(Child(videoResult, "CloseEffectButton"), Get<Pinata.VideoWatchedEffect>().OnClick_CloseEffect);
+
+            var finger = Get<GoldenFinger>();
+            Wire(Child(finger.StartPanel, "TryForFreeButton"), finger.OnClick_TryForFree, () => finger.StartPanel.SetActive(false));
+
+            // Offers for a video, each in its panel.
+            var upgradeForVideo = Get<Upgrades.UpgradeForVideoIfNotEnoughCoins>();
+            Wire(Child((GameObject)GetField(upgradeForVideo, "panel"), "WatchButton"), upgradeForVideo.OnClick_WatchVideo);
+            var extend = Get<Tickets.ExtendBonusForVideo>();
+            Wire(Child((GameObject)GetField(extend, "panel"), "WatchButton"), extend.OnClick_WatchVideo);
+            Wire(In(dailyPanel, (GameObject)GetField(Get<DailyReward.Timer>(), "watchVideoBtn")), Get<DailyReward.Timer>().OnClick_WatchVideo);
+            Wire(Get<DoubleCoinsProduction>().WatchBtnGO, Get<DoubleCoinsProduction>().OnClick_Watch);
+
+            // The shop's watch buttons show on the item the shop offers; a collection item's upgrade once it is set up.
+            foreach (ShopMinionItem item in (List<ShopMinionItem>)GetField(Get<Shop>(), "MinionItemsLst"))
+            {
+                Wire(Inactive((GameObject)GetField(item, "watchGO")), item.OnClick_Watch);
+            }
+            foreach (MinionsCollection.Item item in Get<MinionsCollection.ItemsCollection>().GetComponentsInChildren<MinionsCollection.Item>(true))
+            {
+                Wire(Inactive(item.UpgradeButton.gameObject), item.OnClick_Upgrade);
+            }
+            var details = Get<MinionsCollection.DetailsView>();
+            var detailsPanel = (GameObject)GetField(details, "panel");
+            Wire(In(detailsPanel, (GameObject)GetField(details, "buttonNext")), details.OnClick_NextMinion);
+            Wire(In(detailsPanel, (GameObject)GetField(details, "buttonPrevious")), details.OnClick_PreviousMinion);
+
+            // Consent: its panel's OK; the tutorial's Next hides while it is open.
+            var gdpr = Get<GDPRManager>();
+            Wire(Child((GameObject)GetField(gdpr, "panel"), "OKButton"), gdpr.OnClick_OK);
+            Set(gdpr, "nextButtonInTutorial", Get<TutorialManager>().stepsGO[0].transform.Find("Next").gameObject);
+
+            // The bundle's success rows: the code hides and shows a row through its text's parent.
+            var offer = Get<Purchase.SpecialOffer>();
+            var successPanel = (GameObject)GetField(offer, "successPanel");
+            foreach (string row in new[] { "successGunsPartsText", "successTanksText" })
+            {
+                ((Text)GetField(offer, row)).transform.SetParent(Child(successPanel, Name(row) + "Row").transform, false);
+            }
+        }
+
+        /// <summary>A scene button on go whose press calls these listeners in order.</summary>
+        static GameObject Wire(GameObject go, params UnityEngine.Events.UnityAction[] listeners)
+        {
+            Button button = ButtonOf(go);
+            foreach (UnityEngine.Events.UnityAction listener in listeners)
+            {
+                button.onClick.AddListener(listener);
+            }
+            return go;
+        }
+
+        /// <summary>Moves go into parent, as the scene nests it.</summary>
+        static GameObject In(GameObject parent, GameObject go)
+        {
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        static GameObject Named(GameObject go, string name)
+        {
+            go.name = name;
+            return go;
         }
     }
 

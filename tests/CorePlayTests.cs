@@ -120,7 +120,8 @@ namespace Tests
             minions.SpawnMinionExecute(Play.Cell(0), Play.Cell(0).transform, 0, 0f, true);
             minions.SpawnMinionExecute(Play.Cell(5), Play.Cell(5).transform, 3, 0f, true);
             Play.Get<GameManager>().TotalGold = 50;
-            Play.Run("tap DoubleCoinsProduction DoubleProductionStart", "wait 0.1");
+            Play.Get<DoubleCoinsProduction>().Invoke("DoubleProductionStart", 0f); // the boost a video starts
+            Play.Run("wait 0.1");
             double before = Play.Get<GameManager>().TotalCoins;
             Play.Run("wait 2");
             double yield0 = Engine.GameMath.GetCoinsAmountMinionProduce(0) * 1.5 * 2, yield3 = Engine.GameMath.GetCoinsAmountMinionProduce(3) * 1.5 * 2;

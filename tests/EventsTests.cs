@@ -171,8 +171,7 @@ namespace Tests
             var music = GameObject.Find("Music").GetComponent<AudioSource>();
             var gm = Play.Get<GameManager>();
             Assert.Contains("Piñata time 02:5", Play.Run("show"));
-            Play.Run("tap DailyReward OnClick_OpenPanel");
-            Assert.Contains("DailyRewardPanel: [open]", Play.Run("show"));
+            ((GameObject)Play.Field<object>(Play.Get<DailyReward.OpenDailyReward>(), "dailyRewardPanel")).SetActive(true); // a screen open
             SetField(timer, "currTimer", 180f);
             Play.Run("wait 1");
             Assert.False((bool)Play.Field<object>(pinata, "canTap"));

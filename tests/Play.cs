@@ -81,8 +81,16 @@ namespace Tests
             return log.ToString();
         }
 
-        /// <summary>Runs the start's commands; returns what they printed.</summary>
+        /// <summary>Runs the start's commands; returns what they printed. A refused command fails the test.</summary>
         public static string Run(params string[] commands)
+        {
+            string output = Output(commands);
+            Assert.DoesNotContain("error:", output);
+            return output;
+        }
+
+        /// <summary>Runs the start's commands; returns what they printed, refusals included.</summary>
+        public static string Output(params string[] commands)
         {
             var output = new StringWriter();
             var input = new Commands(output);

@@ -209,7 +209,8 @@ namespace Tests
             Play.Start();
             Play.Run("wait 5");
             Assert.DoesNotContain("showing interstitial", Play.Log("tap InterstitialsManager OnClick_ClosePanel", "wait 1"));
-            Play.Run("tap InterstitialsManager Test_DecreaseTimer", "wait 5");
+            Play.Get<InterstitialsManager>().Test_DecreaseTimer();
+            Play.Run("wait 5");
             Assert.DoesNotContain("showing interstitial", Play.Log("tap InterstitialsManager OnClick_ClosePanel", "wait 1"));
             Play.Run("wait 5");
             Assert.Contains("showing interstitial", Play.Log("tap InterstitialsManager OnClick_ClosePanel", "wait 4"));
@@ -251,11 +252,14 @@ namespace Tests
             Assert.True(cell.IsEmpty);
             Assert.Null(GameObject.Find("RateMeBox(Clone)"));
 
-            Play.Run("tap RateMeBoxSpawner OnClick_Never", "tap RateMeBoxSpawner AllowToSpawn", "wait 1");
+            Play.Run("tap RateMeBoxSpawner OnClick_Never");
+            Play.Get<RateMeBoxSpawner>().Invoke("AllowToSpawn", 0f); // as a discovery does, 30 s later
+            Play.Run("wait 1");
             Assert.Null(GameObject.Find("RateMeBox(Clone)"));
             Assert.Contains("Application.OpenURL: market://details?id=" + Application.identifier, Play.Log("tap RateMeBoxSpawner OnClick_Rate"));
             Play.Restart();
-            Play.Run("tap RateMeBoxSpawner AllowToSpawn", "wait 1");
+            Play.Get<RateMeBoxSpawner>().Invoke("AllowToSpawn", 0f);
+            Play.Run("wait 1");
             Assert.Null(GameObject.Find("RateMeBox(Clone)"));
             Play.NoExceptions();
         }

@@ -63,7 +63,7 @@ namespace Tests
         public void AMistakeInTheInputPrintsOneLineAndTheGameGoesOn()
         {
             Play.Start();
-            string output = Play.Run("jump", "tap NoSuchThing", "wait 1");
+            string output = Play.Output("jump", "tap NoSuchThing", "wait 1");
             Assert.Equal(2, output.Split('\n').Count(l => l.StartsWith("error:")));
             Assert.True(Time.time > 1f);
         }

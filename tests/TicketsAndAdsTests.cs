@@ -54,10 +54,11 @@ namespace Tests
         {
             string log = Play.Log(() => Play.StartWith(("TutorialStep", (int)TutorialStep.Finished)));
             Assert.Contains("banner", log);
-            Assert.Contains(" hidden", Play.Log("tap SharingBoxSpawner OpenSharePanelWithDelay", "wait 1"));
+            Assert.Contains(" hidden", Play.Log(() => { Play.Get<Share>().OpenSharePanelWithDelay(); Play.Run("wait 1"); })); // a sharing box tapped
             Assert.Contains(" shown", Play.Log("tap SharingBoxSpawner OnClick_Close"));
 
-            Play.Run("tap InterstitialsManager Test_DecreaseTimer", "wait 11");
+            Play.Get<InterstitialsManager>().Test_DecreaseTimer();
+            Play.Run("wait 11");
             Play.Get<AdsManager>().RemoveAdsOnMakeAnyPurchase();
             log = Play.Log("tap InterstitialsManager OnClick_ClosePanel", "wait 1", "tap SharingBoxSpawner OnClick_Close");
             Assert.DoesNotContain("showing interstitial", log);

@@ -19,6 +19,12 @@ namespace UnityEngine.Events
             get { return listeners.Count; }
         }
 
+        // For the host's input: whether a press calls this handler of target.
+        public bool Calls(object target, string method)
+        {
+            return listeners.Exists(l => l.Target == target && l.Method.Name == method);
+        }
+
         public void AddListener(UnityAction call)
         {
             listeners.Add(call);
