@@ -164,7 +164,7 @@ namespace Host
         {
             if (!Pressable(button))
             {
-                throw new ArgumentException("button '" + Path(button.transform) + "' is not on show, enabled and interactable");
+                throw new ArgumentException("button '" + Path(button.transform) + "' can't be pressed now (hidden, disabled or not interactable)");
             }
             try
             {

@@ -138,18 +138,22 @@ namespace Tests
             var levels = Levels.LevelsManager.Instance;
             var game = Play.Get<GameManager>();
             Play.Get<MinionsManager>().SpawnMinionExecute(Play.Cell(0), Play.Cell(0).transform, 0, 0f, true);
+            game.TotalCoins = 100;
+            Play.Run("tap UpgradeUIItem1 OnClick_Upgrade");
+            double reward = Play.Get<Upgrades.UpgradesManager>().Upgrades[1].UIItem.GetCurrentUpgradeCost() * 0.3; // 30% of the better-boxes price
+            Assert.NotEqual(100, reward / 0.3);
             foreach (bool video in new[] { false, true })
             {
                 levels.SetCurrentPoints(4999 * (video ? 3.2 : 1));
                 Play.Run("wait 2");
                 Assert.Contains("LevelText: TAP TO LEVEL UP!", Play.Run("show"));
                 Play.Run("tap LevelsManager OnClick_TapToLevelUp");
-                Assert.Contains("CoinsRewardText: +30", Play.Run("show"));
+                Assert.Contains("CoinsRewardText: +" + Utilities.NiceCurrencyFormat(reward, 2), Play.Run("show"));
                 double coins = game.TotalCoins, gems = game.TotalGems;
                 Play.Run(video ? "tap LevelsManager OnClick_Watch" : "tap LevelsManager OnClick_Collect", "wait 1", "tap VideoWatchedEffect OnClick_Close", "wait 2.5");
                 int times = video ? 3 : 1;
-                Assert.Contains("CoinsRewardEffectText: " + 30 * times, Play.Run("show"));
-                Assert.True(game.TotalCoins >= coins + 30 * times);
+                Assert.Contains("CoinsRewardEffectText: " + Utilities.NiceCurrencyFormat(reward * times, 2), Play.Run("show"));
+                Assert.True(game.TotalCoins >= coins + reward * times);
                 Assert.Equal(gems + levels.GetCurrentLevel() * times, game.TotalGems);
             }
             Assert.Contains("LevelText: LEVEL 3", Play.Run("show"));

@@ -60,6 +60,26 @@ namespace Tests
         }
 
         [Fact]
+        public void ATapReachesOnlyAButtonHandlerOnShowWithAGoodArgument()
+        {
+            Play.StartWith(("TutorialStep", (int)TutorialStep.Finished), ("Tickets", 60));
+            Play.Run("wait 1");
+            var game = Play.Get<GameManager>();
+            string output = Play.Output(
+                "tap SpecialOffer GiveRewardForGamerBundle", // a purchase reward: billing's alone
+                "tap Purchaser OnSuccesfulPurchaseTicket 50",
+                "tap LevelsManager OnClick_Collect", // its panel is closed
+                "tap GoldPrestige OnClick_OpenPremiumPrestigePanel", // disabled below tier 7
+                "tap ItemsCollection OnClick_OpenCategory 99999999999");
+            Assert.Equal(5, output.Split('\n').Count(l => l.StartsWith("error:")));
+            Assert.Equal(60, Play.Get<Tickets.Tickets>().GetTicketsCount());
+            Assert.Equal(0, game.TotalGems);
+            Assert.Equal(0, game.TotalGold);
+            Assert.Equal(0, Levels.LevelsManager.Instance.GetCurrentLevel());
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void AMistakeInTheInputPrintsOneLineAndTheGameGoesOn()
         {
             Play.Start();

@@ -50,6 +50,25 @@ namespace Tests
         }
     
         [Fact]
+        public void EachTicketBoostIsBoughtWithItsOwnButtonInTheSpendPanel()
+        {
+            Play.StartWith(("TutorialStep", (int)TutorialStep.Finished), ("Tickets", 20));
+            var tickets = Play.Get<Tickets.Tickets>();
+            Play.Run("tap SpentTicketsButton");
+            Play.Run("tap FastForwardTimeButton", "wait 1");
+            Assert.Equal(20 - Play.Get<FastForwardTime>().TicketsCost, tickets.GetTicketsCount());
+            Assert.True(Play.Field<UnityEngine.GameObject>(Play.Get<FastForwardTime>(), "resultPanel").activeSelf);
+            Play.Run("tap MagnetMergeButton", "tap FasterWeaponDropButton", "wait 1");
+            Assert.True(Play.Get<MagnetMerge>().IsActivated());
+            Assert.True(Play.Get<FasterWeaponDrop>().IsActivated());
+            int left = tickets.GetTicketsCount();
+            Play.Run("tap DropWeaponBoxButton", "wait 1");
+            Assert.Equal(left - Play.Get<DropWeaponBox>().TicketsCost, tickets.GetTicketsCount());
+            Assert.Contains("error:", Play.Output("tap FastForwardTimeButton")); // the panel closed with the weapon box
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void TheBannerComesAfterTheTutorialHidesWhileSharingAndGoesWithRemovedAds()
         {
             string log = Play.Log(() => Play.StartWith(("TutorialStep", (int)TutorialStep.Finished)));
