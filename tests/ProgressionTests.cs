@@ -341,6 +341,8 @@ namespace Tests
                 Assert.True(game.TotalCoins > coins);
                 Assert.Equal(500, tickets.GetTicketsCount());
                 Assert.Equal(1, PlayerPrefs.GetInt("RemoveAds"));
+                Play.Run("tap GamerBundle", "wait 1"); // hides the success panel's tanks row, not the offer
+                Play.Run("tap SpecialOffer OnClick_OpenMasterPack");
             }
             finally
             {

@@ -123,7 +123,7 @@ namespace Tests
             Play.Start();
             Play.Run("wait 1", "tap Settings OnClick_Music", "tap Settings OnClick_Sound", "tap Settings OnClick_Notification");
             var settings = Play.Get<Settings>();
-            Assert.Equal(new[] { 0f, 0f }, new[] { settings.MusicAudioSource.volume, settings.SoundAudioSource.volume });
+            Assert.Equal(new[] { 0f, 0f }, new[] { GameObject.Find("Music").GetComponent<AudioSource>().volume, Play.Get<SoundManager>().GetComponent<AudioSource>().volume });
 
             Play.Restart();
             Play.Run("wait 1");
