@@ -105,6 +105,10 @@ namespace Host
         /// <summary>Presses a button: the named handler, else its listeners, else its one OnClick/OnTap/OnPick handler.</summary>
         public static void Tap(GameObject go, string method, string arg)
         {
+            if (go.GetComponent<Image>() is Image image && !image.raycastTarget)
+            {
+                throw new ArgumentException("'" + go.name + "' takes no touches now");
+            }
             Input.Tap(go.transform.position);
             MonoBehaviour[] behaviours = go.GetComponents<MonoBehaviour>();
             if (method != null)
