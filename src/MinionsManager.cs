@@ -406,6 +406,7 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
             }
             else
             {
+                _canTapToContinue = true;
                 OnClick_NewMinionDiscovered();
             }
 
@@ -435,8 +436,8 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
 
     public void OnClick_NewMinionDiscovered()
     {
-        // Nothing below runs before the tap prompt is shown, and the auto-close Invoke does
-        // nothing if a tap already reset the flag.
+        // Nothing below runs before the tap prompt is shown (or a skip or the hide toggle sets
+        // the flag), and the auto-close Invoke does nothing if a tap already reset the flag.
         if (_canTapToContinue)
         {
             CancelInvoke("OnClick_NewMinionDiscovered");

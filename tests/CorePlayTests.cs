@@ -184,5 +184,17 @@ namespace Tests
             Assert.Equal(1, PlayerPrefs.GetInt("HideKnownWeapon"));
             Play.NoExceptions();
         }
+
+        [Fact]
+        public void AKnownTierWithHideOnSkipsTheScreenButStillRunsTheClose()
+        {
+            Play.StartWith(("TutorialStep", (int)TutorialStep.Finished), ("LastUnlockedMinion", 4), ("HighestMinionLevelEvenReached", 5), ("HideKnownWeapon", 1));
+            Play.Get<MinionsManager>().SpawnMinionExecute(Play.Cell(0), Play.Cell(0).transform, 4, 0f, true);
+            Play.Get<MinionsManager>().SpawnMinionExecute(Play.Cell(1), Play.Cell(1).transform, 4, 0f, true);
+            Play.Run("wait 0.6", "drag Cell0 Cell1", "wait 1");
+            Assert.DoesNotContain("NameAnim/NameText", Play.Run("show"));
+            Assert.Equal(1, Play.Get<Tickets.Tickets>().GetTicketsCount());
+            Play.NoExceptions();
+        }
     }
 }
