@@ -125,7 +125,6 @@ public class Save : SingletonBehaviour<Save>
             file.Close();
 
             GameManager.Instance.TotalCoins = data.TotalCoins;
-            GameManager.Instance.CoinsSec = data.CPS;
             LevelSystem.Instance.CurrentLevel = data.CurrentLevel;
             LevelSystem.Instance.CurrentProgress = data.CurrentLevelProgress;
 

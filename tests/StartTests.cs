@@ -60,6 +60,30 @@ namespace Tests
         }
 
         [Fact]
+        public void AnOldSaveFilesWeaponsRebuildTheCoinsRateOnce()
+        {
+            string data = Directory.CreateTempSubdirectory("game").FullName;
+            var save = new SaveData { CPS = 1000, LastUnlockedMinionIndex = 3 };
+            save.AllMinionsIndexes.Add(3);
+            save.AllMinionsCellsIndexes.Add(5);
+            int kinds = System.Enum.GetValues(typeof(AchievementsEnum)).Length;
+            save.AchievementsCurrLevelLst.AddRange(new int[kinds]);
+            save.AchievementsCurrPointsLst.AddRange(new int[kinds]);
+            save.AchievementsRewardAvailableLst.AddRange(new bool[kinds]);
+#pragma warning disable SYSLIB0011
+            using (FileStream file = File.Create(Path.Combine(data, "savedata.dat")))
+            {
+                new BinaryFormatter().Serialize(file, save);
+            }
+#pragma warning restore SYSLIB0011
+
+            Play.Start(data);
+            Play.Run("wait 1");
+            Assert.Equal(Engine.GameMath.GetCoinsAmountMinionProduce(3) / 2, Play.Get<GameManager>().CoinsSec, 6);
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void AMistakeInTheInputPrintsOneLineAndTheGameGoesOn()
         {
             Play.Start();
