@@ -176,7 +176,7 @@ public class Save : SingletonBehaviour<Save>
         {
             PlayerPrefs.SetString("TotalCoins", GameManager.Instance.TotalCoins.ToString());
             PlayerPrefs.SetInt("TotalGems", (int)GameManager.Instance.TotalGems);
-            if (GameManager.Instance.TotalGold > 0)
+            if (GameManager.Instance.TotalGold >= 0)
             {
                 PlayerPrefs.SetInt("TotalGold", GameManager.Instance.TotalGold);
             }

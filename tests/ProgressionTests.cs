@@ -237,6 +237,16 @@ namespace Tests
         }
 
         [Fact]
+        public void GunPartsSpentToZeroStayZeroAfterARestart()
+        {
+            StartAt(9, ("TotalGold", "int", "1000"));
+            Play.Run("tap StarsPrestige OnClick_CompletelyRestartGame");
+            Restart();
+            Assert.Equal(0, Play.Get<GameManager>().TotalGold);
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void WelcomeBackShowsOfflineEarningsAfterThreeMinutesAndTheVideoTriplesThem()
         {
             StartAt(9, ("QuitTime", "string", DateTime.Now.AddMinutes(-10).ToBinary().ToString()));
