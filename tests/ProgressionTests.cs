@@ -192,6 +192,16 @@ namespace Tests
         }
 
         [Fact]
+        public void DetailsViewCurrentProductionIncludesTheRarityAsTheCardDoes()
+        {
+            StartAt(9, ("WExp", "int", "1000"));
+            Play.Run("tap ItemsCollection OnClick_CollectionPanel", "tap normalItem3 OnClick_Upgrade", "tap normalItem3 OnClick_DetailsView");
+            string card = Play.Get<MinionsCollection.ItemsCollection>().GetItem(3).CoinsProduce.text;
+            Assert.Equal(card, Play.Field<UnityEngine.UI.Text>(Play.Get<MinionsCollection.DetailsView>(), "currentProductionText").text);
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void GoldPrestigeResetsTheRunForGunPartsThatRaiseYieldsAndThePremiumOneCostsFiftyTickets()
         {
             StartAt(9);

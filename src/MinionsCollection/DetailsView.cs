@@ -53,7 +53,7 @@ namespace MinionsCollection
             buttonNext.SetActive((item.GetIndex() < last));
             buttonPrevious.SetActive((item.GetIndex() > 0));
 
-            double baseProduction = item.GetBaseProduction();
+            double baseProduction = item.GetBaseProduction() * ItemsCollection.Instance.GetProduceCoinsFactor(item.GetRarityLevel());
             double updateBoost = SingletonBehaviour<GameManager>.Instance.TotalGold;
             double val = baseProduction / 100;
             // Gold acts as a percentage boost. For example, base 200 with 50 gold gives 200 + 100
