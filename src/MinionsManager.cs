@@ -49,6 +49,8 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
     [SerializeField] private GameObject discoveredCloseButton;
     [SerializeField] private GameEvents.BoxesSpawner boxesSpawner;
     [SerializeField] private Purchase.SpecialOffer specialOffer;
+    [SerializeField] private DailyReward.DailyReward dailyReward;
+    [SerializeField] private Features.FreeCoinsWithTimer.FreeCoinsWithTimer freeCoinsWithTimer;
 
     private bool _canStartDiscoveredEffect = true;
 
@@ -483,6 +485,16 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
             if (LastUnlockedMinion >= 5)
             {
                 specialOffer.ButtonOnScene.SetActive(true);
+            }
+
+            if (LastUnlockedMinion == 6)
+            {
+                dailyReward.DisplayRewardButton();
+            }
+
+            if (LastUnlockedMinion == 7)
+            {
+                freeCoinsWithTimer.DisplayButton();
             }
 
             // HasKey, not GetInt, so any stored prestige value, even 0, stops the sharing box.

@@ -91,6 +91,21 @@ namespace Tests
         }
 
         [Fact]
+        public void MergingToWeaponsSixAndSevenOffersTheDailyRewardAndTheFreeCoins()
+        {
+            StartAt(5);
+            foreach ((int cell, int tier) in new[] { (2, 5), (4, 6), (5, 6) })
+            {
+                Play.Get<MinionsManager>().SpawnMinionExecute(Play.Cell(cell), Play.Cell(cell).transform, tier, 0f, true);
+            }
+            Play.Run("wait 0.6", "drag Cell2 Cell0", "wait 1.6", "tap DiscoveredCloseButton", "wait 1");
+            Assert.True(Play.Field<bool>(Play.Get<DailyReward.DailyReward>(), "isAvailable"));
+            Play.Run("drag Cell4 Cell5", "wait 1.6", "tap DiscoveredCloseButton", "wait 1");
+            Assert.Contains("FreeCoinsWithTimer/RewardOnSceneText: FREE!", Play.Run("show"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void AchievementsCountBoxesAndMergesLevelUpPayTheirTierAndSurviveARestart()
         {
             StartAt(9);
