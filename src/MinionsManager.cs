@@ -348,6 +348,7 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
     private void NewMinionDiscovered(Minion m)
     {
         LastUnlockedMinion = m.Index + 1;
+        Achievements.Instance.Increase(AchievementsEnum.MergeExplorer);
         TutorialManager.Instance.stepsGO[3].SetActive(false);
         StartCoroutine(StartDiscoveredEffect());
     }

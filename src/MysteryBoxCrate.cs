@@ -12,6 +12,7 @@ public class MysteryBoxCrate : MonoBehaviour
         MinionsManager.Instance.SpawnMinionExecute(transform.parent.GetComponent<Cell>(), null, minionIndex, 0.25f, false);
         SoundManager.Instance.PlaySound(Sounds.BoxOpen);
         MysteryBox.Instance.StartTimer();
+        Achievements.Instance.Increase(AchievementsEnum.MysteryHero);
         Destroy(gameObject);
     }
 }

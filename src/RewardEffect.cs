@@ -70,6 +70,7 @@ public class RewardEffect : MonoBehaviour
     private void LerpCoinsCollback()
     {
         GameManager.Instance.AddCoins(rewardAmount);
+        Achievements.Instance.Increase(AchievementsEnum.LittleFarmer);
     }
 
     private void LerpXCoins()

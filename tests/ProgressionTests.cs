@@ -144,6 +144,21 @@ namespace Tests
         }
 
         [Fact]
+        public void AchievementsCountDiscoveriesUpgradesCollectedCoinsTapsAndMysteryBoxes()
+        {
+            StartAt(9);
+            Play.Get<MinionsManager>().SpawnMinionExecute(Play.Cell(2), Play.Cell(2).transform, 9, 0f, true);
+            Play.Get<MysteryBox>().Invoke("DropCrate", 0f);
+            Levels.LevelsManager.Instance.SetCurrentPoints(1e12);
+            Play.Run("wait 2", "drag Cell2 Cell0", "wait 1.6", "tap DiscoveredCloseButton", "tap UpgradeUIItem0 OnClick_Upgrade", "tap LevelsManager OnClick_TapToLevelUp", "tap LevelsManager OnClick_Collect", "wait 3");
+            UnityEngine.Object.FindObjectOfType<MysteryBoxCrate>().OnClick_Unbox();
+            int Points(AchievementsEnum kind) => Play.Get<Achievements>().AchievementsLst.Find(a => a.AchievementsEnum == kind).GetCurrPoints();
+            Assert.Equal(new[] { 2, 1, 1, 1 }, new[] { AchievementsEnum.MergeExplorer, AchievementsEnum.TinySpender, AchievementsEnum.LittleFarmer, AchievementsEnum.MysteryHero }.Select(Points));
+            Assert.True(Points(AchievementsEnum.GottaTapFast) > 0);
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void CollectionShowsTiersAndARarityUpgradeSpendsWExpRaisesTheYieldAndSurvivesARestart()
         {
             StartAt(9);

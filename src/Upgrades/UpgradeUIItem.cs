@@ -265,6 +265,7 @@ namespace Upgrades
                     }
 
                     upgrade.OnUpgradeBought();
+                    Achievements.Instance.Increase(AchievementsEnum.TinySpender);
                     UpgradesManager.Instance.UpdateUpgradesUI();
 
                     SoundManager.Instance.PlaySound(Sounds.OnMinionBuy);

@@ -78,6 +78,7 @@ namespace Features.ScreenTap
                 tapPoint.gameObject.SetActive(true);
                 tapPoint.transform.position = Input.mousePosition;
                 tapPoint.PlayAnimation();
+                Achievements.Instance.Increase(AchievementsEnum.GottaTapFast);
                 // Each effect is returned to the pool after 0.15 seconds.
                 StartCoroutine(HideObject(tapPoint, 0.15f));
             }
