@@ -141,6 +141,19 @@ namespace Tests
             Play.NoExceptions();
         }
 
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void AnOpenedOrDrainedBoxFreesItsCellOnceSoACrateLandingThereKeepsIt(bool open)
+        {
+            StartWith(new[] { ("LastUnlockedMinion", 5), ("AllMinionsCount", 15) }.Concat(Enumerable.Range(0, 15).Select(i => ("AllMinionsCellsIndexes" + i, i + 1))).ToArray());
+            Play.Get<Clicker>().enabled = false;
+            Play.Get<GameEvents.BoxesSpawner>().DropFirstBoxForFree();
+            Play.Run(open ? "tap " + Assert.Single(Boxes()).name + " OnClick_Unbox" : "wait 10.1", "key B", "wait 1", "key B", "wait 1");
+            Assert.Single(Play.Cell(0).GetComponentsInChildren<Crate>());
+            Play.NoExceptions();
+        }
+
         [Fact]
         public void AGemStormFallsAfterItsCountdownAndATappedGemPaysOne()
         {

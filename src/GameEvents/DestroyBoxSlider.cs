@@ -43,12 +43,10 @@ namespace GameEvents
             GameEvents.Instance.GetComponent<BoxesSpawner>().StartTimer();
             SoundManager.Instance.PlaySound(Sounds.BoxOpen);
 
-            transform.parent.GetComponent<Cell>().IsEmpty = true;
-
             GetComponent<Image>().raycastTarget = false;
             transform.DOScale(0f, 0.5f);
 
-            // The cell is freed again at 0.4 seconds, before the object is destroyed at 0.5
+            // The cell is freed at 0.4 seconds, before the object is destroyed at 0.5
             // seconds, while the parent still exists.
             Invoke("MakeCellEmpty", 0.4f);
             Destroy(gameObject, 0.5f);

@@ -35,7 +35,6 @@ namespace GameEvents
             // The next box countdown starts on tap, whether or not the video is watched.
             GameEvents.Instance.GetComponent<BoxesSpawner>().StartTimer();
 
-            transform.parent.GetComponent<Cell>().IsEmpty = true;
             GetComponent<Image>().raycastTarget = false;
             transform.DOScale(0f, 0.5f);
 
