@@ -49,6 +49,8 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
     [SerializeField] private GameObject discoveredCloseButton;
     [SerializeField] private GameEvents.BoxesSpawner boxesSpawner;
     [SerializeField] private Purchase.SpecialOffer specialOffer;
+    [SerializeField] private DailyReward.DailyReward dailyReward;
+    [SerializeField] private Features.FreeCoinsWithTimer.FreeCoinsWithTimer freeCoinsWithTimer;
 
     private bool _canStartDiscoveredEffect = true;
 
@@ -346,6 +348,7 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
     private void NewMinionDiscovered(Minion m)
     {
         LastUnlockedMinion = m.Index + 1;
+        Achievements.Instance.Increase(AchievementsEnum.MergeExplorer);
         TutorialManager.Instance.stepsGO[3].SetActive(false);
         StartCoroutine(StartDiscoveredEffect());
     }
@@ -406,6 +409,7 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
             }
             else
             {
+                _canTapToContinue = true;
                 OnClick_NewMinionDiscovered();
             }
 
@@ -435,8 +439,8 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
 
     public void OnClick_NewMinionDiscovered()
     {
-        // Nothing below runs before the tap prompt is shown, and the auto-close Invoke does
-        // nothing if a tap already reset the flag.
+        // Nothing below runs before the tap prompt is shown (or a skip or the hide toggle sets
+        // the flag), and the auto-close Invoke does nothing if a tap already reset the flag.
         if (_canTapToContinue)
         {
             CancelInvoke("OnClick_NewMinionDiscovered");
@@ -482,6 +486,16 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
             if (LastUnlockedMinion >= 5)
             {
                 specialOffer.ButtonOnScene.SetActive(true);
+            }
+
+            if (LastUnlockedMinion == 6)
+            {
+                dailyReward.DisplayRewardButton();
+            }
+
+            if (LastUnlockedMinion == 7)
+            {
+                freeCoinsWithTimer.DisplayButton();
             }
 
             // HasKey, not GetInt, so any stored prestige value, even 0, stops the sharing box.

@@ -125,7 +125,6 @@ public class Save : SingletonBehaviour<Save>
             file.Close();
 
             GameManager.Instance.TotalCoins = data.TotalCoins;
-            GameManager.Instance.CoinsSec = data.CPS;
             LevelSystem.Instance.CurrentLevel = data.CurrentLevel;
             LevelSystem.Instance.CurrentProgress = data.CurrentLevelProgress;
 
@@ -177,7 +176,7 @@ public class Save : SingletonBehaviour<Save>
         {
             PlayerPrefs.SetString("TotalCoins", GameManager.Instance.TotalCoins.ToString());
             PlayerPrefs.SetInt("TotalGems", (int)GameManager.Instance.TotalGems);
-            if (GameManager.Instance.TotalGold > 0)
+            if (GameManager.Instance.TotalGold >= 0)
             {
                 PlayerPrefs.SetInt("TotalGold", GameManager.Instance.TotalGold);
             }

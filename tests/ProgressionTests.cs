@@ -91,6 +91,21 @@ namespace Tests
         }
 
         [Fact]
+        public void MergingToWeaponsSixAndSevenOffersTheDailyRewardAndTheFreeCoins()
+        {
+            StartAt(5);
+            foreach ((int cell, int tier) in new[] { (2, 5), (4, 6), (5, 6) })
+            {
+                Play.Get<MinionsManager>().SpawnMinionExecute(Play.Cell(cell), Play.Cell(cell).transform, tier, 0f, true);
+            }
+            Play.Run("wait 0.6", "drag Cell2 Cell0", "wait 1.6", "tap DiscoveredCloseButton", "wait 1");
+            Assert.True(Play.Field<bool>(Play.Get<DailyReward.DailyReward>(), "isAvailable"));
+            Play.Run("drag Cell4 Cell5", "wait 1.6", "tap DiscoveredCloseButton", "wait 1");
+            Assert.Contains("FreeCoinsWithTimer/RewardOnSceneText: FREE!", Play.Run("show"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void AchievementsCountBoxesAndMergesLevelUpPayTheirTierAndSurviveARestart()
         {
             StartAt(9);
@@ -125,6 +140,21 @@ namespace Tests
             Assert.Equal(1, list.Find(a => a.AchievementsEnum == AchievementsEnum.Unpacker).GetCurrPoints());
             Assert.Equal(merger.Points[2], list.Find(a => a.AchievementsEnum == AchievementsEnum.NoviceMerger).GetCurrPoints());
             Assert.Equal(2, list.Find(a => a.AchievementsEnum == AchievementsEnum.NoviceMerger).GetCurrLevel());
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void AchievementsCountDiscoveriesUpgradesCollectedCoinsTapsAndMysteryBoxes()
+        {
+            StartAt(9);
+            Play.Get<MinionsManager>().SpawnMinionExecute(Play.Cell(2), Play.Cell(2).transform, 9, 0f, true);
+            Play.Get<MysteryBox>().Invoke("DropCrate", 0f);
+            Levels.LevelsManager.Instance.SetCurrentPoints(1e12);
+            Play.Run("wait 2", "drag Cell2 Cell0", "wait 1.6", "tap DiscoveredCloseButton", "tap UpgradeUIItem0 OnClick_Upgrade", "tap LevelsManager OnClick_TapToLevelUp", "tap LevelsManager OnClick_Collect", "wait 3");
+            UnityEngine.Object.FindObjectOfType<MysteryBoxCrate>().OnClick_Unbox();
+            int Points(AchievementsEnum kind) => Play.Get<Achievements>().AchievementsLst.Find(a => a.AchievementsEnum == kind).GetCurrPoints();
+            Assert.Equal(new[] { 2, 1, 1, 1 }, new[] { AchievementsEnum.MergeExplorer, AchievementsEnum.TinySpender, AchievementsEnum.LittleFarmer, AchievementsEnum.MysteryHero }.Select(Points));
+            Assert.True(Points(AchievementsEnum.GottaTapFast) > 0);
             Play.NoExceptions();
         }
 
@@ -192,6 +222,16 @@ namespace Tests
         }
 
         [Fact]
+        public void DetailsViewCurrentProductionIncludesTheRarityAsTheCardDoes()
+        {
+            StartAt(9, ("WExp", "int", "1000"));
+            Play.Run("tap ItemsCollection OnClick_CollectionPanel", "tap normalItem3 OnClick_Upgrade", "tap normalItem3 OnClick_DetailsView");
+            string card = Play.Get<MinionsCollection.ItemsCollection>().GetItem(3).CoinsProduce.text;
+            Assert.Equal(card, Play.Field<UnityEngine.UI.Text>(Play.Get<MinionsCollection.DetailsView>(), "currentProductionText").text);
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void GoldPrestigeResetsTheRunForGunPartsThatRaiseYieldsAndThePremiumOneCostsFiftyTickets()
         {
             StartAt(9);
@@ -233,6 +273,16 @@ namespace Tests
             Assert.Empty(Play.Weapons());
             Assert.Equal(10, Prestige.StarsPrestige.Instance.GetXFactor());
             Assert.Contains("StarsPrestige/StarsCountText: 1/20", Play.Run("show"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void GunPartsSpentToZeroStayZeroAfterARestart()
+        {
+            StartAt(9, ("TotalGold", "int", "1000"));
+            Play.Run("tap StarsPrestige OnClick_CompletelyRestartGame");
+            Restart();
+            Assert.Equal(0, Play.Get<GameManager>().TotalGold);
             Play.NoExceptions();
         }
 
