@@ -23,9 +23,21 @@ namespace UnityEngine
             request = client.GetStringAsync(url);
         }
 
+        // Asked once a frame: while the download is under way a frame lasts its real time, as on a
+        // device, so a quick answer (or failure) arrives on the next frame whatever the machine's load.
         public bool isDone
         {
-            get { return request.IsCompleted; }
+            get
+            {
+                try
+                {
+                    request.Wait(1000 / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30));
+                }
+                catch (AggregateException)
+                {
+                }
+                return request.IsCompleted;
+            }
         }
 
         public string text
