@@ -366,9 +366,9 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
 
             _newMinionDiscoveredActivated = true;
 
-            // The screen is skipped only when the player chose to hide known weapons and this tier
-            // is not above the highest ever reached; otherwise the dismiss logic runs straight
-            // away. The same test gates the tap prompt and the closing animations.
+            // The screen is skipped, and the dismiss logic runs straight away, only when the player
+            // chose to hide known weapons and this tier is not above the highest ever reached. The
+            // same test gates the tap prompt and the closing animations.
             if (PlayerPrefs.GetInt("HideKnownWeapon") == 0 ||
                 PlayerPrefs.GetInt("HighestMinionLevelEvenReached") < LastUnlockedMinion)
             {
