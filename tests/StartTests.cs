@@ -35,7 +35,7 @@ namespace Tests
         public void AnOldSaveFileIsLoadedWhenNoPlayerPrefsExist()
         {
             string data = Directory.CreateTempSubdirectory("game").FullName;
-            var save = new SaveData { TotalCoins = 500, LastUnlockedMinionIndex = 3 };
+            var save = new SaveData { TotalCoins = 500, CPS = 1000, LastUnlockedMinionIndex = 3 };
             save.AllMinionsIndexes.AddRange(new[] { 3, 2 });
             save.AllMinionsCellsIndexes.AddRange(new[] { 5, 9 });
             foreach (AchievementsEnum unused in System.Enum.GetValues(typeof(AchievementsEnum)))
@@ -56,6 +56,8 @@ namespace Tests
             Assert.Equal(3, Play.Get<MinionsManager>().LastUnlockedMinion);
             Assert.Equal(new[] { (5, 3), (9, 2) }, Play.Weapons().Select(m => (m.GetCell().CellIndex, m.Index)));
             Assert.True(Play.Get<GameManager>().TotalCoins >= 500);
+            // The weapons' spawns rebuild the rate, once (the file's CPS is not added to it).
+            Assert.Equal((Engine.GameMath.GetCoinsAmountMinionProduce(3) + Engine.GameMath.GetCoinsAmountMinionProduce(2)) / 2, Play.Get<GameManager>().CoinsSec, 6);
             Play.NoExceptions();
         }
 
@@ -76,30 +78,6 @@ namespace Tests
             Assert.Equal(0, game.TotalGems);
             Assert.Equal(0, game.TotalGold);
             Assert.Equal(0, Levels.LevelsManager.Instance.GetCurrentLevel());
-            Play.NoExceptions();
-        }
-
-        [Fact]
-        public void AnOldSaveFilesWeaponsRebuildTheCoinsRateOnce()
-        {
-            string data = Directory.CreateTempSubdirectory("game").FullName;
-            var save = new SaveData { CPS = 1000, LastUnlockedMinionIndex = 3 };
-            save.AllMinionsIndexes.Add(3);
-            save.AllMinionsCellsIndexes.Add(5);
-            int kinds = System.Enum.GetValues(typeof(AchievementsEnum)).Length;
-            save.AchievementsCurrLevelLst.AddRange(new int[kinds]);
-            save.AchievementsCurrPointsLst.AddRange(new int[kinds]);
-            save.AchievementsRewardAvailableLst.AddRange(new bool[kinds]);
-#pragma warning disable SYSLIB0011
-            using (FileStream file = File.Create(Path.Combine(data, "savedata.dat")))
-            {
-                new BinaryFormatter().Serialize(file, save);
-            }
-#pragma warning restore SYSLIB0011
-
-            Play.Start(data);
-            Play.Run("wait 1");
-            Assert.Equal(Engine.GameMath.GetCoinsAmountMinionProduce(3) / 2, Play.Get<GameManager>().CoinsSec, 6);
             Play.NoExceptions();
         }
 
