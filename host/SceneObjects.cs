@@ -393,7 +393,8 @@ namespace Host
 
             var levels = Get<Levels.LevelsManager>();
             var levelUpPanel = (GameObject)GetField(levels, "levelUpPanel");
-            Wire(Child(levelUpPanel, "CollectButton"), levels.OnClick_Collect);
+            var interstitials = Get<InterstitialsManager>();
+            Wire(Child(levelUpPanel, "CollectButton"), levels.OnClick_Collect, interstitials.OnClick_CloseLevelUpPanel);
             Wire(Child(levelUpPanel, "WatchButton"), levels.OnClick_Watch);
 
             Wire(Child((GameObject)GetField(Get<Tickets.ClaimTicketsEffect>(), "watchedPanelResult"), "NiceButton"), Get<Tickets.ClaimTicketsEffect>().OnClick_Nice);
@@ -429,11 +430,20 @@ namespace Host
             Wire(Child(spentTickets, "MagnetMergeButton"), Get<Tickets.MagnetMerge>().OnClick_Activate);
             Wire(Child(spentTickets, "FasterWeaponDropButton"), Get<Tickets.FasterWeaponDrop>().OnClick_Activate);
 
-            // Welcome back: double for a video, close (collect) shown a second later, the doubled panel's collect.
+            // Welcome back: double for a video, close (collect) shown a second later, the doubled panel's collect;
+            // either end opens the select-offer panel a second later.
             var welcome = Get<WelcomeBack>();
+            var offer = Get<Purchase.SpecialOffer>();
             Wire(Child(welcome.Panel, "DoubleButton"), welcome.OnClick_Double);
-            Wire(Inactive(In(welcome.Panel, welcome.CloseButton)), welcome.OnClick_PlayCoinEffect, () => welcome.Panel.SetActive(false));
-            Wire(Child(welcome.DoubledPanel, "CollectButton"), welcome.OnClick_PlayTripleCoinEffect, () => welcome.DoubledPanel.SetActive(false));
+            Wire(Inactive(In(welcome.Panel, welcome.CloseButton)), welcome.OnClick_PlayCoinEffect, () => welcome.Panel.SetActive(false), offer.OnClick_CloseWelcomeBackPanel);
+            Wire(Child(welcome.DoubledPanel, "CollectButton"), welcome.OnClick_PlayTripleCoinEffect, () => welcome.DoubledPanel.SetActive(false), offer.OnClick_CloseWelcomeBackPanel);
+
+            // The select-offer panel: the offer button fills and opens it, its close (the snooze's) closes it.
+            var selectOfferPanel = (GameObject)GetField(offer, "selectOfferPanel");
+            var dontShow = Get<Purchase.DontShowForNextHours>();
+            Set(dontShow, "obj", selectOfferPanel);
+            Wire(Child(selectOfferPanel, "CloseButton"), dontShow.OnClosePanel);
+            Wire(offer.ButtonOnScene, offer.OnClick_OpenSelectOfferPanel, () => selectOfferPanel.SetActive(true));
 
             // Sharing: the share panel's button, then the reward panel's coin.
             var share = Get<Share>();
@@ -452,6 +462,9 @@ namespace Host
             // Offers for a video, each in its panel.
             var upgradeForVideo = Get<Upgrades.UpgradeForVideoIfNotEnoughCoins>();
             Wire(Child((GameObject)GetField(upgradeForVideo, "panel"), "WatchButton"), upgradeForVideo.OnClick_WatchVideo);
+            // The upgrades panel's close (the upgrade rows stay where they are) also closes that offer.
+            var upgrades = Get<Upgrades.UpgradesManager>();
+            Wire(Child(upgrades.gameObject, "UpgradesCloseButton"), upgrades.OnClick_CloseUpgradesPanel, upgradeForVideo.OnCloseUpgradesPanel, interstitials.OnClick_CloseUpgradesPanel);
             var extend = Get<Tickets.ExtendBonusForVideo>();
             Wire(Child((GameObject)GetField(extend, "panel"), "WatchButton"), extend.OnClick_WatchVideo);
             Wire(In(dailyPanel, (GameObject)GetField(Get<DailyReward.Timer>(), "watchVideoBtn")), Get<DailyReward.Timer>().OnClick_WatchVideo);
@@ -477,7 +490,6 @@ namespace Host
             Set(gdpr, "nextButtonInTutorial", Get<TutorialManager>().stepsGO[0].transform.Find("Next").gameObject);
 
             // The bundle's success rows: the code hides and shows a row through its text's parent.
-            var offer = Get<Purchase.SpecialOffer>();
             var successPanel = (GameObject)GetField(offer, "successPanel");
             foreach (string row in new[] { "successGunsPartsText", "successTanksText" })
             {

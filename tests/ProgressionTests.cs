@@ -307,6 +307,30 @@ namespace Tests
         }
 
         [Fact]
+        public void ClosingWelcomeBackOpensTheSelectOfferPanelASecondLaterUnlessSnoozed()
+        {
+            StartAt(9, ("QuitTime", "string", DateTime.Now.AddMinutes(-10).ToBinary().ToString()));
+            var offer = Play.Get<Purchase.SpecialOffer>();
+            var panel = Play.Field<GameObject>(offer, "selectOfferPanel");
+            Play.Run("tap WelcomeBack/Panel/CloseButton", "wait 0.5");
+            Assert.False(panel.activeSelf);
+            Play.Run("wait 1");
+            Assert.True(panel.activeSelf);
+            Assert.Equal("150", Play.Field<UnityEngine.UI.Text>(offer, "gamerTicketsText").text);
+            Play.Run("tap SelectOfferPanel/CloseButton");
+            Assert.False(panel.activeSelf);
+            Play.Run("tap ButtonOnScene");
+            Assert.True(panel.activeSelf);
+
+            // Snoozed, the next welcome back is not followed by the offer.
+            Play.Run("tap SpecialOffer OnClick_Hide", "tap SelectOfferPanel/CloseButton", "pause");
+            PlayerPrefs.SetString("QuitTime", DateTime.Now.AddMinutes(-10).ToBinary().ToString());
+            Play.Run("resume", "wait 4", "tap WelcomeBack/Panel/CloseButton", "wait 1.5");
+            Assert.False(panel.activeSelf);
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void GiftBoxStartsOnReachingLevelSixCountsDownAndItsGiftIsACrate()
         {
             StartAt(9, ("CurrLevel", "int", "5"), ("CurrLevelPoints", "string", "1E+30"));

@@ -208,15 +208,33 @@ namespace Tests
         {
             Play.Start();
             Play.Run("wait 5");
-            Assert.DoesNotContain("showing interstitial", Play.Log("tap InterstitialsManager OnClick_ClosePanel", "wait 1"));
+            Assert.DoesNotContain("showing interstitial", Play.Log("tap UpgradesCloseButton", "wait 1"));
             Play.Get<InterstitialsManager>().Test_DecreaseTimer();
             Play.Run("wait 5");
-            Assert.DoesNotContain("showing interstitial", Play.Log("tap InterstitialsManager OnClick_ClosePanel", "wait 1"));
+            Assert.DoesNotContain("showing interstitial", Play.Log("tap UpgradesCloseButton", "wait 1"));
             Play.Run("wait 5");
-            Assert.Contains("showing interstitial", Play.Log("tap InterstitialsManager OnClick_ClosePanel", "wait 4"));
+            Assert.Contains("showing interstitial", Play.Log("tap UpgradesCloseButton", "wait 4"));
             // A new one is loaded, but the pacing starts over.
             Assert.True(Play.Get<InterstitialsManager>().IsInterstitialLoaded());
-            Assert.DoesNotContain("showing interstitial", Play.Log("tap InterstitialsManager OnClick_ClosePanel", "wait 1"));
+            Assert.DoesNotContain("showing interstitial", Play.Log("tap UpgradesCloseButton", "wait 1"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void ALevelUpCollectShowsOneInterstitialPastThePacingWhileTheConfigAllowsIt()
+        {
+            Play.StartWith(("TutorialStep", (int)TutorialStep.Finished));
+            var interstitials = Play.Get<InterstitialsManager>();
+            interstitials.Test_DecreaseTimer();
+            Play.Run("wait 11");
+            foreach (bool allowed in new[] { false, true })
+            {
+                interstitials.interstitials_level_up = allowed;
+                Levels.LevelsManager.Instance.SetCurrentPoints(1e6);
+                Play.Run("wait 2", "tap LevelsManager OnClick_TapToLevelUp");
+                string shown = Play.Log("tap LevelsManager/LevelUpPanel/CollectButton", "wait 4");
+                Assert.Equal(allowed ? 1 : 0, shown.Split("showing interstitial").Length - 1);
+            }
             Play.NoExceptions();
         }
 

@@ -79,7 +79,7 @@ namespace Tests
             Play.Get<InterstitialsManager>().Test_DecreaseTimer();
             Play.Run("wait 11");
             Play.Get<AdsManager>().RemoveAdsOnMakeAnyPurchase();
-            log = Play.Log("tap InterstitialsManager OnClick_ClosePanel", "wait 1", "tap SharingBoxSpawner OnClick_Close");
+            log = Play.Log("tap UpgradesCloseButton", "wait 1", "tap SharingBoxSpawner OnClick_Close");
             Assert.DoesNotContain("showing interstitial", log);
             Assert.DoesNotContain(" shown", log);
             Assert.DoesNotContain("banner", Play.Log(Play.Restart));

@@ -54,6 +54,14 @@ namespace Tests
 
             Play.Run("tap UpgradeForVideoIfNotEnoughCoins OnClick_WatchVideo", "wait 5");
             Assert.Equal(150, game.TotalCoins, 3);
+
+            // Shown again once its pacing ran out; the upgrades panel's close closes it too.
+            Play.Run("wait " + (offer.FrequencySec + 1));
+            game.AddCoins(-game.TotalCoins);
+            Play.Run("tap UpgradeUIItem1 OnClick_Upgrade");
+            Assert.True(Play.Field<UnityEngine.GameObject>(offer, "panel").activeSelf);
+            Play.Run("tap UpgradesCloseButton");
+            Assert.False(Play.Field<UnityEngine.GameObject>(offer, "panel").activeSelf);
             Play.NoExceptions();
         }
 
