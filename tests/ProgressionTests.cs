@@ -59,6 +59,7 @@ namespace Tests
             Play.Run("wait 1");
             Assert.Equal(9, cell.Item.GetComponent<Minion>().Index);
             Assert.Equal(1, PlayerPrefs.GetInt("DailyRewardCurrentDay"));
+            Assert.Contains("DailyReward/CurrentDayText1: 2", Play.Run("show")); // the next reward's day
             var timer = Play.Get<DailyReward.Timer>();
             Assert.InRange((timer.GetTimeToEnd() - DateTime.Now).TotalHours, 23.9, 24);
 

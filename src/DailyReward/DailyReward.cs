@@ -135,8 +135,8 @@ namespace DailyReward
 
         private void DisplayCurrentDay()
         {
-            // Day 0 and day 1 both show as "1". After the first claim currentDay is 1 and still
-            // shows "1".
+            // Shows the day of the next reward, counted from 1: day index 0 shows "1", and after the
+            // first claim index 1 shows "2".
             int day = 0;
             if (currentDay == 0)
             {
@@ -144,7 +144,7 @@ namespace DailyReward
             }
             else
             {
-                day = currentDay;
+                day = currentDay + 1;
             }
 
             currentDayText1.text = day.ToString();
