@@ -66,10 +66,12 @@ namespace Tests
             Play.Run("wait 3");
             Assert.True(Play.Get<GameManager>().TotalCoins >= coins + 120 * yields);
 
-            SetField(Play.Get<GameEvents.SpeedBoost.SpeedBoostManager>(), "speedBoostDuration", 6); // 120 s boost, shortened
+            SetField(Play.Get<GameEvents.SpeedBoost.SpeedBoostManager>(), "speedBoostDuration", 6); // 120 s boost, shortened to 6 real seconds
             DropAndOpen(GameEvents.EventType.SpeedBoostBox);
             Assert.Equal(2f, Time.timeScale);
-            Play.Run("wait 4");
+            Play.Run("wait 5");
+            Assert.Equal(2f, Time.timeScale);
+            Play.Run("wait 1.5");
             Assert.Equal(1f, Time.timeScale);
 
             DropAndOpen(GameEvents.EventType.WeaponBox);

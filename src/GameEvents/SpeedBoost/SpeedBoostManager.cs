@@ -40,9 +40,9 @@ namespace GameEvents.SpeedBoost
         private void StartSpeedBoost()
         {
             Time.timeScale = 2;
-            // Invoke counts scaled time. At timeScale 2, the 120 seconds pass in about 60 real
-            // seconds.
-            Invoke("StopSpeedBoost", speedBoostDuration);
+            // Invoke counts scaled time, so the delay is scaled too: at timeScale 2 the boost lasts
+            // the promised 120 real seconds.
+            Invoke("StopSpeedBoost", speedBoostDuration * Time.timeScale);
         }
 
         private void StopSpeedBoost()
