@@ -94,7 +94,9 @@ public class GiftBox : SingletonBehaviour<GiftBox> {
 
     public void OnShopOpen()
     {
-        if (FeatureActivated && MinionsManager.Instance.LastUnlockedMinion > 4)
+        // Locked up to level 5 as in StartIfAvailable: the timer has not run yet there, and its
+        // zero would read as a free gift.
+        if (FeatureActivated && MinionsManager.Instance.LastUnlockedMinion > 4 && Levels.LevelsManager.Instance.GetCurrentLevel() > 5)
         {
             if (_currTimer > 0f)
             {

@@ -337,6 +337,8 @@ namespace Tests
             StartAt(9, ("CurrLevel", "int", "5"), ("CurrLevelPoints", "string", "1E+30"));
             var gift = Play.Get<GiftBox>();
             Assert.False(Play.Field<bool>(gift, "_activated"));
+            gift.OnShopOpen(); // the shop's open button: at level 5 the gift stays locked
+            Assert.True(gift.UnlockAtLevelTextGO.activeSelf);
             Play.Run("tap LevelsManager OnClick_TapToLevelUp", "tap LevelsManager OnClick_Collect");
             Assert.True(Play.Field<bool>(gift, "_activated"));
 
