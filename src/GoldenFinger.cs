@@ -74,6 +74,8 @@ public class GoldenFinger : SingletonBehaviour<GoldenFinger>
 		_forFreeActivated = false;
 		GoldenFingerOnClicker.SetActive(false);
 		TimerText.gameObject.SetActive(false);
+		// Else a resume before the stored end time would start the ended boost again.
+		PlayerPrefs.DeleteKey("GoldenFingerTimeToEnd");
 	}
 
 	void Update()
@@ -127,8 +129,8 @@ public class GoldenFinger : SingletonBehaviour<GoldenFinger>
 	}
 
 	/// <summary>
-	/// On resume, the boost resumes only if its stored end time is still ahead; the key is kept
-	/// after expiry.
+	/// On resume, the boost resumes only if its stored end time is still ahead; past it, a running
+	/// boost ends on the next frame. The key is kept after expiry.
 	/// </summary>
 	void LoadTimer()
 	{
@@ -145,6 +147,10 @@ public class GoldenFinger : SingletonBehaviour<GoldenFinger>
 				TimerText.gameObject.SetActive(true);
 				_timer = (float)spanToEnd.TotalSeconds;
 				_forFreeActivated = true;
+			}
+			else
+			{
+				_timer = 0;
 			}
 		}
 	}

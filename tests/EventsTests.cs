@@ -253,8 +253,9 @@ namespace Tests
             Assert.True(finger.IsForFreeActivated());
             Assert.True(finger.GoldenFingerOnClicker.activeSelf);
             Assert.StartsWith("4:5", finger.TimerText.text);
-            SetField(finger, "_timer", 1f);
-            Play.Run("wait 1.5");
+            Play.Run("pause");
+            PlayerPrefs.SetString("GoldenFingerTimeToEnd", System.DateTime.Now.AddSeconds(-1).ToBinary().ToString()); // its end passes while paused
+            Play.Run("resume", "wait 0.5");
             Assert.False(finger.IsForFreeActivated());
             Assert.True(finger.EndPanel.activeSelf);
             Assert.False(finger.GoldenFingerOnClicker.activeSelf);

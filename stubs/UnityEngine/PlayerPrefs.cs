@@ -45,6 +45,11 @@ namespace UnityEngine
             return Values.ContainsKey(key);
         }
 
+        public static void DeleteKey(string key)
+        {
+            Values.Remove(key);
+        }
+
         public static int GetInt(string key, int defaultValue = 0)
         {
             string v = Get(key, "int");
