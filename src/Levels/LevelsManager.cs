@@ -83,6 +83,11 @@ namespace Levels
         {
             levelsEnabled = true;
             levelsOnMainScreen.SetActive(true);
+            // Start fills the list only while levels are enabled.
+            if (points.Count == 0)
+            {
+                InitPointsList();
+            }
         }
 
         public void SetCurrentPoints(double currPoints)
@@ -142,7 +147,7 @@ namespace Levels
             {
                 currentPoints = currentPoints + pointsValue;
                 // currentLevel must stay below the list length or this index throws. The list is
-                // empty if levels were disabled at Start.
+                // filled at Start or, if levels were disabled then, when they are enabled.
                 if (currentPoints >= points[currentLevel])
                 {
                     progressbar.fillAmount = 1;
