@@ -311,6 +311,8 @@ namespace Tests
             double coins = gm.TotalCoins;
             Play.Run("tap Game OnClick_Close", "wait 2.5");
             Assert.InRange(gm.TotalCoins - coins, picked * 3, picked * 3 + 5 * gm.CoinsSec);
+            Play.Run("tap DeactivateGOWithDelay OnClick_Activate Game", "wait 1.5"); // the next round: no close before a pick
+            Assert.Contains("error:", Play.Output("tap Game OnClick_Close"));
             Play.NoExceptions();
         }
 

@@ -113,6 +113,9 @@ namespace PickABoxMinigame
 				boxesLst[i].GetRewardGO().GetComponent<Image>().sprite = defaultCoinsSpr;
 			}
 			rewardAmountText.gameObject.SetActive(false);
+			_watchBtnGo.SetActive(false);
+			_closeBtnGo.SetActive(false);
+			rewardCoinGO.SetActive(false);
 		}
 
 		public void GiveRewardToUser(IBox box)
