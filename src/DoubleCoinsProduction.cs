@@ -49,7 +49,8 @@ public class DoubleCoinsProduction : SingletonBehaviour<DoubleCoinsProduction> {
             timeToEffectEnd = DateTime.FromBinary(tempStartTime);
 
             // An end time already in the past leaves isActivated false, so an expired boost does
-            // not resume.
+            // not resume. As in DoubleProductionStart and End, the shine is off during the boost
+            // and repeats once it has ended.
             if ((timeToEffectEnd - DateTime.Now).TotalSeconds > 0)
             {
                 isActivated = true;
@@ -57,11 +58,11 @@ public class DoubleCoinsProduction : SingletonBehaviour<DoubleCoinsProduction> {
                 AvatarEffectDisabled.SetActive(false);
 
                 StopBounceEffect();
-                InvokeRepeating("StartBounceEffect", 5, 30f);
             }
             else
             {
                 StopBounceEffect();
+                InvokeRepeating("StartBounceEffect", 5, 30f);
             }
         }        
     }

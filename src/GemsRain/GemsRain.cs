@@ -54,9 +54,9 @@ namespace GemsRain
 
         string TimeFormatFromFloat(float value)
         {
-            // For example, 75.6 gives "01:16". Rounding seconds up can show ":60" just below a
-            // whole minute, such as 59.7.
-            string seconds = System.Convert.ToInt32(value % 60).ToString("00");
+            // For example, 75.6 gives "01:15": seconds are floored like the minutes, so 59.7
+            // shows "00:59", not ":60".
+            string seconds = System.Math.Floor(value % 60).ToString("00");
             string minutes = (System.Math.Floor(value / 60) % 60).ToString("00");
 
             return minutes + ":" + seconds;

@@ -66,12 +66,12 @@ namespace Pinata
         }
 
         /// <summary>
-        /// Example: 125.4 gives "02:05"; minutes wrap at 60. Convert.ToInt32 rounds, so 59.6
-        /// seconds shows as 60.
+        /// Example: 125.4 gives "02:05"; minutes wrap at 60. Seconds are floored like the minutes,
+        /// so 59.6 seconds shows as "00:59".
         /// </summary>
         string TimeFormatFromFloat(float value)
         {
-            string time_sec = System.Convert.ToInt32(value % 60).ToString("00");
+            string time_sec = System.Math.Floor(value % 60).ToString("00");
             string time_min = (System.Math.Floor((value / 60)) % 60).ToString("00");
 
             return time_min + ":" + time_sec;
