@@ -133,7 +133,8 @@ public class WelcomeBack : SingletonBehaviour<WelcomeBack>
     {
         Panel.SetActive(true);
 
-        // Both texts show the uncapped times. Only the earnings below use the capped period.
+        // Both texts show the uncapped times. Only the earnings below use the capped period, and
+        // the boosted time within it.
         TimePeriodText.text = Utilities.NiceReadableDaysHoursMinutesSeconds(TimeSpan.FromSeconds(welcomeBackTimeSec));
         AdBoostTimeText.text = Utilities.NiceReadableDaysHoursMinutesSeconds(TimeSpan.FromSeconds(doubleProdTimeSec));
 
@@ -141,6 +142,7 @@ public class WelcomeBack : SingletonBehaviour<WelcomeBack>
         if (welcomeBackTimeSec > tempMaxWelcomeBackTimeSec)
         {
             welcomeBackTimeSec = (int)tempMaxWelcomeBackTimeSec;
+            doubleProdTimeSec = Mathf.Min(doubleProdTimeSec, welcomeBackTimeSec);
         }
 
         Panel.GetComponentInChildren<Animator>().SetTrigger("Open");

@@ -303,6 +303,14 @@ namespace Tests
             double coins = Play.Get<GameManager>().TotalCoins;
             Play.Run("tap WelcomeBack OnClick_PlayTripleCoinEffect", "wait 3");
             Assert.True(Play.Get<GameManager>().TotalCoins >= coins + earned * 3);
+
+            // Away 5 h, past the 2 h cap, with an ad boost that ran the first 3 h: the whole capped period was boosted, a quarter more.
+            Play.Run("pause");
+            PlayerPrefs.SetString("QuitTime", DateTime.Now.AddHours(-5).ToBinary().ToString());
+            PlayerPrefs.SetString("TimeToDoubleEffectEnd", DateTime.Now.AddHours(-2).ToBinary().ToString());
+            Play.Run("resume", "wait 3");
+            expected = Play.Weapons().Sum(m => m.GetProduceCoinsValue()) / 2 * 7200 / 100 * 2 * 1.25;
+            Assert.Equal(1, (double)Play.Field<object>(back, "earnedCoins") / expected, 2);
             Play.NoExceptions();
         }
 
