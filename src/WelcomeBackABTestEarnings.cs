@@ -32,12 +32,12 @@ public class WelcomeBackABTestEarnings : MonoBehaviour
     {
         if(abTestEnable)
         {
-            // Value 3 is tagged as the x2 panel and 4 as x3. No other value sends an event.
-            if (currentMultiplier == 3) //x2
+            // Value 2 is tagged as the x2 panel and 3 as x3. No other value sends an event.
+            if (currentMultiplier == 2) //x2
             {
                 SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_ShowX2Panel);
             }
-            else if (currentMultiplier == 4) //x3
+            else if (currentMultiplier == 3) //x3
             {
                 SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_ShowX3Panel);
             }
@@ -49,13 +49,13 @@ public class WelcomeBackABTestEarnings : MonoBehaviour
         if(abTestEnable)
         {
 
-            // Uses the same 3 and 4 mapping as OnShowPanel, so video events line up with panel
+            // Uses the same 2 and 3 mapping as OnShowPanel, so video events line up with panel
             // events.
-            if (currentMultiplier == 3)
+            if (currentMultiplier == 2)
             {
                 SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_X2VideoWatched);
             }
-            else if (currentMultiplier == 4)
+            else if (currentMultiplier == 3)
             {
                 SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_X3VideoWatched);
             }
