@@ -81,12 +81,11 @@ public class Achievements : SingletonBehaviour<Achievements>
     [ContextMenu("Reset All Achievements")]
     public void ResetAllAchievements()
     {
-        // _rewardAvailable is not reset, and UpdateUI then moves any pending reward from level 0
-        // up to level 1.
         for (int i = 0; i < AchievementsLst.Count; i++)
         {
             AchievementsLst[i].SetCurrLevel(0);
             AchievementsLst[i].SetCurrPoints(0);
+            AchievementsLst[i].SetRewardAvailable(false);
         }
         
         UpdateAllAchievements();
