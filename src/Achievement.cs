@@ -54,9 +54,9 @@ public class Achievement
         NameText.text = LevelNames[_currLevel];
         DescriptionText.text = DescriptionStart + " " + Points[_currLevel] + " " + DescriptionEnd;
         
-        for (int i = 0; i < _currLevel; i++)
+        for (int i = 0; i < GoldStars.Length; i++)
         {
-            GoldStars[i].SetActive(true);
+            GoldStars[i].SetActive(i < _currLevel);
         }
 
         switch (_currLevel)
