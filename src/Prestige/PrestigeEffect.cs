@@ -103,6 +103,7 @@ namespace Prestige
             if (autoHideWeaponsElementWasActive)
             {
                 autoHideWeaponsElement.SetActive(true);
+                autoHideWeaponsElementWasActive = false;
             }
             effectPanel.SetActive(false);
         }
