@@ -233,8 +233,12 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 
 	public void OnMinionBuy()
 	{
+		// Sent once, when the tutorial finishes; a launch that is already Finished sends nothing.
+		if (currentStep != TutorialStep.Finished)
+		{
+			SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_8_Finished);
+		}
 		currentStep = TutorialStep.Finished;
-		SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_8_Finished);
 		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
 		SingletonBehaviour<UIManager>.Instance.DoubleCoinsProductionButtonGO.SetActive(true);
 	}
