@@ -43,11 +43,11 @@ namespace Tests
             Play.Run("wait 0.6", "drag Cell0 Cell1", "wait 1.6", "tap DiscoveredCloseButton");
         }
 
-        /// <summary>The download is real: frames run until the config is applied (or its parse failed).</summary>
-        static void WaitForConfig(bool parseFails = false)
+        /// <summary>The download is real: frames run until the config is applied.</summary>
+        static void WaitForConfig()
         {
             var debug = Play.Field<UnityEngine.UI.Text>(Play.Get<Config>(), "debugText");
-            for (int i = 0; i < 200 && !(parseFails ? EngineLoop.Exceptions.Count > 0 : debug.text.Contains("check if ab test turned off")); i++)
+            for (int i = 0; i < 200 && !debug.text.Contains("check if ab test turned off"); i++)
             {
                 System.Threading.Thread.Sleep(50);
                 Play.Run("wait 0.1");
@@ -138,7 +138,7 @@ namespace Tests
         }
 
         [Fact]
-        public void OfflineTheDefaultsApplyAndAMalformedDownloadKeepsTheCacheAndCohort()
+        public void OfflineTheDefaultsApplyAndABrokenDownloadFallsBackToTheCacheAndCohort()
         {
             Play.Start();
             WaitForConfig();
@@ -157,15 +157,21 @@ namespace Tests
                 WaitForConfig();
             }
             string cohort = PlayerPrefs.GetString("ABTEST");
-            using (var server = new ConfigServer.ConfigServer(ConfigServer.ConfigServer.Malformed))
+            // A broken body, and one without its ABTests section, fall back to the cache as offline.
+            foreach (string body in new[] { ConfigServer.ConfigServer.Malformed, "{\"DefaultValues\": {\"BoosterBoxTimeMin\": 10}}" })
             {
-                Environment.SetEnvironmentVariable("UNITY_WWW_HOST", server.Url);
-                Play.Restart();
-                WaitForConfig(parseFails: true);
+                using (var server = new ConfigServer.ConfigServer(body))
+                {
+                    Environment.SetEnvironmentVariable("UNITY_WWW_HOST", server.Url);
+                    Play.Restart();
+                    WaitForConfig();
+                }
+                spawner = Play.Get<BoxesSpawner>();
+                Assert.Equal(new[] { 30f, 40f }, new[] { spawner.SpawnBoxMinSec, spawner.SpawnBoxMaxSec });
+                Assert.Equal(ConfigServer.ConfigServer.SampleConfig, File.ReadAllText(Path.Combine(Play.Data, "save.txt")));
+                Assert.Equal(cohort, PlayerPrefs.GetString("ABTEST"));
+                Play.NoExceptions();
             }
-            Assert.IsType<LitJson.JsonException>(Assert.Single(EngineLoop.Exceptions));
-            Assert.Equal(ConfigServer.ConfigServer.SampleConfig, File.ReadAllText(Path.Combine(Play.Data, "save.txt")));
-            Assert.Equal(cohort, PlayerPrefs.GetString("ABTEST"));
         }
 
         [Fact]

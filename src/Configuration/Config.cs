@@ -39,16 +39,28 @@ namespace Configuration
 
             WWW www = new WWW(url);
             yield return www;
-            // A null error is the only success test. A reply with any body text counts as success
-            // and gets parsed and cached.
+            // A null error is the only success test. A reply with any body text gets parsed, and
+            // cached when it parses.
             if (www.error == null)
             {
                 debugText.text += "\nconfig loaded from server:  " + url + " \n";
-                // Parsing comes before saving. If the text fails to parse, the exception ends the
-                // coroutine before the cache write. A bad download then never replaces the last
-                // good cache, but ApplyConfig and the test-group join do not run either.
-                Processjson(www.text);
-                SaveConfigToFile(www.text);
+                // Parsing comes before saving, so a text that fails to parse never replaces the
+                // last good cache. Such a download counts as failed: the defaults are restored and
+                // the cache is read as below, and the config is still applied.
+                try
+                {
+                    Processjson(www.text);
+                    SaveConfigToFile(www.text);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.Log("ERROR: " + e.Message);
+                    config = new parseJSON();
+                    if (PlayerPrefs.HasKey("ABTEST"))
+                    {
+                        LoadConfigFromFile();
+                    }
+                }
             }
             else
             {
