@@ -74,6 +74,7 @@ namespace Configuration
                     LoadConfigFromFile();
                 }
             }
+            www.Dispose();
 
             // These three calls run on both paths, whether the download succeeded, the cache was
             // used, or nothing loaded. They must stay after loading so they see the parsed values

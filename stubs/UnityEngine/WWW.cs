@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task<string> request;
@@ -55,6 +55,11 @@ namespace UnityEngine
                 }
                 return request.IsCompletedSuccessfully ? null : request.Exception?.GetBaseException().Message ?? "cancelled";
             }
+        }
+
+        // Nothing native is held here; the game disposes a WWW when done, as Unity's asks.
+        public void Dispose()
+        {
         }
     }
 }
