@@ -177,7 +177,7 @@ namespace Tests
         [Fact]
         public void AMissingKeyKeepsItsDefaultAnUnknownOneIsIgnoredAndACommaWeightParses()
         {
-            const string body = "{\"DefaultValues\": {\"BoosterBoxTimeMin\": 10, \"no_such_key\": 1}, \"ABTests\": [{\"id\": \"eu\", \"CohortWeight\": \"100,0\", \"values\": {\"fast_forward_tickets_cost\": 7}}]}";
+            const string body = "{\"DefaultValues\": {\"BoosterBoxTimeMin\": 10, \"no_such_key\": 1, \"interstitials_level_up\": false, \"not_enough_money_upgrade_for_rv_frequency\": 30}, \"ABTests\": [{\"id\": \"eu\", \"CohortWeight\": \"100,0\", \"values\": {\"fast_forward_tickets_cost\": 7}}]}";
             using (var server = new ConfigServer.ConfigServer(body))
             {
                 StartWith(server.Url);
