@@ -157,7 +157,7 @@ public class Save : SingletonBehaviour<Save>
                 Shop.Instance.MinionItemsLst[i].HowManyBought = data.HowManyWasBoughtLst[i];
             }
 
-            for (int i = 0; i < Achievements.Instance.AchievementsLst.Count; i++)
+            for (int i = 0; i < Achievements.Instance.AchievementsLst.Count && i < data.AchievementsCurrLevelLst.Count; i++)
             {
                 Achievements.Instance.AchievementsLst[i].SetCurrLevel(data.AchievementsCurrLevelLst[i]);
                 Achievements.Instance.AchievementsLst[i].SetCurrPoints(data.AchievementsCurrPointsLst[i]);
