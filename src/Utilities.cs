@@ -252,20 +252,20 @@ public static class Utilities
         switch (format)
         {
             case "00.0":
-                return string.Format("{0:00}:{1:0}", Mathf.Floor(toConvert) % 60, Mathf.Floor((toConvert * 10) % 10));
+                return string.Format("{0:00}.{1:0}", Mathf.Floor(toConvert) % 60, Mathf.Floor((toConvert * 10) % 10));
 
             case "#0.0":
-                return string.Format("{0:#0}:{1:0}", Mathf.Floor(toConvert) % 60, Mathf.Floor((toConvert * 10) % 10));
+                return string.Format("{0:#0}.{1:0}", Mathf.Floor(toConvert) % 60, Mathf.Floor((toConvert * 10) % 10));
 
             case "00.00":
-                return string.Format("{0:00}:{1:00}", Mathf.Floor(toConvert) % 60, Mathf.Floor((toConvert * 100) % 100));
+                return string.Format("{0:00}.{1:00}", Mathf.Floor(toConvert) % 60, Mathf.Floor((toConvert * 100) % 100));
 
             case "00.000":
-                return string.Format("{0:00}:{1:000}", Mathf.Floor(toConvert) % 60,
+                return string.Format("{0:00}.{1:000}", Mathf.Floor(toConvert) % 60,
                     Mathf.Floor((toConvert * 1000) % 1000));
 
             case "#00.000":
-                return string.Format("{0:#00}:{1:000}", Mathf.Floor(toConvert) % 60,
+                return string.Format("{0:#00}.{1:000}", Mathf.Floor(toConvert) % 60,
                     Mathf.Floor((toConvert * 1000) % 1000));
 
             case "#0:00":
