@@ -178,7 +178,7 @@ public static class Utilities
 
     public static string NiceCurrencyFormat(this double valueToConvert, int round = 2)
     {
-        return NiceCurrencyFormatFromReddit(valueToConvert, 2);
+        return NiceCurrencyFormatFromReddit(valueToConvert, round);
     }
 
     /// <summary>
