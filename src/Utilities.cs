@@ -319,11 +319,17 @@ public static class Utilities
         {
             Debug.Log("exception" + ex.Message);
         }
+        up.Dispose();
+        ca.Dispose();
+        packageManager.Dispose();
 
         if (launchIntent == null)
             return false;
         else
+        {
+            launchIntent.Dispose();
             return true;
+        }
 #else
         return true;
 #endif
