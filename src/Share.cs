@@ -15,6 +15,7 @@ public class Share : MonoBehaviour
 	[SerializeField] private string linkToPlayMarket;
 	[SerializeField] private string linkToAppStore;
 	private double shareReward;
+	private Sprite screenshotSprite;
 
 	public void OpenSharePanelWithDelay()
 	{
@@ -58,8 +59,14 @@ public class Share : MonoBehaviour
 
 		shareAnimator.SetTrigger("Open");
 
-		var sprite = LoadSprite(Application.persistentDataPath + "/" + "screenshot" + ".png");
-		screenshotImg.sprite = sprite;
+		// The previous opening's screenshot is released before the new one is loaded.
+		if (screenshotSprite != null)
+		{
+			Destroy(screenshotSprite.texture);
+			Destroy(screenshotSprite);
+		}
+		screenshotSprite = LoadSprite(Application.persistentDataPath + "/" + "screenshot" + ".png");
+		screenshotImg.sprite = screenshotSprite;
 	}
 
 	private Sprite LoadSprite(string path)
