@@ -116,6 +116,46 @@ namespace Tests
         }
 
         [Fact]
+        public void ABoxRetriedOntoAFullBoardDropsOnceACellIsFree()
+        {
+            StartWith(new[] { ("LastUnlockedMinion", 5), ("AllMinionsCount", 15) }.Concat(Enumerable.Range(0, 15).Select(i => ("AllMinionsCellsIndexes" + i, i + 1))).ToArray());
+            Play.Get<Clicker>().enabled = false;
+            var spawner = Play.Get<GameEvents.BoxesSpawner>();
+            foreach (GameEvents.EventType kind in new[] { GameEvents.EventType.WeaponBox, GameEvents.EventType.MagnetBox, GameEvents.EventType.CoinsBox })
+            {
+                spawner.RemoveBox(kind);
+            }
+            spawner.AddBox(GameEvents.EventType.SpeedBoostBox); // the config offers only the speed box
+            Play.Run("wait 3.1");
+            Time.timeScale = 2; // a speed boost runs: no kind qualifies, the spawn is retried 2 s later
+            SetField(spawner, "timer", 0f);
+            Play.Run("wait 0.1");
+            Time.timeScale = 1;
+            Play.Run("key B", "wait 2.1");
+            Assert.Empty(Boxes());
+            Play.Run("drag Cell1 Cell2", "wait 1");
+            Assert.Equal(1, Assert.Single(Boxes()).transform.parent.GetComponent<Cell>().CellIndex);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void OnAFullBoardTheFreeWeaponBoxAtTierThreeIsSkippedButTheCloseRunsAndBoxesStart()
+        {
+            StartWith(("LastUnlockedMinion", 2));
+            Play.Get<Clicker>().enabled = false;
+            var minions = Play.Get<MinionsManager>();
+            for (int i = 0; i < 16; i++)
+            {
+                minions.SpawnMinionExecute(Play.Cell(i), Play.Cell(i).transform, i < 2 ? 2 : 1, 0f, true);
+            }
+            Play.Run("wait 3.1", "drag Cell0 Cell1", "wait 1.6", "key B", "tap DiscoveredCloseButton", "wait 1");
+            Assert.Empty(Boxes());
+            Assert.Equal(1, Play.Get<Tickets.Tickets>().GetTicketsCount());
+            Assert.True(Play.Field<bool>(Play.Get<GameEvents.BoxesSpawner>(), "activated"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void TheTwoInOneBoxComesPastTierFiveWithNoTicketsAndTheWeaponBoxWhenNoPairIsLeft()
         {
             StartWith(("LastUnlockedMinion", 6), ("AllMinionsCount", 2), ("AllMinionsCellsIndexes0", 0), ("AllMinionsCellsIndexes1", 1));

@@ -137,12 +137,12 @@ namespace GameEvents
         public void DropFirstBoxForFree()
         {
             Transform transEmpty = Map.Instance.GetRndFreeCellTransform();
-            // The cell is marked occupied before the IsReallyEmpty check. If that check fails, the
-            // cell stays marked occupied and no box is placed.
-            transEmpty.GetComponent<Cell>().IsEmpty = false;
 
-            if (transEmpty.GetComponent<Cell>().IsReallyEmpty())
+            // With no usable cell (a full board) the free box is skipped, and the cell is marked
+            // occupied only when the box goes in.
+            if (transEmpty != null && transEmpty.GetComponent<Cell>().IsReallyEmpty())
             {
+                transEmpty.GetComponent<Cell>().IsEmpty = false;
                 var ev = Instantiate(this.freeWeaponBox.gameObject);
                 ev.transform.SetParent(transEmpty);
                 SoundManager.Instance.PlaySound(Sounds.DropEventBox);
@@ -170,8 +170,8 @@ namespace GameEvents
                 ev.GetComponent<DestroyBoxSlider>().StartTimer();
 
                 AnalyticsManager.Instance.SendEvent(AnalyticsEvent.DropFreeWeaponsBox);
-                StartTimer();
             }
+            StartTimer();
         }
 
         /// <summary>
@@ -258,10 +258,10 @@ namespace GameEvents
                 if (box1 != null)
                 {
                     Transform transEmpty = Map.Instance.GetRndFreeCellTransform();
-                    transEmpty.GetComponent<Cell>().IsEmpty = false;
 
-                    if (transEmpty.GetComponent<Cell>().IsReallyEmpty())
+                    if (transEmpty != null && transEmpty.GetComponent<Cell>().IsReallyEmpty())
                     {
+                        transEmpty.GetComponent<Cell>().IsEmpty = false;
                         var ev = Instantiate(box1);
                         ev.transform.SetParent(transEmpty);
                         SoundManager.Instance.PlaySound(Sounds.DropEventBox);
@@ -302,6 +302,12 @@ namespace GameEvents
                                 AnalyticsManager.Instance.SendEvent(AnalyticsEvent.speedBoxBoosterDropOnField);
                                 break;
                         }
+                    }
+                    else
+                    {
+                        // The board filled up during a retry (or the cell is taken): Update tries
+                        // again once a cell is free.
+                        allowDropBox = true;
                     }
                 }
             }
