@@ -177,8 +177,8 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
     }
 
     /// <summary>
-    /// onStart marks weapons restored from a save, which skip the extra-tier roll. Both coroutines
-    /// are started even though the second only spawns when its own checks pass.
+    /// onStart marks weapons restored from a save, which skip the extra-tier roll and the
+    /// doubled-box roll; the second coroutine only spawns when its own checks pass.
     /// </summary>
     public void SpawnMinionExecute(Cell cell, Transform cellTransform, int index, float delay, bool onStart = false)
     {
@@ -189,7 +189,10 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
         }
 
         StartCoroutine(SpawnMinion(cell, cellTransform, index, delay, onStart));
-        StartCoroutine(SpawnSecondMinionIfAvailable(index, delay));
+        if (!onStart)
+        {
+            StartCoroutine(SpawnSecondMinionIfAvailable(index, delay));
+        }
     }
 
     IEnumerator SpawnMinion(Cell crateCell, Transform cellTransform, int index, float delay, bool onStart = false)

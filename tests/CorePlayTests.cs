@@ -77,6 +77,16 @@ namespace Tests
             Play.NoExceptions();
         }
         [Fact]
+        public void ASavedBoardComesBackAsSavedWithNoDoubledBoxRoll()
+        {
+            Play.StartWith(("TutorialStep", (int)TutorialStep.Finished), ("UpgradeLevel_Upgrades.DoubledBoxes", 20), ("AllMinionsCount", 2), ("AllMinionsCellsIndexes0", 0), ("AllMinionsCellsIndexes1", 5));
+            Play.Run("wait 1");
+            Assert.Equal(new[] { (0, 0), (5, 0) }, Play.Weapons().Select(m => (m.GetCell().CellIndex, m.Index)));
+            Assert.Equal(0, Play.Field<int>(GameEvents.WeaponBox.WeaponBoxManager.Instance, "spawnedWeaponCounter"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void ACrateOpensIntoItsCellWithOneExtraTierRollCappedAtTheLastWeapon()
         {
             StartFinished();
