@@ -232,14 +232,19 @@ public class Cell : MonoBehaviour, IDropHandler
     public void OnDropFromTutorial()
     {
         // FindObjectsOfType gives no fixed order; this relies on the tutorial having exactly the
-        // two minions to merge.
+        // two minions to merge, and puts the one already in this cell second.
         Minion[] minions = FindObjectsOfType<Minion>();
+        if (minions.Length > 1 && minions[0].GetCell() == this)
+        {
+            System.Array.Reverse(minions);
+        }
         // The same < 504 bound used in OnDrop blocks merging at or past that index.
         if (minions.Length > 1 && minions[0].Index < 504 && minions[1].Index < 504)
         {
             SingletonBehaviour<MinionsManager>.Instance.OnMinionMerged(minions[1]);
 
-            Cell cell2 = minions[1].GetCell();
+            // The moving minion's old cell is freed.
+            Cell cell2 = minions[0].GetCell();
             cell2.IsEmpty = true;
             HideNumber(cell2);
             
@@ -249,11 +254,11 @@ public class Cell : MonoBehaviour, IDropHandler
             minions[0].transform.SetParent(transform);
             minions[0].transform.position = transform.position;
             minions[0].GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 20);
+
+            // update cell before LevelUp, which shows the new tier on it
+            minions[0].SetCell(this);
                             
             minions[0].LevelUp();
-
-            // update cell
-            minions[0].SetCell(this);
                             
             StartCoroutine(PlayFusion());
         }
