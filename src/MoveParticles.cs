@@ -21,7 +21,7 @@ public class MoveParticles : MonoBehaviour
 		{
 			// Each frame the object moves a fraction (speed times frame time) of the way between
 			// the target and itself, so it eases toward the target.
-			transform.position = Vector3.Lerp(_target.position, transform.position, _speed * Time.deltaTime);
+			transform.position = Vector3.Lerp(transform.position, _target.position, _speed * Time.deltaTime);
 		}
 	}
 }

@@ -40,6 +40,8 @@ public class ParticleMoveToTarget : MonoBehaviour
 
     void OnEnable()
     {
+        // Each enabling waits DelayBeforeMoveToTarget again before pulling the particles.
+        _moveToTarget = false;
         if (_system == null)
         {
             _system = GetComponent<ParticleSystem>();
