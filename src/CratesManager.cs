@@ -152,8 +152,8 @@ public class CratesManager : SingletonBehaviour<CratesManager>
             crate.GetComponent<Crate>().MinionIndex = minionIndex;
 
 
-            // This crate settles at y 20 rather than 0, unlike the first box.
-            crate.GetComponent<RectTransform>().DOAnchorPosY(20, 0.5f);
+            // This crate settles at y 0, as the first box does.
+            crate.GetComponent<RectTransform>().DOAnchorPosY(0, 0.5f);
             
             SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Drop_Box);
         }

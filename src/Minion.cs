@@ -79,6 +79,7 @@ public class Minion : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
                 SetInitialPos();
 
                 Invoke("SetInitialPos", 0.5f);
+                return;
             }
 
             transform.position = Input.mousePosition;
