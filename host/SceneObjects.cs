@@ -470,6 +470,11 @@ namespace Host
             Wire(In(dailyPanel, (GameObject)GetField(Get<DailyReward.Timer>(), "watchVideoBtn")), Get<DailyReward.Timer>().OnClick_WatchVideo);
             Wire(Get<DoubleCoinsProduction>().WatchBtnGO, Get<DoubleCoinsProduction>().OnClick_Watch);
 
+            // The shop's open button also refreshes the free gift, whose button the gift shows once unlocked.
+            var gift = Get<GiftBox>();
+            Wire(Child(Get<Shop>().gameObject, "ShopButton"), Get<WatchToGetMinionFromShop>().OnClick_OnShopOpen, gift.OnShopOpen);
+            Wire(Inactive(gift.ButtonGO), gift.OnClick_GetGift);
+
             // The shop's watch buttons show on the item the shop offers; a collection item's upgrade once it is set up.
             foreach (ShopMinionItem item in (List<ShopMinionItem>)GetField(Get<Shop>(), "MinionItemsLst"))
             {

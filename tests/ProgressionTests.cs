@@ -345,14 +345,15 @@ namespace Tests
             StartAt(9, ("CurrLevel", "int", "5"), ("CurrLevelPoints", "string", "1E+30"));
             var gift = Play.Get<GiftBox>();
             Assert.False(Play.Field<bool>(gift, "_activated"));
-            gift.OnShopOpen(); // the shop's open button: at level 5 the gift stays locked
+            Play.Run("tap ShopButton"); // at level 5 the gift stays locked
             Assert.True(gift.UnlockAtLevelTextGO.activeSelf);
+            Assert.Contains("error:", Play.Output("tap GiftBox OnClick_GetGift"));
             Play.Run("tap LevelsManager OnClick_TapToLevelUp", "tap LevelsManager OnClick_Collect");
             Assert.True(Play.Field<bool>(gift, "_activated"));
 
             int crates = UnityEngine.Object.FindObjectsOfType<Crate>().Length;
             Play.Get<Clicker>().enabled = false; // no drops: the gift needs a free cell
-            Play.Run("wait 89", "tap GiftBox OnClick_GetGift");
+            Play.Run("wait 89", "tap ShopButton", "tap GiftBox OnClick_GetGift");
             Assert.Equal(crates, UnityEngine.Object.FindObjectsOfType<Crate>().Length);
             Play.Run("wait 2", "tap GiftBox OnClick_GetGift");
             Assert.Equal(crates + 1, UnityEngine.Object.FindObjectsOfType<Crate>().Length);
