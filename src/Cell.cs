@@ -55,7 +55,7 @@ public class Cell : MonoBehaviour, IDropHandler
         if (Minion.itemBeingDragged != null)
         {
             // The sound plays on every drop, even when the drop is refused later.
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.PutMinionIntoCell);
+            SoundManager.Instance.PlaySound(Sounds.PutMinionIntoCell);
             
             Minion minion = Minion.itemBeingDragged.GetComponent<Minion>();
 
@@ -120,13 +120,13 @@ public class Cell : MonoBehaviour, IDropHandler
                             
                             // The last sprite index is the max level, so merging there would run
                             // past the sprite list.
-                            if (minionOnToDrop.Index == SingletonBehaviour<MinionsManager>.Instance.Sprites.Count - 1)
+                            if (minionOnToDrop.Index == MinionsManager.Instance.Sprites.Count - 1)
                             {
                                 return;
                             }
                             
                             // add minion level increase to the Counter
-                            SingletonBehaviour<MinionsManager>.Instance.OnMinionMerged(minionOnCell);
+                            MinionsManager.Instance.OnMinionMerged(minionOnCell);
                             
                             Cell oldCell = Minion.itemBeingDragged.transform.parent.GetComponent<Cell>();
                             oldCell.IsEmpty = true;
@@ -215,7 +215,7 @@ public class Cell : MonoBehaviour, IDropHandler
     public bool IsReallyEmpty()
     {
         // During the early tutorial steps every cell counts as empty, whatever its children are.
-        if (SingletonBehaviour<TutorialManager>.Instance.currentStep < TutorialStep.ChoiceBetween0Or1)
+        if (TutorialManager.Instance.currentStep < TutorialStep.ChoiceBetween0Or1)
         {
             return true;
         }
@@ -241,7 +241,7 @@ public class Cell : MonoBehaviour, IDropHandler
         // The same < 504 bound used in OnDrop blocks merging at or past that index.
         if (minions.Length > 1 && minions[0].Index < 504 && minions[1].Index < 504)
         {
-            SingletonBehaviour<MinionsManager>.Instance.OnMinionMerged(minions[1]);
+            MinionsManager.Instance.OnMinionMerged(minions[1]);
 
             // The moving minion's old cell is freed.
             Cell cell2 = minions[0].GetCell();
@@ -272,7 +272,7 @@ public class Cell : MonoBehaviour, IDropHandler
         {
             if (minionsPair[0] != null)
             {
-                SingletonBehaviour<MinionsManager>.Instance.OnMinionMerged(minionsPair[0]);
+                MinionsManager.Instance.OnMinionMerged(minionsPair[0]);
 
                 Cell cell2 = minionsPair[0].GetCell();
                 cell2.IsEmpty = true;
@@ -368,7 +368,7 @@ public class Cell : MonoBehaviour, IDropHandler
             NumberText.transform.parent.gameObject.SetActive(true);
             // Levels are shown 1-based, so index 0 displays "1", and the last sprite index
             // displays "max".
-            NumberText.text = number == SingletonBehaviour<MinionsManager>.Instance.Sprites.Count - 1
+            NumberText.text = number == MinionsManager.Instance.Sprites.Count - 1
                 ? "max": (number + 1).ToString();
 
             MinionIndex = number;
@@ -516,7 +516,7 @@ public class Cell : MonoBehaviour, IDropHandler
                 IsEmpty = true;
                 // Respawns the remembered MinionIndex so the lost minion comes back at its
                 // previous level.
-                SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(this, transform,
+                MinionsManager.Instance.SpawnMinionExecute(this, transform,
                     MinionIndex, 0f, false);
                 RemoveDoubleMinionInCell(this);
             }

@@ -60,15 +60,15 @@ public class Clicker : SingletonBehaviour<Clicker>
             {
                 // With no free cell the timer stops at full; StartTimer must be called again to
                 // resume.
-                if (!SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+                if (!Map.Instance.IsFreeCellAvailable())
                 {
                     StopTimer();
                     SliderImg.fillAmount = 1f;
                 }
                 
-                if (SingletonBehaviour<TutorialManager>.Instance.currentStep == TutorialStep.RepeatedlyTapDoDrop)
+                if (TutorialManager.Instance.currentStep == TutorialStep.RepeatedlyTapDoDrop)
                 {
-                    SingletonBehaviour<TutorialManager>.Instance.OnDropCrateWithTaps();
+                    TutorialManager.Instance.OnDropCrateWithTaps();
                 }
                 
                 // The timer resets before spawning, so a stopped timer starts again from a full
@@ -76,22 +76,22 @@ public class Clicker : SingletonBehaviour<Clicker>
                 _currTimer = _destinationSeconds;
                 
                 // If there is free cell on the Map then dropping items going on
-                if (SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+                if (Map.Instance.IsFreeCellAvailable())
                 {
                     // Спавн оружия уровня boxTierBet если upgradesManager.upgrades[1] активен
-                    int minionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.
+                    int minionIndex = Upgrades.UpgradesManager.Instance.
                         Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
 
                     // Спавн оружия в случайную свободную ячейку карты
-                    SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(
-                        SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform().GetComponent<Cell>(),
+                    MinionsManager.Instance.SpawnMinionExecute(
+                        Map.Instance.GetRndFreeCellTransform().GetComponent<Cell>(),
                         null,  minionIndex,0.25f);
                     
-                    GameObject go = Instantiate(SingletonBehaviour<CratesManager>.Instance.FusionPrefab);
+                    GameObject go = Instantiate(CratesManager.Instance.FusionPrefab);
                     go.transform.SetParent(transform.parent);
                     go.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 25);
                     
-                    SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.BoxOpen);
+                    SoundManager.Instance.PlaySound(Sounds.BoxOpen);
                 }
             }
         }
@@ -133,7 +133,7 @@ public class Clicker : SingletonBehaviour<Clicker>
     {
         fasterTicketActivated = false;
         // The upgrade level is read from Upgrades[0], while spawns read Upgrades[1] and [4].
-        DecreaseTimer(SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[0].CurrentLevel);
+        DecreaseTimer(Upgrades.UpgradesManager.Instance.Upgrades[0].CurrentLevel);
         
         SliderImg.sprite = orangeSliderSpr;
         
@@ -163,13 +163,13 @@ public class Clicker : SingletonBehaviour<Clicker>
     [ContextMenu("Test_SpawnLvl258Weapon")]
     public void Test_SpawnLvl258Weapon()
     {
-        if (SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+        if (Map.Instance.IsFreeCellAvailable())
         {
             int index = testIndexToMinionSpawn;
 
-            if (SingletonBehaviour<TutorialManager>.Instance.currentStep == TutorialStep.Finished)
+            if (TutorialManager.Instance.currentStep == TutorialStep.Finished)
             {
-                Upgrades.ExtraTierBox et = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.
+                Upgrades.ExtraTierBox et = Upgrades.UpgradesManager.Instance.
                     Upgrades[4].GetComponent<Upgrades.ExtraTierBox>();
 
                 if (et.CanSpawnExtraTierBox())
@@ -180,21 +180,21 @@ public class Clicker : SingletonBehaviour<Clicker>
                 }
             }
 
-            SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute
+            MinionsManager.Instance.SpawnMinionExecute
             (
-                SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform().GetComponent<Cell>(),
+                Map.Instance.GetRndFreeCellTransform().GetComponent<Cell>(),
                 null, index, 0.25f
             );
 
-            GameObject go = Instantiate(SingletonBehaviour<CratesManager>.Instance.FusionPrefab);
+            GameObject go = Instantiate(CratesManager.Instance.FusionPrefab);
             go.transform.SetParent(transform.parent);
             go.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 25);
             
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.BoxOpen);
+            SoundManager.Instance.PlaySound(Sounds.BoxOpen);
             
-            SingletonBehaviour<Achievements>.Instance.Increase(AchievementsEnum.Unpacker);
+            Achievements.Instance.Increase(AchievementsEnum.Unpacker);
             
-            print(SingletonBehaviour<MinionsManager>.Instance.Names[index]);
+            print(MinionsManager.Instance.Names[index]);
         }
 
          #endregion

@@ -30,7 +30,7 @@ public class CoinsProduce : MonoBehaviour
         // Fade-out starts at 0.5 s, while the 1.5 s rise is still running.
         Invoke(nameof(FadeOffWithDelay), 0.5f);
         
-        SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.CoinProduce);
+        SoundManager.Instance.PlaySound(Sounds.CoinProduce);
     }
 
     private void FadeOffWithDelay()

@@ -19,22 +19,22 @@ public class Crate : MonoBehaviour
         // Спавн оружия уровня boxTierBet если upgradesManager.upgrades[1] активен
         if (!fromShop)
         {
-            MinionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.
+            MinionIndex = Upgrades.UpgradesManager.Instance.
                 Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
         }
 
         // The extra tier is rolled (capped) by MinionsManager.SpawnMinion.
         // Спавн оружия в ячейку, в которой лежит крата
-        SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(transform.parent.GetComponent<Cell>(),
+        MinionsManager.Instance.SpawnMinionExecute(transform.parent.GetComponent<Cell>(),
              transform.parent, MinionIndex, 0.25f);
 
         // Particle effect
-        GameObject go = Instantiate(SingletonBehaviour<CratesManager>.Instance.FusionPrefab);
+        GameObject go = Instantiate(CratesManager.Instance.FusionPrefab);
         go.transform.SetParent(transform.parent);
         go.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 25);
         
-        SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.BoxOpen);
-        SingletonBehaviour<Achievements>.Instance.Increase(AchievementsEnum.Unpacker);
+        SoundManager.Instance.PlaySound(Sounds.BoxOpen);
+        Achievements.Instance.Increase(AchievementsEnum.Unpacker);
 
         // Destroy crate GO
         Destroy(gameObject);

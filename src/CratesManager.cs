@@ -30,8 +30,8 @@ public class CratesManager : SingletonBehaviour<CratesManager>
 
         // Upgrades are looked up by fixed list position, so reordering the UpgradesManager list
         // changes which component is fetched here.
-        extraTierBox = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[4].GetComponent<Upgrades.ExtraTierBox>();
-        moreGems = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[6].GetComponent<Upgrades.For_Gems.MoreGems>();
+        extraTierBox = Upgrades.UpgradesManager.Instance.Upgrades[4].GetComponent<Upgrades.ExtraTierBox>();
+        moreGems = Upgrades.UpgradesManager.Instance.Upgrades[6].GetComponent<Upgrades.For_Gems.MoreGems>();
     }
 
     [ContextMenu("SpawnCrate")]
@@ -39,27 +39,27 @@ public class CratesManager : SingletonBehaviour<CratesManager>
     {
         // With no free cell nothing spawns, which keeps GetRndFreeCellTransform from returning
         // null below.
-        if (SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+        if (Map.Instance.IsFreeCellAvailable())
         {
             var crate = Instantiate<GameObject>(CratePrefab);
             Transform parent = null;
 
             // During the first two tutorial steps crates land on fixed cells 1 and 2 so the
             // tutorial can point at them.
-            if (SingletonBehaviour<TutorialManager>.Instance.currentStep == TutorialStep.TapToOpenCrates)
+            if (TutorialManager.Instance.currentStep == TutorialStep.TapToOpenCrates)
             {
-                parent = SingletonBehaviour<Map>.Instance.Cells[1].transform;
+                parent = Map.Instance.Cells[1].transform;
             }
-            else if (SingletonBehaviour<TutorialManager>.Instance.currentStep == TutorialStep.LetsDoItAgain)
+            else if (TutorialManager.Instance.currentStep == TutorialStep.LetsDoItAgain)
             {
-                parent = SingletonBehaviour<Map>.Instance.Cells[2].transform;
+                parent = Map.Instance.Cells[2].transform;
             }
             else
             {
-                parent = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+                parent = Map.Instance.GetRndFreeCellTransform();
             }
 
-            if (SingletonBehaviour<RescinsManager>.Instance.DisplayShadowOnCells)
+            if (RescinsManager.Instance.DisplayShadowOnCells)
             {
                 GameObject shadow = Instantiate<GameObject>(ShadowPrefab);
                 shadow.transform.SetParent(parent);
@@ -78,17 +78,17 @@ public class CratesManager : SingletonBehaviour<CratesManager>
             // drop effect.
             crate.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 60f);
             
-            crate.transform.localScale = new Vector3(MapSettings.Instance.GetCrateScale(SingletonBehaviour<LevelSystem>.Instance.CurrentLevel), MapSettings.Instance.GetCrateScale(SingletonBehaviour<LevelSystem>.Instance.CurrentLevel), 1f);
+            crate.transform.localScale = new Vector3(MapSettings.Instance.GetCrateScale(LevelSystem.Instance.CurrentLevel), MapSettings.Instance.GetCrateScale(LevelSystem.Instance.CurrentLevel), 1f);
 
             // A crate from the shop or the daily reward opens as the tier it was given.
             crate.GetComponent<Crate>().MinionIndex = minionIndex;
             crate.GetComponent<Crate>().fromShop = boughtFromShop;
-            minionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[1].CurrentLevel;
+            minionIndex = Upgrades.UpgradesManager.Instance.Upgrades[1].CurrentLevel;
 
             crate.GetComponent<RectTransform>().DOAnchorPosY(0, 0.5f);
 
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropBox);
-            SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Drop_Box);
+            SoundManager.Instance.PlaySound(Sounds.DropBox);
+            AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Drop_Box);
 
             // The second box is tried after the first cell is already claimed, so both boxes never
             // share a cell.
@@ -102,7 +102,7 @@ public class CratesManager : SingletonBehaviour<CratesManager>
                 gem.transform.SetParent(parent);
                 gem.GetComponent<RectTransform>().anchoredPosition = new Vector3(50f, 75f);
                 gem.GetComponent<CoinsProduce>().DisplayProduceCoins("1");
-                SingletonBehaviour<GameManager>.Instance.AddGems(1);
+                GameManager.Instance.AddGems(1);
                 Destroy(gem, 1.2f);
             }
         }
@@ -120,19 +120,19 @@ public class CratesManager : SingletonBehaviour<CratesManager>
 
         // Free cells are re-checked after the wait because the first crate may have taken the last
         // one.
-        if (SingletonBehaviour<Map>.Instance.IsFreeCellAvailable()
-            && SingletonBehaviour<TutorialManager>.Instance.currentStep == TutorialStep.Finished
-            && SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[3].GetComponent<Upgrades.DoubledBoxes>().CanSpawnDoubleBox() == true)
+        if (Map.Instance.IsFreeCellAvailable()
+            && TutorialManager.Instance.currentStep == TutorialStep.Finished
+            && Upgrades.UpgradesManager.Instance.Upgrades[3].GetComponent<Upgrades.DoubledBoxes>().CanSpawnDoubleBox() == true)
         {
 
             var crate = Instantiate<GameObject>(CratePrefab);
             Transform parent = null;
 
             {
-                parent = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+                parent = Map.Instance.GetRndFreeCellTransform();
             }
 
-            if (SingletonBehaviour<RescinsManager>.Instance.DisplayShadowOnCells)
+            if (RescinsManager.Instance.DisplayShadowOnCells)
             {
                 GameObject shadow = Instantiate<GameObject>(ShadowPrefab);
                 shadow.transform.SetParent(parent);
@@ -145,9 +145,9 @@ public class CratesManager : SingletonBehaviour<CratesManager>
             parent.GetComponent<Cell>().IsEmpty = false;
             crate.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 60f);
 
-            crate.transform.localScale = new Vector3(MapSettings.Instance.GetCrateScale(SingletonBehaviour<LevelSystem>.Instance.CurrentLevel), MapSettings.Instance.GetCrateScale(SingletonBehaviour<LevelSystem>.Instance.CurrentLevel), 1f);
+            crate.transform.localScale = new Vector3(MapSettings.Instance.GetCrateScale(LevelSystem.Instance.CurrentLevel), MapSettings.Instance.GetCrateScale(LevelSystem.Instance.CurrentLevel), 1f);
 
-            minionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[1].CurrentLevel;
+            minionIndex = Upgrades.UpgradesManager.Instance.Upgrades[1].CurrentLevel;
 
             crate.GetComponent<Crate>().MinionIndex = minionIndex;
 
@@ -155,7 +155,7 @@ public class CratesManager : SingletonBehaviour<CratesManager>
             // This crate settles at y 0, as the first box does.
             crate.GetComponent<RectTransform>().DOAnchorPosY(0, 0.5f);
             
-            SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Drop_Box);
+            AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Drop_Box);
         }
     }
 
@@ -165,7 +165,7 @@ public class CratesManager : SingletonBehaviour<CratesManager>
     /// </summary>
     public void FillEmptyCells()
     {
-        if (SingletonBehaviour<TutorialManager>.Instance.currentStep == TutorialStep.Finished)
+        if (TutorialManager.Instance.currentStep == TutorialStep.Finished)
         {
             StartCoroutine(FillEmptyCellsOnStartCoroutine());
         }
@@ -179,13 +179,13 @@ public class CratesManager : SingletonBehaviour<CratesManager>
     {
         yield return new WaitForSeconds(1f);
         
-        for (int i = 0; i < SingletonBehaviour<Map>.Instance.Cells.Count; i++)
+        for (int i = 0; i < Map.Instance.Cells.Count; i++)
         {
-            if (SingletonBehaviour<Map>.Instance.Cells[i].IsEmpty == true)
+            if (Map.Instance.Cells[i].IsEmpty == true)
             {
-                var MinionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
+                var MinionIndex = Upgrades.UpgradesManager.Instance.Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
 
-                SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform().GetComponent<Cell>(), null, MinionIndex, delay: 0.25f);
+                MinionsManager.Instance.SpawnMinionExecute(Map.Instance.GetRndFreeCellTransform().GetComponent<Cell>(), null, MinionIndex, delay: 0.25f);
 
                 yield return new WaitForSeconds(.3f);
             }

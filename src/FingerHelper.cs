@@ -10,11 +10,11 @@ public class FingerHelper : SingletonBehaviour<FingerHelper>
 	{
 		// The hint counts only while all five conditions hold; any one failing hides the finger at
 		// once.
-		if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion < 9
-			&& !SingletonBehaviour<GoldenFinger>.Instance.IsForFreeActivated()
-			&& SingletonBehaviour<TutorialManager>.Instance.currentStep == TutorialStep.Finished
-			&& SingletonBehaviour<Map>.Instance.IsFreeCellAvailable()
-			&& SingletonBehaviour<UIManager>.Instance.AllPanelsClosed())
+		if (MinionsManager.Instance.LastUnlockedMinion < 9
+			&& !GoldenFinger.Instance.IsForFreeActivated()
+			&& TutorialManager.Instance.currentStep == TutorialStep.Finished
+			&& Map.Instance.IsFreeCellAvailable()
+			&& UIManager.Instance.AllPanelsClosed())
 		{
 			_fingerTimer += Time.deltaTime;
 			// Shows after five seconds of accumulated eligible time; the timer is reset only by

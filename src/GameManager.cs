@@ -24,7 +24,7 @@ public class GameManager : SingletonBehaviour<GameManager>
     public void AddCoins(double coins)
     {
         TotalCoins += coins;
-        SingletonBehaviour<UIManager>.Instance.DisplayTotalCoins(TotalCoins);
+        UIManager.Instance.DisplayTotalCoins(TotalCoins);
         upgradesManager.ShowExclamationIfEnoughCoins();
     }
 
@@ -39,7 +39,7 @@ public class GameManager : SingletonBehaviour<GameManager>
     public void AddGems(double gems)
     {
         TotalGems += gems;
-        SingletonBehaviour<UIManager>.Instance.DisplayTotalGems(TotalGems);
+        UIManager.Instance.DisplayTotalGems(TotalGems);
     }
 
     public void ResetCoinsSec()

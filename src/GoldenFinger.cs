@@ -34,7 +34,7 @@ public class GoldenFinger : SingletonBehaviour<GoldenFinger>
 	{
 		StartPanel.SetActive(true);
 		StartPanelAnimator.SetTrigger("Open");
-		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.GotGift);
+		SoundManager.Instance.PlaySound(Sounds.GotGift);
 
 		StartTitleAnimator.SetTrigger("Start");
 		IconStartAnimator.SetTrigger("Start");
@@ -42,7 +42,7 @@ public class GoldenFinger : SingletonBehaviour<GoldenFinger>
 
 	public void OnClick_TryForFree()
 	{
-		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ClosePanel);
+		SoundManager.Instance.PlaySound(Sounds.ClosePanel);
 		GoldenFingerOnClicker.SetActive(true);
 		TimerText.gameObject.SetActive(true);
 		// The free boost lasts 300 seconds, or 1800 when ActivateFromPollfish is set.
@@ -63,7 +63,7 @@ public class GoldenFinger : SingletonBehaviour<GoldenFinger>
 		EndPanelAnimator.SetTrigger("Open");
 		EndTitleAnimator.SetTrigger("Start");
 		IconEndAnimator.SetTrigger("Start");
-		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.OpenPanel);
+		SoundManager.Instance.PlaySound(Sounds.OpenPanel);
 		GoldenFingerOnClicker.SetActive(false);
 		TimerText.gameObject.SetActive(false);
 		_forFreeActivated = false;

@@ -25,7 +25,7 @@ public class LevelParticles : SingletonBehaviour<LevelParticles>
 		particles.transform.SetParent(CanvasParentTransform);
 		// CellsCoordinates is indexed by the current level, so it needs one entry per level, and
 		// each entry needs a position for every cellIndex passed in.
-		particles.GetComponent<RectTransform>().anchoredPosition = CellsCoordinates[SingletonBehaviour<LevelSystem>.Instance.CurrentLevel].CellsPositions[cellIndex];
+		particles.GetComponent<RectTransform>().anchoredPosition = CellsCoordinates[LevelSystem.Instance.CurrentLevel].CellsPositions[cellIndex];
 		particles.GetComponent<ParticleSystem>().Play();
 		// Gives the burst 0.2 seconds at the cell before it starts moving.
 		yield return new WaitForSeconds(0.2f);

@@ -90,7 +90,7 @@ public class LevelSystem : SingletonBehaviour<LevelSystem>
         yield return new WaitForSeconds(1f);
 
         MoreSpaceAnim.SetTrigger("Start");
-        SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ClosePanel);
+        SoundManager.Instance.PlaySound(Sounds.ClosePanel);
 
         yield return new WaitForSeconds(0.5f);
         TapToContAnim.SetTrigger("Start");
@@ -116,7 +116,7 @@ public class LevelSystem : SingletonBehaviour<LevelSystem>
         // Cleared right away so repeated taps cannot start a second close coroutine.
         _canClosePanel = false;
 
-        SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.GotNewMinion);
+        SoundManager.Instance.PlaySound(Sounds.GotNewMinion);
 
         yield return new WaitForSeconds(0.5f);
         LevelUpHUD.SetActive(false);

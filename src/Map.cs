@@ -156,14 +156,14 @@ public class Map : SingletonBehaviour<Map>
                 var crate = Cells[i].transform.GetChild(0).GetComponent<Crate>();
                 if (crate != null)
                 {
-                    crate.transform.localScale = new Vector3(MapSettings.Instance.GetCrateScale(SingletonBehaviour<LevelSystem>.Instance.CurrentLevel), MapSettings.Instance.GetCrateScale(SingletonBehaviour<LevelSystem>.Instance.CurrentLevel), 1f);
+                    crate.transform.localScale = new Vector3(MapSettings.Instance.GetCrateScale(LevelSystem.Instance.CurrentLevel), MapSettings.Instance.GetCrateScale(LevelSystem.Instance.CurrentLevel), 1f);
                 }
                 else
                 {
                     var minion = Cells[i].transform.GetChild(0).GetComponent<Minion>();
                     if (minion != null)
                     {
-                        minion.transform.localScale = new Vector3(MapSettings.Instance.GetMinionScale(SingletonBehaviour<LevelSystem>.Instance.CurrentLevel), MapSettings.Instance.GetMinionScale(SingletonBehaviour<LevelSystem>.Instance.CurrentLevel), 1f);
+                        minion.transform.localScale = new Vector3(MapSettings.Instance.GetMinionScale(LevelSystem.Instance.CurrentLevel), MapSettings.Instance.GetMinionScale(LevelSystem.Instance.CurrentLevel), 1f);
                     }
                 }
             }
@@ -213,8 +213,8 @@ public class Map : SingletonBehaviour<Map>
     {
         if (Input.GetKeyDown(KeyCode.R))
         {
-            print(SingletonBehaviour<Map>.Instance.GetFreeCellsCount());
-            print(SingletonBehaviour<Map>.Instance.IsFreeCellAvailable());
+            print(Map.Instance.GetFreeCellsCount());
+            print(Map.Instance.IsFreeCellAvailable());
         }
     }
 }

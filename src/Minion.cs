@@ -57,9 +57,9 @@ public class Minion : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
 
             _cell.HideNumber(_cell);
 
-            SingletonBehaviour<Map>.Instance.HighlightSelectedCells(_cell, Index);
+            Map.Instance.HighlightSelectedCells(_cell, Index);
 
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.StartDragMinion);
+            SoundManager.Instance.PlaySound(Sounds.StartDragMinion);
             _animator.SetTrigger("BigScale");
 
             _isDragging = true;
@@ -105,8 +105,8 @@ public class Minion : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
 
             _cell.DisplayNumber(Index);
 
-            SingletonBehaviour<Map>.Instance.HideAllHighlightedCells();
-            SingletonBehaviour<Map>.Instance.SetSiblIndexToAllCells();
+            Map.Instance.HideAllHighlightedCells();
+            Map.Instance.SetSiblIndexToAllCells();
         }
 
         // Reset even when CanDrag is false so a minion locked mid-drag does not stay in the
@@ -161,7 +161,7 @@ public class Minion : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
 
             _cell.DisplayNumber(Index);
 
-            SingletonBehaviour<Map>.Instance.HideAllHighlightedCells();
+            Map.Instance.HideAllHighlightedCells();
 
             _animator.SetTrigger("NormalScale");
 
@@ -175,7 +175,7 @@ public class Minion : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
     public void LevelUp()
     {
         Index++;
-        GetComponent<Image>().sprite = SingletonBehaviour<MinionsManager>.Instance.Sprites[Index];
+        GetComponent<Image>().sprite = MinionsManager.Instance.Sprites[Index];
         // The image is hidden for 0.3 s to cover the merge effect before the new sprite appears.
         GetComponent<Image>().enabled = false;
 
@@ -204,7 +204,7 @@ public class Minion : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
     public void ProduceCoins()
     {
         double minionsProduce = Engine.GameMath.GetCoinsAmountMinionProduce(Index);
-        double starsBonus = SingletonBehaviour<GameManager>.Instance.TotalGold;
+        double starsBonus = GameManager.Instance.TotalGold;
 
         double percent = minionsProduce / 100;
         double bonusCoins = percent * starsBonus;
@@ -213,9 +213,9 @@ public class Minion : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
         double xFactor = Prestige.StarsPrestige.Instance.GetXFactor();
         double xFactorProduce = xFactor * sumWithBonus;
 
-        double result = SingletonBehaviour<DoubleCoinsProduction>.Instance.IsActivated() ? xFactorProduce * 2 : xFactorProduce;
+        double result = DoubleCoinsProduction.Instance.IsActivated() ? xFactorProduce * 2 : xFactorProduce;
         _produceCoins = result;
-        SingletonBehaviour<GameManager>.Instance.AddCoins(result);
+        GameManager.Instance.AddCoins(result);
         Levels.LevelsManager.Instance.AddPoints(result);
         _cell.DisplayCoinsProduce(result);
 
@@ -227,7 +227,7 @@ public class Minion : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
         // No bounce while dragging, so the animation does not fight the pointer.
         if (!_isDragging)
         {
-            switch (SingletonBehaviour<RescinsManager>.Instance.MinionAnimationType)
+            switch (RescinsManager.Instance.MinionAnimationType)
             {
                 case MinionAnimationType.Bounce:
                     PlayBounceAnimation();

@@ -29,9 +29,9 @@ public class NotificationsManager : MonoBehaviour
 		// Clears anything scheduled in an earlier session before the title is read.
 		NotificationManager.CancelAll();
 
-		_title = SingletonBehaviour<WelrozoManager>.Instance.productName;
+		_title = WelrozoManager.Instance.productName;
 
-		if (SingletonBehaviour<Settings>.Instance.IsNotificationsEnable())
+		if (Settings.Instance.IsNotificationsEnable())
 		{
 		}
 	}
@@ -60,7 +60,7 @@ public class NotificationsManager : MonoBehaviour
 		}
 
 		NotificationManager.CancelAll();
-		if (SingletonBehaviour<Settings>.Instance.IsNotificationsEnable())
+		if (Settings.Instance.IsNotificationsEnable())
 		{
             // Shuffles messages in place, so their order no longer lines up with hoursLst; hour i
             // still goes to slot i.

@@ -26,6 +26,6 @@ public class PushTestNotification : MonoBehaviour
     {
         testNotClicked = false;
         NotificationManager.CancelAll();
-        NotificationManager.SendWithAppIcon(TimeSpan.FromSeconds(delaySec), SingletonBehaviour<WelrozoManager>.Instance.productName, "Test notification", new Color(0, 0.6f, 1), NotificationIcon.Bell);
+        NotificationManager.SendWithAppIcon(TimeSpan.FromSeconds(delaySec), WelrozoManager.Instance.productName, "Test notification", new Color(0, 0.6f, 1), NotificationIcon.Bell);
     }
 }

@@ -24,7 +24,7 @@ public class RateMe : SingletonBehaviour<RateMe>
 	{
 		Panel.SetActive(true);
 		Panel.GetComponentInChildren<Animator>().SetTrigger("Open");
-		SingletonBehaviour<DeactivateGOWithDelay>.Instance.OnClick_Activate(CloseButton);
+		DeactivateGOWithDelay.Instance.OnClick_Activate(CloseButton);
 	}
 
 	/// <summary>
@@ -33,7 +33,7 @@ public class RateMe : SingletonBehaviour<RateMe>
 	/// </summary>
 	public void OnClick_Rate()
 	{
-		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ButtonClick);
+		SoundManager.Instance.PlaySound(Sounds.ButtonClick);
 		PlayerPrefs.SetInt("RatePressed", 1);
 		_rateButtonPressed = true;
 		// Opens the Android market page for this application's identifier.
@@ -42,7 +42,7 @@ public class RateMe : SingletonBehaviour<RateMe>
 
 	public void OnClick_Never()
 	{
-		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ButtonClick);
+		SoundManager.Instance.PlaySound(Sounds.ButtonClick);
 		PlayerPrefs.SetInt("RatePressed", 1);
 		_rateButtonPressed = true;
 	}

@@ -27,7 +27,7 @@ public class RateMeBoxSpawner : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		if (_spawnBoxIfFreeCellAvailable && SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+		if (_spawnBoxIfFreeCellAvailable && Map.Instance.IsFreeCellAvailable())
 		{
 			Spawn();
 		}
@@ -37,11 +37,11 @@ public class RateMeBoxSpawner : MonoBehaviour
 	{
 		// When rating was already pressed, the flag stays set, so this check runs again every
 		// frame while a cell is free.
-		if (!SingletonBehaviour<RateMe>.Instance.IsRateButtonPressedBefore())
+		if (!RateMe.Instance.IsRateButtonPressedBefore())
 		{
 			_spawnBoxIfFreeCellAvailable = false;
 			var box = Instantiate(rateMeBoxPrefab);
-			var cellTrans = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+			var cellTrans = Map.Instance.GetRndFreeCellTransform();
 			_cell = cellTrans.GetComponent<Cell>();
 			box.transform.SetParent(cellTrans);
 			// Marks the cell as occupied so other spawners and the hint finger do not treat it as
@@ -53,8 +53,8 @@ public class RateMeBoxSpawner : MonoBehaviour
 
 			box.GetComponent<RectTransform>().DOAnchorPosY(20f, 0.5f);
 			
-			SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropBox);
-			SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Drop_Box);
+			SoundManager.Instance.PlaySound(Sounds.DropBox);
+			AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Drop_Box);
 
 			// The RateMe component must be on this same GameObject.
 			box.GetComponent<Button>().onClick.AddListener(GetComponent<RateMe>().DisplayPanel);

@@ -21,7 +21,7 @@ public class RateMeStars : MonoBehaviour
         // The opening sound plays on every other enable: the first, third and so on.
         if (_playSoundCounter % 2 == 0)
         {
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.OpenRateMe);
+            SoundManager.Instance.PlaySound(Sounds.OpenRateMe);
         }
 
         _playSoundCounter++;

@@ -13,7 +13,7 @@ public class RemoveBoxAndMakeCellEmptyOnClick : MonoBehaviour
 	{
 		// Frees the parent cell before the box is destroyed, so it can be reused.
 		GetComponentInParent<Cell>().IsEmpty = true;
-		SingletonBehaviour<Clicker>.Instance.StartTimer();
+		Clicker.Instance.StartTimer();
 		Destroy(gameObject);
 	}
 }

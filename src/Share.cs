@@ -49,7 +49,7 @@ public class Share : MonoBehaviour
 		sharePanel.SetActive(true);
 		
 		// The reward is 180 times coins per second, e.g. 5 per second gives 900.
-		var givenCoinsNum = SingletonBehaviour<GameManager>.Instance.CoinsSec * 180;
+		var givenCoinsNum = GameManager.Instance.CoinsSec * 180;
 		shareReward = givenCoinsNum;
 
 		descriptionText.text =

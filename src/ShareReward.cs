@@ -31,8 +31,8 @@ public class ShareReward : MonoBehaviour
     
     public void OnClick_GetReward()
     {
-        SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.AchievementGetReward);
-        SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.ShareSuccessful);
+        SoundManager.Instance.PlaySound(Sounds.AchievementGetReward);
+        AnalyticsManager.Instance.SendEvent(AnalyticsEvent.ShareSuccessful);
         rewardCoin.SetActive(false);
         rewardEffect.PlayRewardEffect(shareReward);
     }

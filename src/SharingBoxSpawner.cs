@@ -24,7 +24,7 @@ public class SharingBoxSpawner : MonoBehaviour
 
     void Update()
     {
-        if (_spawnBoxIfFreeCellAvailable && SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+        if (_spawnBoxIfFreeCellAvailable && Map.Instance.IsFreeCellAvailable())
         {
             Spawn();
         }
@@ -34,7 +34,7 @@ public class SharingBoxSpawner : MonoBehaviour
     {
         _spawnBoxIfFreeCellAvailable = false;
         var box = Instantiate(sharingBoxPrefab);
-        var cellTrans = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+        var cellTrans = Map.Instance.GetRndFreeCellTransform();
         _cell = cellTrans.GetComponent<Cell>();
         box.transform.SetParent(cellTrans);
         // Marks the cell as occupied so no other box drops into it.
@@ -45,11 +45,11 @@ public class SharingBoxSpawner : MonoBehaviour
         box.transform.localScale = new Vector3(0.35f, 0.35f, 0.35f);
         box.GetComponent<RectTransform>().DOAnchorPosY(20f, 0.5f);
         
-        SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropBox);
-        SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Drop_Box);
+        SoundManager.Instance.PlaySound(Sounds.DropBox);
+        AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Drop_Box);
 
         // The Share component must be on this same GameObject.
         box.GetComponent<Button>().onClick.AddListener(GetComponent<Share>().OpenSharePanelWithDelay);
-        SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.ShareBoxDrop);
+        AnalyticsManager.Instance.SendEvent(AnalyticsEvent.ShareBoxDrop);
     }
 }

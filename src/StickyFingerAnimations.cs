@@ -31,14 +31,14 @@ public class StickyFingerAnimations : MonoBehaviour
 			TimerText.text = i.ToString();
 			ClickerImg.fillAmount += 0.1f;
 			BoxAnimator.SetTrigger("Start");
-			SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.Clicker);
+			SoundManager.Instance.PlaySound(Sounds.Clicker);
 			yield return new WaitForSeconds(0.15f);
 		}
 		
 		BoxAnimator.SetTrigger("Stop");
 		ClickerImg.fillAmount = 0;
 		
-		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropBox);
+		SoundManager.Instance.PlaySound(Sounds.DropBox);
 		TapGO.SetActive(false);
 		TimerText.text = string.Empty;
 		

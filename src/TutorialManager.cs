@@ -62,8 +62,8 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 			break;
 		case TutorialStep.Finished:
 			OnMinionBuy();
-			SingletonBehaviour<Clicker>.Instance.StartTimer();
-			SingletonBehaviour<UIManager>.Instance.DoubleCoinsProductionButtonGO.SetActive(true);
+			Clicker.Instance.StartTimer();
+			UIManager.Instance.DoubleCoinsProductionButtonGO.SetActive(true);
 			TopUI.SetActive(true);
 			break;
 		}
@@ -71,21 +71,21 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 		// did not reach it.
 		if (currentStep > TutorialStep.DisplayAnimation)
 		{
-			SingletonBehaviour<UIManager>.Instance.TotalCoinsGO.SetActive(true);
-			SingletonBehaviour<UIManager>.Instance.TotalGemsGO.SetActive(true);
-			SingletonBehaviour<UIManager>.Instance.MinionsCollectionButton.SetActive(true);
+			UIManager.Instance.TotalCoinsGO.SetActive(true);
+			UIManager.Instance.TotalGemsGO.SetActive(true);
+			UIManager.Instance.MinionsCollectionButton.SetActive(true);
 			UpgradesButtonGO.SetActive(true);
-			SingletonBehaviour<Clicker>.Instance.StartTimer();
+			Clicker.Instance.StartTimer();
 			// Tops the player up to 150 coins mid-tutorial so the shop step can still be afforded
 			// after a restart.
-			if (currentStep != TutorialStep.Finished && SingletonBehaviour<GameManager>.Instance.TotalCoins < 150.0)
+			if (currentStep != TutorialStep.Finished && GameManager.Instance.TotalCoins < 150.0)
 			{
-				SingletonBehaviour<GameManager>.Instance.TotalCoins = 150.0;
+				GameManager.Instance.TotalCoins = 150.0;
 			}
 		}
 		if (currentStep == TutorialStep.Finished)
 		{
-			SingletonBehaviour<UIManager>.Instance.DoubleCoinsProductionButtonGO.SetActive(true);
+			UIManager.Instance.DoubleCoinsProductionButtonGO.SetActive(true);
 			AdsManager.Instance.CreateBanner();
 		}
 	}
@@ -111,13 +111,13 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 	{
 		currentStep = TutorialStep.TapToOpenCrates;
 		_timer = 0f;
-		SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_1_TapToOpenCrates);
+		AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Tutorial_1_TapToOpenCrates);
 		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
 		stepsGO[0].SetActive(false);
 		// Cells 1 and 2 are the ones the Update auto-unbox checks look in.
-		SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(SingletonBehaviour<Map>.Instance.Cells[1], SingletonBehaviour<Map>.Instance.Cells[1].transform, 0, 0f);
-		SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(SingletonBehaviour<Map>.Instance.Cells[2], SingletonBehaviour<Map>.Instance.Cells[2].transform, 0, 0f);
-		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ShowSpeech);
+		MinionsManager.Instance.SpawnMinionExecute(Map.Instance.Cells[1], Map.Instance.Cells[1].transform, 0, 0f);
+		MinionsManager.Instance.SpawnMinionExecute(Map.Instance.Cells[2], Map.Instance.Cells[2].transform, 0, 0f);
+		SoundManager.Instance.PlaySound(Sounds.ShowSpeech);
 		OnSecondCrateUnlock();
 	}
 
@@ -129,17 +129,17 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 	{
 		currentStep = TutorialStep.IdenticalCanBeMerged;
 		_timer = 0f;
-		SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_3_IdenticalCanBeMerged);
+		AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Tutorial_3_IdenticalCanBeMerged);
 		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
 		// Steps two and three are hidden and shown by index, so stepsGO must keep the panels in
 		// step order.
 		stepsGO[2].SetActive(false);
 		stepsGO[3].SetActive(true);
-		for (int i = 0; i < SingletonBehaviour<MinionsManager>.Instance.Minions.Count; i++)
+		for (int i = 0; i < MinionsManager.Instance.Minions.Count; i++)
 		{
-			SingletonBehaviour<MinionsManager>.Instance.Minions[i].GetComponent<Minion>().CanDrag = true;
+			MinionsManager.Instance.Minions[i].GetComponent<Minion>().CanDrag = true;
 		}
-		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ShowSpeech);
+		SoundManager.Instance.PlaySound(Sounds.ShowSpeech);
 		// Repeats every 1.5 s until OnMinionsMerged cancels it; calling this twice stacks a second
 		// repeat.
 		InvokeRepeating("PlayMergeFingerAnimation", 0.5f, 1.5f);
@@ -151,7 +151,7 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 		_timer = 0f;
 		// The event sent is the RepeatedlyTapDoDrop one although the saved step is
 		// DisplayAnimation.
-		SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_4_RepeatedlyTapDoDrop);
+		AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Tutorial_4_RepeatedlyTapDoDrop);
 		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
 		stepsGO[3].SetActive(false);
 		CancelInvoke("PlayMergeFingerAnimation");
@@ -166,11 +166,11 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 	{
 		currentStep = TutorialStep.Finished;
 		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
-		SingletonBehaviour<UIManager>.Instance.DoubleCoinsProductionButtonGO.SetActive(true);
-		SingletonBehaviour<UIManager>.Instance.TotalCoinsGO.SetActive(true);
-		SingletonBehaviour<UIManager>.Instance.MinionsCollectionButton.SetActive(true);
+		UIManager.Instance.DoubleCoinsProductionButtonGO.SetActive(true);
+		UIManager.Instance.TotalCoinsGO.SetActive(true);
+		UIManager.Instance.MinionsCollectionButton.SetActive(true);
 		UpgradesButtonGO.SetActive(true);
-		SingletonBehaviour<Clicker>.Instance.StartTimer();
+		Clicker.Instance.StartTimer();
 		AdsManager.Instance.ShowBannerWithDelay(15);
 		TopUI.SetActive(true);
 	}
@@ -182,17 +182,17 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 	{
 		currentStep = TutorialStep.RepeatedlyTapDoDrop;
 		stepsGO[4].SetActive(true);
-		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ShowSpeech);
+		SoundManager.Instance.PlaySound(Sounds.ShowSpeech);
 	}
 
 	public void OnDropCrateWithTaps()
 	{
 		// Relies on enum order: from RepeatedlyTapDoDrop this yields WaitingBeforeShop.
 		currentStep++;
-		SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_5_WaitingBeforeShop);
+		AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Tutorial_5_WaitingBeforeShop);
 		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
 		stepsGO[4].SetActive(false);
-		SingletonBehaviour<UIManager>.Instance.TotalCoinsGO.SetActive(true);
+		UIManager.Instance.TotalCoinsGO.SetActive(true);
 	}
 
 	public void DisplayShopMessage()
@@ -204,14 +204,14 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 	{
 		stepsGO[5].SetActive(true);
 		currentStep = TutorialStep.OpenTheShop;
-		SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_6_OpenTheShop);
+		AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Tutorial_6_OpenTheShop);
 		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
 		// Guarantees 655 coins so the first shop purchase the message asks for is possible.
-		if (SingletonBehaviour<GameManager>.Instance.TotalCoins < 655.0)
+		if (GameManager.Instance.TotalCoins < 655.0)
 		{
-			SingletonBehaviour<GameManager>.Instance.TotalCoins = 655.0;
+			GameManager.Instance.TotalCoins = 655.0;
 		}
-		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ShowSpeech);
+		SoundManager.Instance.PlaySound(Sounds.ShowSpeech);
 	}
 
 	/// <summary>
@@ -224,9 +224,9 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 			stepsGO[5].SetActive(false);
 			stepsGO[6].SetActive(true);
 			currentStep++;
-			SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_7_UseYourCoins);
+			AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Tutorial_7_UseYourCoins);
 			PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
-			SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ShowSpeech);
+			SoundManager.Instance.PlaySound(Sounds.ShowSpeech);
 			AdsManager.Instance.ShowBannerWithDelay(15);
 		}
 	}
@@ -236,11 +236,11 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 		// Sent once, when the tutorial finishes; a launch that is already Finished sends nothing.
 		if (currentStep != TutorialStep.Finished)
 		{
-			SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Tutorial_8_Finished);
+			AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Tutorial_8_Finished);
 		}
 		currentStep = TutorialStep.Finished;
 		PlayerPrefs.SetInt("TutorialStep", (int)currentStep);
-		SingletonBehaviour<UIManager>.Instance.DoubleCoinsProductionButtonGO.SetActive(true);
+		UIManager.Instance.DoubleCoinsProductionButtonGO.SetActive(true);
 	}
 
 	private void Update()
@@ -257,17 +257,17 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 		}
 		else if (currentStep == TutorialStep.TapToOpenCrates && _timer > 10f)
 		{
-			if (SingletonBehaviour<Map>.Instance.Cells[1].GetComponentInChildren<Crate>() != null)
+			if (Map.Instance.Cells[1].GetComponentInChildren<Crate>() != null)
 			{
-				SingletonBehaviour<Map>.Instance.Cells[1].GetComponentInChildren<Crate>().OnClick_Unbox();
+				Map.Instance.Cells[1].GetComponentInChildren<Crate>().OnClick_Unbox();
 				OnFirstCrateUnlock();
 			}
 		}
 		else if (currentStep == TutorialStep.LetsDoItAgain && _timer > 10f)
 		{
-			if (SingletonBehaviour<Map>.Instance.Cells[2].GetComponentInChildren<Crate>() != null)
+			if (Map.Instance.Cells[2].GetComponentInChildren<Crate>() != null)
 			{
-				SingletonBehaviour<Map>.Instance.Cells[2].GetComponentInChildren<Crate>().OnClick_Unbox();
+				Map.Instance.Cells[2].GetComponentInChildren<Crate>().OnClick_Unbox();
 				OnSecondCrateUnlock();
 			}
 		}

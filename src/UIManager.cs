@@ -43,10 +43,10 @@ public class UIManager : SingletonBehaviour<UIManager>
 		if (text == "0")
 		{
 			Debug.Log("Total Coins is zero!");
-			if (double.IsNaN(SingletonBehaviour<GameManager>.Instance.TotalCoins))
+			if (double.IsNaN(GameManager.Instance.TotalCoins))
 			{
 				Debug.Log("Fixing NAN!");
-				SingletonBehaviour<GameManager>.Instance.TotalCoins = 1000000.0;
+				GameManager.Instance.TotalCoins = 1000000.0;
 			}
 		}
 	}

@@ -7,11 +7,11 @@ public class WatchToGetMinionCrate : MonoBehaviour
     {
         // The minion spawns into the Cell that is this crate's parent, so the crate must sit
         // directly under it.
-        SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(transform.parent.GetComponent<Cell>(), null, MinionIndex, 0.25f, false);
-        GameObject fusion = Instantiate(SingletonBehaviour<CratesManager>.Instance.FusionPrefab);
+        MinionsManager.Instance.SpawnMinionExecute(transform.parent.GetComponent<Cell>(), null, MinionIndex, 0.25f, false);
+        GameObject fusion = Instantiate(CratesManager.Instance.FusionPrefab);
         fusion.transform.SetParent(transform.parent);
         fusion.GetComponent<RectTransform>().anchoredPosition = new Vector2(1,10);
-        SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ButtonClick);
+        SoundManager.Instance.PlaySound(Sounds.ButtonClick);
         Destroy(gameObject);
     }
 }

@@ -35,11 +35,11 @@ public class WelcomeBackABTestEarnings : MonoBehaviour
             // Value 2 is tagged as the x2 panel and 3 as x3. No other value sends an event.
             if (currentMultiplier == 2) //x2
             {
-                SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_ShowX2Panel);
+                AnalyticsManager.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_ShowX2Panel);
             }
             else if (currentMultiplier == 3) //x3
             {
-                SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_ShowX3Panel);
+                AnalyticsManager.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_ShowX3Panel);
             }
         }
     }
@@ -53,11 +53,11 @@ public class WelcomeBackABTestEarnings : MonoBehaviour
             // events.
             if (currentMultiplier == 2)
             {
-                SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_X2VideoWatched);
+                AnalyticsManager.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_X2VideoWatched);
             }
             else if (currentMultiplier == 3)
             {
-                SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_X3VideoWatched);
+                AnalyticsManager.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_X3VideoWatched);
             }
 
         }

@@ -90,7 +90,7 @@ namespace Configuration
 					// draw and only reapply the saved test.
 					PlayerPrefs.SetInt("ABTestCurrentCohort", currentCohort);
 					FacebookAnalyticsManager.SendJoinToABTestEvent(gameObject.GetComponent<Config>().config.aBTests[currentCohort].id);
-					SingletonBehaviour<AnalyticsManager>.Instance.SendJoinToABTestPanel(gameObject.GetComponent<Config>().config.aBTests[currentCohort].id);
+					AnalyticsManager.Instance.SendJoinToABTestPanel(gameObject.GetComponent<Config>().config.aBTests[currentCohort].id);
 					debugText.text += "\nSend Facebook event JoinABTestPanel with paramether " + gameObject.GetComponent<Config>().config.aBTests[currentCohort].id;
 					SaveABTest(abTests[currentCohort].id);
 					ApplyABTestParamethers(abTests[currentCohort].Paramethers, abTests[currentCohort].id);

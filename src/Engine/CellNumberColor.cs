@@ -29,7 +29,7 @@ namespace Engine
                 return colorSprites[minionIndex];
             }
 
-            for (int i = minLevelColorChange; i < SingletonBehaviour<MinionsManager>.Instance.Sprites.Count; i += minLevelColorChange)
+            for (int i = minLevelColorChange; i < MinionsManager.Instance.Sprites.Count; i += minLevelColorChange)
             {
                 if (minionIndex >= i && minionIndex < i + minLevelColorChange)
                 {

@@ -39,7 +39,7 @@ namespace Features
         private System.Collections.IEnumerator ShowEffectCoroutine(string description, Sprite iconSpr, System.Action closePanelCollback)
         {
             panel.SetActive(true);
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.NewMinionDiscovered);
+            SoundManager.Instance.PlaySound(Sounds.NewMinionDiscovered);
 
             icon.sprite = iconSpr;
             descriptionText.text = description;
@@ -61,7 +61,7 @@ namespace Features
                 // Cleared before invoking, so a second tap runs the callback at most once per
                 // ShowEffect.
                 canClose = false;
-                SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.GotGift);
+                SoundManager.Instance.PlaySound(Sounds.GotGift);
 
                 panel.SetActive(false);
 

@@ -10,7 +10,7 @@ namespace GemsRain
         /// </summary>
         public void OnClick_Collect()
         {
-            SingletonBehaviour<GameManager>.Instance.AddGems(1);
+            GameManager.Instance.AddGems(1);
             Destroy(this.gameObject);
         }
     } 

@@ -30,7 +30,7 @@ namespace GemsRain
         {
             // Replaces the inspector value half a second after start. Until then the serialized
             // value applies.
-            timer = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[10].GetComponent<Upgrades.For_Gems.MoreStorms>().GetTimeBetweenStorms();
+            timer = Upgrades.UpgradesManager.Instance.Upgrades[10].GetComponent<Upgrades.For_Gems.MoreStorms>().GetTimeBetweenStorms();
         }
 
         private void Update()

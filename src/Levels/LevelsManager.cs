@@ -215,8 +215,8 @@ namespace Levels
             fingerHelper.SetActive(false);
             badgeAnimObj.SetActive(false);
             badge.SetActive(true);
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.NewMinionDiscovered);
-            SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.userLevelUpHudAppear);
+            SoundManager.Instance.PlaySound(Sounds.NewMinionDiscovered);
+            AnalyticsManager.Instance.SendEvent(AnalyticsEvent.userLevelUpHudAppear);
 
             StartCoroutine(PlayLevelTextBounceAnimation());
         }
@@ -234,7 +234,7 @@ namespace Levels
         {
             // Increases the level before the rewards play.
             IncreaseLevel();
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ButtonClick);
+            SoundManager.Instance.PlaySound(Sounds.ButtonClick);
 
             coinsRewardEffectText.text = Utilities.NiceCurrencyFormat(rewardCoins, 2);
             coinsRewardEffect.PlayRewardEffect(rewardCoins);
@@ -243,13 +243,13 @@ namespace Levels
             xCoinsRewardEffect.PlayRewardEffectXCoins(rewardXCoins);
             videoNotAvailableBadge.CloseAnyPanelWithVideoButton();
 
-            SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.userLevelUpHudCollect);
+            AnalyticsManager.Instance.SendEvent(AnalyticsEvent.userLevelUpHudCollect);
         }
 
         public void OnClick_Watch()
         {
             AdsManager.Instance.ShowRewardedVideo(VideoType.LevelUp);
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ButtonClick);
+            SoundManager.Instance.PlaySound(Sounds.ButtonClick);
         }
 
         public void OnVideoWatched()
@@ -264,7 +264,7 @@ namespace Levels
             Features.VideoWatchedEffect.Instance.ShowEffect("YOU GOT <color=#facc2e>" + Utilities.NiceCurrencyFormat(rewardCoins , 2) + "</color> COINS BOOST! NICE!", rewardIconSpr, OnVideoEffectClose);
             videoNotAvailableBadge.CloseAnyPanelWithVideoButton();
 
-            SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.userLevelUpHudCollectVideo);
+            AnalyticsManager.Instance.SendEvent(AnalyticsEvent.userLevelUpHudCollectVideo);
         }
 
         private void IncreaseLevel()
@@ -291,11 +291,11 @@ namespace Levels
 
 		private void SetLevelForOldUser()
 		{
-			if (currentLevel == 0 && SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion >= 4 && levelsEnabled)
+			if (currentLevel == 0 && MinionsManager.Instance.LastUnlockedMinion >= 4 && levelsEnabled)
 			{
                 // Estimates a level from progress. For example, minion 13 becomes 13 / 1.3 = 10,
                 // which shows as "LEVEL 11".
-                float _level = SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion / 1.3f;
+                float _level = MinionsManager.Instance.LastUnlockedMinion / 1.3f;
                 SetCurrentLevel((int)_level);
                 levelText.text = levelText.text = "LEVEL " + (currentLevel + 1).ToString();
                 currentPoints = 0;

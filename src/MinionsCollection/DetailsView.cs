@@ -28,8 +28,8 @@ namespace MinionsCollection
             panel.SetActive(true);
             panel.GetComponent<Animator>().SetTrigger("Open");
             numberText.text = (item.GetIndex() + 1).ToString();
-            weaponImage.sprite = SingletonBehaviour<MinionsManager>.Instance.Sprites[item.GetIndex()];
-            string _weaponName = SingletonBehaviour<MinionsManager>.Instance.Names[item.GetIndex()];
+            weaponImage.sprite = MinionsManager.Instance.Sprites[item.GetIndex()];
+            string _weaponName = MinionsManager.Instance.Names[item.GetIndex()];
             string[] temp = _weaponName.Split('.');
             // Names must contain a '.' or this throws. The part after the first dot is shown.
             weaponNameText.text = temp[1];        
@@ -48,13 +48,13 @@ namespace MinionsCollection
 			int last = PlayerPrefs.GetInt("HighestMinionLevelEvenReached");
 			if (last == 0)
 			{
-                last = SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion;
+                last = MinionsManager.Instance.LastUnlockedMinion;
 			}
             buttonNext.SetActive((item.GetIndex() < last));
             buttonPrevious.SetActive((item.GetIndex() > 0));
 
             double baseProduction = item.GetBaseProduction() * ItemsCollection.Instance.GetProduceCoinsFactor(item.GetRarityLevel());
-            double updateBoost = SingletonBehaviour<GameManager>.Instance.TotalGold;
+            double updateBoost = GameManager.Instance.TotalGold;
             double val = baseProduction / 100;
             // Gold acts as a percentage boost. For example, base 200 with 50 gold gives 200 + 100
             // = 300, before prestige and the doubling are applied.
@@ -62,7 +62,7 @@ namespace MinionsCollection
             double finalProduction = baseProduction + boostValue;
 
             double xFactor = Prestige.StarsPrestige.Instance.GetXFactor() * finalProduction;
-            double doubleProduction = SingletonBehaviour<DoubleCoinsProduction>.Instance.IsActivated() ? xFactor * 2 : xFactor;
+            double doubleProduction = DoubleCoinsProduction.Instance.IsActivated() ? xFactor * 2 : xFactor;
             currentProductionText.text = Utilities.NiceCurrencyFormat(doubleProduction, 2);
         }
 
@@ -76,7 +76,7 @@ namespace MinionsCollection
                 weaponImage.transform.DOScale(new Vector3(0.9f, 1.1f, 1), 0.25f).OnComplete(() =>
                 weaponImage.transform.DOScale(Vector3.one, 0.25f));
                 UpdateUI();
-                SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ButtonClick);
+                SoundManager.Instance.PlaySound(Sounds.ButtonClick);
             }
         }
 

@@ -35,7 +35,7 @@ namespace MinionsCollection
 		{
 			unlocked = true;
 			Number.text = (number+1).ToString();
-			Weapon.sprite = SingletonBehaviour<MinionsManager>.Instance.Sprites[number];
+			Weapon.sprite = MinionsManager.Instance.Sprites[number];
 			rarityLevel = ItemsCollection.Instance.GetRarityLevel(number);
 			baseProduction = Engine.GameMath.GetCoinsAmountMinionProduce(number) / ItemsCollection.Instance.GetProduceCoinsFactor(rarityLevel);
 			CoinsProduce.text =
@@ -90,7 +90,7 @@ namespace MinionsCollection
 			if (unlocked)
 			{
 				ItemsCollection.Instance.gameObject.GetComponent<DetailsView>().OpenView(this);
-				SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ButtonClick);
+				SoundManager.Instance.PlaySound(Sounds.ButtonClick);
 			}
 		}
 
@@ -269,11 +269,11 @@ namespace MinionsCollection
 
 				if (itemsCollectionType)
 				{
-					SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Collection_2);
+					AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Collection_2);
 				}
 				else
 				{
-					SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Collection_1);
+					AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Collection_1);
 				}
 			}
 			else
@@ -317,27 +317,27 @@ namespace MinionsCollection
 			if (itemsCollectionType)
 			{
 				collectedText.text = 
-					(SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion+1) + "/" + SingletonBehaviour<MinionsManager>.Instance.Sprites.Count;; 
+					(MinionsManager.Instance.LastUnlockedMinion+1) + "/" + MinionsManager.Instance.Sprites.Count;; 
 				
 				// Opens the tier that holds the highest unlocked minion.
-				if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion < 101)
+				if (MinionsManager.Instance.LastUnlockedMinion < 101)
 				{
 					OnClick_OpenCategory(0);
 				}
-				else if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion >= 101 &&	SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion < 202)
+				else if (MinionsManager.Instance.LastUnlockedMinion >= 101 &&	MinionsManager.Instance.LastUnlockedMinion < 202)
 				{
 					
 					OnClick_OpenCategory(1);
 				}
-				else if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion >= 202 && SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion < 303)
+				else if (MinionsManager.Instance.LastUnlockedMinion >= 202 && MinionsManager.Instance.LastUnlockedMinion < 303)
 				{
 					OnClick_OpenCategory(2);
 				}
-				else if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion >= 303 && SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion < 404)
+				else if (MinionsManager.Instance.LastUnlockedMinion >= 303 && MinionsManager.Instance.LastUnlockedMinion < 404)
 				{
 					OnClick_OpenCategory(3);
 				}
-				else if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion >= 404 && SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion < 505)
+				else if (MinionsManager.Instance.LastUnlockedMinion >= 404 && MinionsManager.Instance.LastUnlockedMinion < 505)
 				{
 					OnClick_OpenCategory(4);
 				}
@@ -412,7 +412,7 @@ namespace MinionsCollection
 		public void TrySpawnWExp(Minion m)
 		{
 			// Points only drop once the tutorial has finished.
-			if (SingletonBehaviour<TutorialManager>.Instance.currentStep == TutorialStep.Finished)
+			if (TutorialManager.Instance.currentStep == TutorialStep.Finished)
 			{
 				// The int overload of Range excludes 100, so values run 0..99 and 0..15 is a 16%
 				// chance.
@@ -420,7 +420,7 @@ namespace MinionsCollection
 
 				if (randVal <= 15)
 				{
-					SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.CoinProduce);
+					SoundManager.Instance.PlaySound(Sounds.CoinProduce);
 					GameObject wExp = Instantiate(wExpPrefab);
 					// The drop is parented to the cell and zeroed to start on it. It is then moved
 					// to the canvas, keeping its world position, so it draws above the board.
@@ -519,9 +519,9 @@ namespace MinionsCollection
 			// Uses the highest minion ever reached, taking the larger of the stored value and the
 			// current unlock, so lost progress still shows discovered cells.
 			int minionHighest = PlayerPrefs.GetInt("HighestMinionLevelEvenReached");
-			if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion > minionHighest)
+			if (MinionsManager.Instance.LastUnlockedMinion > minionHighest)
 			{
-				minionHighest = SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion;
+				minionHighest = MinionsManager.Instance.LastUnlockedMinion;
 			}
 
 			if (categoryIndex == 0)
@@ -759,7 +759,7 @@ namespace MinionsCollection
 
 		public void OnClick_SelectCategory(int category)
 		{
-			SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ButtonClick);
+			SoundManager.Instance.PlaySound(Sounds.ButtonClick);
 			
 			// The item layout delegates to ItemsCollection. The other layout swaps the scroll
 			// views and tab sprites directly.
@@ -841,7 +841,7 @@ namespace MinionsCollection
 		{
 			exclamation.SetActive(false);
 			// The count is one-based because LastUnlockedMinion is a zero-based index.
-			unlockedText.text = (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion+1) + "/" + SingletonBehaviour<MinionsManager>.Instance.Sprites.Count;
+			unlockedText.text = (MinionsManager.Instance.LastUnlockedMinion+1) + "/" + MinionsManager.Instance.Sprites.Count;
 		}
 		
 		

@@ -42,7 +42,7 @@ namespace PickABoxMinigame
 			// The box's parent must carry the IReward component.
 			transform.parent.GetComponent<IReward>().GiveRewardToUser(this);
 
-			SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.BoxOpen);
+			SoundManager.Instance.PlaySound(Sounds.BoxOpen);
 		}
 
 		public GameObject GetRewardGO()
@@ -95,7 +95,7 @@ namespace PickABoxMinigame
 			var coinsAmountFactor = 40d;
 			for (var i = 0; i < boxesLst.Count; i++)
 			{
-				double coinsReward = SingletonBehaviour<GameManager>.Instance.CoinsSec * coinsAmountFactor;
+				double coinsReward = GameManager.Instance.CoinsSec * coinsAmountFactor;
 
 				boxesLst[i].SetReward(coinsReward);
 				coinsAmountFactor += 10d;
@@ -147,7 +147,7 @@ namespace PickABoxMinigame
 				}
 			}
 
-			SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.AchievementGetReward);
+			SoundManager.Instance.PlaySound(Sounds.AchievementGetReward);
 
 			// The triple offer appears only after the boxes have had half a second to shrink.
 			yield return new WaitForSeconds(0.5f);
@@ -169,7 +169,7 @@ namespace PickABoxMinigame
 
 		public void OnVideoWatched()
 		{
-			SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Video_PickABoxMinigame);
+			AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Video_PickABoxMinigame);
 			_watchBtnGo.SetActive(false);
 			_watchAdText.text = "HERE ARE YOUR COINS!";
 			// The reward is tripled in place, and the watch button is hidden so the offer is made

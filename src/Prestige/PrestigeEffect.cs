@@ -51,7 +51,7 @@ namespace Prestige
             raysAnim.SetTrigger("Forward");
             mediumCircleAnim.SetTrigger("Medium");
             smallCircleAnim.SetTrigger("Forward");
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.GotNewMinion);
+            SoundManager.Instance.PlaySound(Sounds.GotNewMinion);
             prestigeTypeImage.sprite = type == PrestigeType.Guns ? gunsSpr : tankSpr;
             nameText.text = type == PrestigeType.Guns ? "WEAPON DESTROYED!!" : "YOU BUILD A TANK!";
             descriptionText.text = type == PrestigeType.Guns ? "You got " + Utilities.NiceCurrencyFormat(gunsParts, 2) + " Gun Parts!" : "You got 1 new Tank!";

@@ -51,7 +51,7 @@ namespace Prestige
             gunsView.SetActive(s == (int)UpgradeSwithState.Coins);
             starsView.SetActive(s == (int)UpgradeSwithState.Gems);
             comingSoonView.SetActive(s == (int)UpgradeSwithState.ComingSoon);
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ButtonClick);
+            SoundManager.Instance.PlaySound(Sounds.ButtonClick);
         }
     }
 }

@@ -54,27 +54,27 @@ namespace Prestige
         public void UpdateUI()
         {
             // The "/20" cap is fixed text and is not read from tankPrestigesList.Count.
-            starsCountText.text = SingletonBehaviour<GameManager>.Instance.TotalStars.ToString() + "/" + 20;
-            if (SingletonBehaviour<GameManager>.Instance.TotalStars == 0)
+            starsCountText.text = GameManager.Instance.TotalStars.ToString() + "/" + 20;
+            if (GameManager.Instance.TotalStars == 0)
             {
                 currentBoostText.text = "x1";
             }
             else
             {
-                currentBoostText.text = "x" + Utilities.NiceCurrencyFormat(tankPrestigesList[SingletonBehaviour<GameManager>.Instance.TotalStars-1].Xfactor, 2);
+                currentBoostText.text = "x" + Utilities.NiceCurrencyFormat(tankPrestigesList[GameManager.Instance.TotalStars-1].Xfactor, 2);
             }
 
             // With no tanks built, the next boost and cost texts are fixed strings and are not
             // read from the first list entry.
-            if (SingletonBehaviour<GameManager>.Instance.TotalStars == 0)
+            if (GameManager.Instance.TotalStars == 0)
             {
                 nextBoostText.text = "x10";
                 useXGunsPartsToBuildATank.text = "USE <color=#FFD88E>1000 GUN PARTS</color> TO BUILD A TANK";
             }
-            else if (SingletonBehaviour<GameManager>.Instance.TotalStars < tankPrestigesList.Count)
+            else if (GameManager.Instance.TotalStars < tankPrestigesList.Count)
             {
-                nextBoostText.text = "x" + Utilities.NiceCurrencyFormat(tankPrestigesList[SingletonBehaviour<GameManager>.Instance.TotalStars].Xfactor, 2);
-                useXGunsPartsToBuildATank.text = "USE <color=#FFD88E>" + Utilities.NiceCurrencyFormat(tankPrestigesList[SingletonBehaviour<GameManager>.Instance.TotalStars].GunsPartCost, 2) + " GUN PARTS</color> TO BUILD A TANK";
+                nextBoostText.text = "x" + Utilities.NiceCurrencyFormat(tankPrestigesList[GameManager.Instance.TotalStars].Xfactor, 2);
+                useXGunsPartsToBuildATank.text = "USE <color=#FFD88E>" + Utilities.NiceCurrencyFormat(tankPrestigesList[GameManager.Instance.TotalStars].GunsPartCost, 2) + " GUN PARTS</color> TO BUILD A TANK";
             }
             else
             {
@@ -83,16 +83,16 @@ namespace Prestige
             }
 
             // UPGRADE RESTART COST BUTTON:
-            if (SingletonBehaviour<GameManager>.Instance.TotalStars < tankPrestigesList.Count)
+            if (GameManager.Instance.TotalStars < tankPrestigesList.Count)
             {
                 // Sprite, raycast and button interactability all follow the same check: gun parts
                 // (TotalGold) at least the next tank's cost. At the maximum the button is hidden,
                 // so the reset never reads past the end of the list.
                 completelyRestartButtonImage.gameObject.SetActive(true);
-                completelyRestartButtonImage.sprite = SingletonBehaviour<GameManager>.Instance.TotalGold >= tankPrestigesList[SingletonBehaviour<GameManager>.Instance.TotalStars].GunsPartCost ? activeRestartBtnSprite : unactiveRestartBtnSprite;
-                completelyRestartButtonImage.raycastTarget = SingletonBehaviour<GameManager>.Instance.TotalGold >= tankPrestigesList[SingletonBehaviour<GameManager>.Instance.TotalStars].GunsPartCost;
-                completelyRestartButtonImage.GetComponent<Button>().interactable = SingletonBehaviour<GameManager>.Instance.TotalGold >= tankPrestigesList[SingletonBehaviour<GameManager>.Instance.TotalStars].GunsPartCost;
-                completelyRestartPriceText.text = Utilities.NiceCurrencyFormat(tankPrestigesList[SingletonBehaviour<GameManager>.Instance.TotalStars].GunsPartCost, 2);
+                completelyRestartButtonImage.sprite = GameManager.Instance.TotalGold >= tankPrestigesList[GameManager.Instance.TotalStars].GunsPartCost ? activeRestartBtnSprite : unactiveRestartBtnSprite;
+                completelyRestartButtonImage.raycastTarget = GameManager.Instance.TotalGold >= tankPrestigesList[GameManager.Instance.TotalStars].GunsPartCost;
+                completelyRestartButtonImage.GetComponent<Button>().interactable = GameManager.Instance.TotalGold >= tankPrestigesList[GameManager.Instance.TotalStars].GunsPartCost;
+                completelyRestartPriceText.text = Utilities.NiceCurrencyFormat(tankPrestigesList[GameManager.Instance.TotalStars].GunsPartCost, 2);
             }
             else
             {
@@ -111,19 +111,19 @@ namespace Prestige
                 // Must run before TotalStars++ so that the cost charged is the one for the tank
                 // being built. Coins are then zeroed by adding their negative, coins per second
                 // reset (AddCoinsSec would only halve it).
-                SingletonBehaviour<GameManager>.Instance.TotalGold -= tankPrestigesList[SingletonBehaviour<GameManager>.Instance.TotalStars].GunsPartCost;        // SUBTRACT GOLD
-                double coins = SingletonBehaviour<GameManager>.Instance.TotalCoins;
-                SingletonBehaviour<GameManager>.Instance.AddCoins(-coins);  // SUBTRACT COINS
-                SingletonBehaviour<GameManager>.Instance.ResetCoinsSec();  // SUBTRACT COINS/SEC
-                SingletonBehaviour<GameManager>.Instance.TotalStars++;
+                GameManager.Instance.TotalGold -= tankPrestigesList[GameManager.Instance.TotalStars].GunsPartCost;        // SUBTRACT GOLD
+                double coins = GameManager.Instance.TotalCoins;
+                GameManager.Instance.AddCoins(-coins);  // SUBTRACT COINS
+                GameManager.Instance.ResetCoinsSec();  // SUBTRACT COINS/SEC
+                GameManager.Instance.TotalStars++;
                 // Minion removal runs twice, at 0.5 s and at 1 s. Each pass clears whatever
                 // minions exist at that moment.
                 Invoke("RemoveAllMinionsWithDelay", 0.5f);
                 Invoke("RemoveAllMinionsWithDelay", 1f);
-                SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion = 0;
-                SingletonBehaviour<Upgrades.UpgradesManager>.Instance.ResetAllCoinsUpgrades();
-                SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.RestartTheGameFor1000Gold);
-                SingletonBehaviour<Clicker>.Instance.ResetTimerAfterPrestige();
+                MinionsManager.Instance.LastUnlockedMinion = 0;
+                Upgrades.UpgradesManager.Instance.ResetAllCoinsUpgrades();
+                AnalyticsManager.Instance.SendEvent(AnalyticsEvent.RestartTheGameFor1000Gold);
+                Clicker.Instance.ResetTimerAfterPrestige();
                 GameEvents.WeaponBox.WeaponBoxManager.Instance.StopSpawning();
                 // Called after the increment so the screen shows the new boost and the next cost.
                 UpdateUI();
@@ -158,9 +158,9 @@ namespace Prestige
         /// </summary>
         public double GetXFactor()
         {
-            if(SingletonBehaviour<GameManager>.Instance.TotalStars > 0)
+            if(GameManager.Instance.TotalStars > 0)
             {
-                return tankPrestigesList[SingletonBehaviour<GameManager>.Instance.TotalStars - 1].Xfactor;
+                return tankPrestigesList[GameManager.Instance.TotalStars - 1].Xfactor;
             }
             else
             {
@@ -173,7 +173,7 @@ namespace Prestige
         /// </summary>
         public double GetGunsPartsCost()
         {
-            return tankPrestigesList[SingletonBehaviour<GameManager>.Instance.TotalStars - 1].GunsPartCost;
+            return tankPrestigesList[GameManager.Instance.TotalStars - 1].GunsPartCost;
         }
 
         public int GetTanksListCount()

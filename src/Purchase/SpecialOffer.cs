@@ -80,8 +80,8 @@ namespace Purchase
         /// </summary>
         private void Init()
         {
-            if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion >= 5 || SingletonBehaviour<GameManager>.Instance.TotalGold>0
-                  || SingletonBehaviour<GameManager>.Instance.TotalStars > 0)
+            if (MinionsManager.Instance.LastUnlockedMinion >= 5 || GameManager.Instance.TotalGold>0
+                  || GameManager.Instance.TotalStars > 0)
             {
                 ButtonOnScene.SetActive(true);
             }
@@ -171,10 +171,10 @@ namespace Purchase
         private double GetMasterBundleGunsParts()
         {
             double gunsParts = 0;
-            if (SingletonBehaviour<GameManager>.Instance.TotalGold <= 100000)
+            if (GameManager.Instance.TotalGold <= 100000)
                 gunsParts = 100000;
             else
-                gunsParts = SingletonBehaviour<GameManager>.Instance.TotalGold * 2;
+                gunsParts = GameManager.Instance.TotalGold * 2;
 
             return gunsParts;
         }
@@ -186,10 +186,10 @@ namespace Purchase
         private string GetMasterBundleGunsPartsString()
         {
             double gunsParts = 0;
-            if (SingletonBehaviour<GameManager>.Instance.TotalGold <= 100000)
+            if (GameManager.Instance.TotalGold <= 100000)
                 gunsParts = 100000;
             else
-                gunsParts = SingletonBehaviour<GameManager>.Instance.TotalGold*2;
+                gunsParts = GameManager.Instance.TotalGold*2;
 
             if (gunsParts <= 100000)
             {
@@ -211,16 +211,16 @@ namespace Purchase
             titleText.text = "GAMER BUNDLE PURCHASED SUCCESSFULLY!";
             // The purchase panel closes one second later, behind the success panel.
             Invoke("HideGamerPanelWithDelay", 1f);
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.GotGift);
+            SoundManager.Instance.PlaySound(Sounds.GotGift);
             successXCoinsText.text = GamerBundle.XCoins.ToString() + " X-Coins";
             successCoinsText.text = Utilities.NiceCurrencyFormat(GetGamerBundleCoins(), 2) + " Coins";
             successTicketsText.text = GamerBundle.Tickets.ToString() + " Tickets";
             successGunsPartsText.text = GetGamerBundleGunsPartsString() + " Gun Parts";
             successTanksText.transform.parent.gameObject.SetActive(false);
-            SingletonBehaviour<GameManager>.Instance.AddGems(GamerBundle.XCoins);
-            SingletonBehaviour<GameManager>.Instance.AddCoins(GetGamerBundleCoins());
+            GameManager.Instance.AddGems(GamerBundle.XCoins);
+            GameManager.Instance.AddCoins(GetGamerBundleCoins());
             tickets.AddTickets(GamerBundle.Tickets);
-            SingletonBehaviour<GameManager>.Instance.TotalGold += (int)GetGamerBundleGunsParts();
+            GameManager.Instance.TotalGold += (int)GetGamerBundleGunsParts();
             AdsManager.Instance.RemoveAdsOnMakeAnyPurchase();
         }
 
@@ -238,7 +238,7 @@ namespace Purchase
             successPanel.SetActive(true);
             titleText.text = "MASTER BUNDLE PURCHASED SUCCESSFULLY!";
             Invoke("HideMasterPanelWithDelay", 1f);
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.GotGift);
+            SoundManager.Instance.PlaySound(Sounds.GotGift);
             successXCoinsText.text = MasterBundle.XCoins.ToString() + " X-Coins";
             successCoinsText.text = Utilities.NiceCurrencyFormat(GetMasterBundleCoins(), 2) + " Coins";
             successTicketsText.text = MasterBundle.Tickets.ToString() + " Tickets";
@@ -246,20 +246,20 @@ namespace Purchase
             successGunsPartsText.text = GetMasterBundleGunsPartsString() + " Gun Parts";
             successTanksText.transform.parent.gameObject.SetActive(true);
             successTanksText.text = MasterBundle.Tanks.ToString() + " Tank";
-            SingletonBehaviour<GameManager>.Instance.AddGems(MasterBundle.XCoins);
-            SingletonBehaviour<GameManager>.Instance.AddCoins(GetMasterBundleCoins());
+            GameManager.Instance.AddGems(MasterBundle.XCoins);
+            GameManager.Instance.AddCoins(GetMasterBundleCoins());
             tickets.AddTickets(MasterBundle.Tickets);
-            SingletonBehaviour<GameManager>.Instance.TotalGold += (int)GetMasterBundleGunsParts();
+            GameManager.Instance.TotalGold += (int)GetMasterBundleGunsParts();
             // Tanks are capped near the end of the list. Example with 20 entries: TotalStars 17
             // plus the default 3 gives 20. TotalStars 18 or 19 goes straight to 20.
-            if (SingletonBehaviour<GameManager>.Instance.TotalStars < Prestige.StarsPrestige.Instance.GetTanksListCount() - 2)
+            if (GameManager.Instance.TotalStars < Prestige.StarsPrestige.Instance.GetTanksListCount() - 2)
             {
-                SingletonBehaviour<GameManager>.Instance.TotalStars += MasterBundle.Tanks;
+                GameManager.Instance.TotalStars += MasterBundle.Tanks;
             }
             else
             {
-                int tanks = Prestige.StarsPrestige.Instance.GetTanksListCount() - SingletonBehaviour<GameManager>.Instance.TotalStars;
-                SingletonBehaviour<GameManager>.Instance.TotalStars += tanks;
+                int tanks = Prestige.StarsPrestige.Instance.GetTanksListCount() - GameManager.Instance.TotalStars;
+                GameManager.Instance.TotalStars += tanks;
             }
             AdsManager.Instance.RemoveAdsOnMakeAnyPurchase();
         }

@@ -4,7 +4,7 @@ namespace StickyFinger
 	{
 		public void OnClick_Box()
 		{
-			SingletonBehaviour<GoldenFinger>.Instance.GiveGoldenFingerForFree();
+			GoldenFinger.Instance.GiveGoldenFingerForFree();
 		}
 	}
 }

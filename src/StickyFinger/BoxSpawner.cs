@@ -24,7 +24,7 @@ namespace StickyFinger
 
 		void Update()
 		{
-			if (_spawnBoxIfFreeCellAvailable && SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+			if (_spawnBoxIfFreeCellAvailable && Map.Instance.IsFreeCellAvailable())
 			{
 				Spawn();
 			}
@@ -38,7 +38,7 @@ namespace StickyFinger
 		{
 			_spawnBoxIfFreeCellAvailable = false;
 			var box = Instantiate(BoxPrefab);
-			var cellTrans = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+			var cellTrans = Map.Instance.GetRndFreeCellTransform();
 			_cell = cellTrans.GetComponent<Cell>();
 			box.transform.SetParent(cellTrans);
 			cellTrans.GetComponent<Cell>().IsEmpty = false;
@@ -47,8 +47,8 @@ namespace StickyFinger
 			box.transform.localScale = Vector3.one;
 			box.GetComponent<RectTransform>().DOAnchorPosY(20f, 0.5f);
 			
-			SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropBox);
-			SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Drop_Box);
+			SoundManager.Instance.PlaySound(Sounds.DropBox);
+			AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Drop_Box);
 		}
 	}
 }

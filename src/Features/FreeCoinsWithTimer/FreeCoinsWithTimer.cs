@@ -53,7 +53,7 @@ namespace Features.FreeCoinsWithTimer
 		private void Init()
 		{
 			// The button appears only once minion index 7 or higher has been unlocked.
-			if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion >= 7)
+			if (MinionsManager.Instance.LastUnlockedMinion >= 7)
 			{
 				DisplayButton();
 			}
@@ -62,13 +62,13 @@ namespace Features.FreeCoinsWithTimer
 		public void OnClick_OpenPanel()
 		{
 			panel.SetActive(true);
-			SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ButtonClick);
+			SoundManager.Instance.PlaySound(Sounds.ButtonClick);
 			rewardCoin.SetActive(isAvailable);
 			claimButton.SetActive(isAvailable);
 			if (isAvailable)
 			{
 				// Reward is three minutes of production: at 50 coins/s it pays 9,000.
-				reward = SingletonBehaviour<GameManager>.Instance.CoinsSec * 180.0;
+				reward = GameManager.Instance.CoinsSec * 180.0;
 				rewardText.text = Utilities.NiceCurrencyFormat(reward);
 			}
 			else
@@ -94,12 +94,12 @@ namespace Features.FreeCoinsWithTimer
 			// Saving this key stops DisplayButton from granting a free claim again.
 			PlayerPrefs.SetInt("UserGotFreeCoinsAtLeastOnce", 1);
 			GetComponent<Timer>().Add2HoursToTimer();
-			SingletonBehaviour<GameManager>.Instance.TotalCoins += reward;
+			GameManager.Instance.TotalCoins += reward;
 			claimButton.SetActive(false);
 			rewardCoin.SetActive(false);
 			rewardText.text = string.Empty;
-			SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.GetFreeCoinsWithTimer);
-			SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.OnLevelUp);
+			AnalyticsManager.Instance.SendEvent(AnalyticsEvent.GetFreeCoinsWithTimer);
+			SoundManager.Instance.PlaySound(Sounds.OnLevelUp);
 			isAvailable = false;
 		}
 	}

@@ -30,7 +30,7 @@ namespace GameEvents.TwoInOne
         {
             // The timer starts only when the last unlocked minion is above 5. Otherwise it waits
             // for StartTimer to be called from elsewhere.
-            if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion > 5) 
+            if (MinionsManager.Instance.LastUnlockedMinion > 5) 
             {
                 StartTimer();
             }            
@@ -64,7 +64,7 @@ namespace GameEvents.TwoInOne
 
             // allowedDropBox is cleared as soon as DropBox begins, so this starts at most one drop
             // per countdown.
-            if (allowedDropBox && SingletonBehaviour<Map>.Instance.IsFreeCellAvailable() && tickets.GetTicketsCount() == 0)
+            if (allowedDropBox && Map.Instance.IsFreeCellAvailable() && tickets.GetTicketsCount() == 0)
             {
                 StartCoroutine(DropBox());
             }
@@ -74,7 +74,7 @@ namespace GameEvents.TwoInOne
         {
             print("drop box");
             allowedDropBox = false;
-            Transform cellTransform = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+            Transform cellTransform = Map.Instance.GetRndFreeCellTransform();
             // Marks the cell taken at once, so nothing else picks it during the half-second wait.
             cellTransform.GetComponent<Cell>().IsEmpty = false;
             yield return new WaitForSeconds(0.5f);
@@ -84,7 +84,7 @@ namespace GameEvents.TwoInOne
             {
                 GameObject box = Instantiate(weaponBoxPrefab);
                 box.transform.SetParent(cellTransform);
-                SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropBox);
+                SoundManager.Instance.PlaySound(Sounds.DropBox);
                 box.GetComponent<RectTransform>().anchoredPosition = new Vector2(65, -65);
                 box.transform.localScale = Vector3.one;
                 box.transform.SetSiblingIndex(1);

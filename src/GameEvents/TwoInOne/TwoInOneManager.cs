@@ -41,7 +41,7 @@ namespace GameEvents.TwoInOne
         {
             yield return new WaitForSeconds(delay);
             // With no free cell, this keeps retrying every second and never gives up.
-            if (SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+            if (Map.Instance.IsFreeCellAvailable())
             {
                 tickets.AddTickets(2);
                 // Expects a TwoInOneBoxSpawner on the same GameObject.

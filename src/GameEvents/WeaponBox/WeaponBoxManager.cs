@@ -38,7 +38,7 @@ namespace GameEvents.WeaponBox
             else
             {
                 Facebook.FacebookAnalyticsManager.TrackEvent("weaponbox_shown");
-                SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Video_WeaponBox);
+                AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Video_WeaponBox);
                 ShowEffect();
             }
         }
@@ -52,7 +52,7 @@ namespace GameEvents.WeaponBox
         public void OnVideoEffectClosed()
         {
             StartCoroutine(SpawnWeaponsCoroutine(1));
-            SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.weaponBoxBoosterVideoClicked);
+            AnalyticsManager.Instance.SendEvent(AnalyticsEvent.weaponBoxBoosterVideoClicked);
         }
 
         private IEnumerator SpawnWeaponsCoroutine(float delay)
@@ -60,14 +60,14 @@ namespace GameEvents.WeaponBox
             // Saved before the delay, so it is recorded even if spawning is stopped straight away.
             PlayerPrefs.SetInt("WeaponBoxUsedBefore", 1);
             yield return new WaitForSeconds(delay);
-            if (SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+            if (Map.Instance.IsFreeCellAvailable())
             {
                 // The chain ends once the counter reaches weaponsToSpawn. StopSpawning and the
                 // double-box increment both end it early.
                 if (spawnedWeaponCounter < weaponsToSpawn)
                 {
-                    int minionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
-                    SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform().GetComponent<Cell>(), null, minionIndex, 0.25f, false);
+                    int minionIndex = Upgrades.UpgradesManager.Instance.Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
+                    MinionsManager.Instance.SpawnMinionExecute(Map.Instance.GetRndFreeCellTransform().GetComponent<Cell>(), null, minionIndex, 0.25f, false);
                     yield return new WaitForSeconds(0.3f);
                     spawnedWeaponCounter++;
                     // Each step starts a fresh coroutine instead of looping. That makes the
@@ -104,10 +104,10 @@ namespace GameEvents.WeaponBox
         private IEnumerator Test_SpawnWeaponsCoroutine(float delay)
         {
             yield return new WaitForSeconds(delay);
-            if (SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+            if (Map.Instance.IsFreeCellAvailable())
             {
-                int minionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
-                SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform().GetComponent<Cell>(), null, minionIndex, 0.05f, false);
+                int minionIndex = Upgrades.UpgradesManager.Instance.Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
+                MinionsManager.Instance.SpawnMinionExecute(Map.Instance.GetRndFreeCellTransform().GetComponent<Cell>(), null, minionIndex, 0.05f, false);
                 yield return new WaitForSeconds(0.15f);
                 StartCoroutine(Test_SpawnWeaponsCoroutine(0.1f));
             }

@@ -25,11 +25,11 @@ namespace GameEvents.WeaponBox
         {
             // Starts the countdown for players past minion 2 or with any gold or stars. Otherwise
             // it waits for StartTimer.
-            if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion > 2) 
+            if (MinionsManager.Instance.LastUnlockedMinion > 2) 
             {
                 StartTimer();
             }
-            else if (SingletonBehaviour<GameManager>.Instance.TotalGold > 0 || SingletonBehaviour<GameManager>.Instance.TotalStars > 0 )
+            else if (GameManager.Instance.TotalGold > 0 || GameManager.Instance.TotalStars > 0 )
             {
                 StartTimer();
             }
@@ -63,13 +63,13 @@ namespace GameEvents.WeaponBox
 
             // When the countdown ends, the drop waits until there are no mergeable pairs on the
             // map and a cell is free.
-            if (allowedDropBox && (!SingletonBehaviour<Map>.Instance.HaveTheSameMinionsOnMap()) && SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+            if (allowedDropBox && (!Map.Instance.HaveTheSameMinionsOnMap()) && Map.Instance.IsFreeCellAvailable())
             {
                 DropBoxes();
             }
 
             // A forced drop skips the same-minions check but still needs a free cell.
-            if (forceDrop && SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+            if (forceDrop && Map.Instance.IsFreeCellAvailable())
             {
                 forceDrop = false;
                 DropBoxes();
@@ -89,7 +89,7 @@ namespace GameEvents.WeaponBox
 
         private IEnumerator DropBox()
         {
-            Transform cellTransform = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+            Transform cellTransform = Map.Instance.GetRndFreeCellTransform();
             // Reserved before the wait so other spawners skip this cell.
             cellTransform.GetComponent<Cell>().IsEmpty = false;
             yield return new WaitForSeconds(0.5f);
@@ -97,7 +97,7 @@ namespace GameEvents.WeaponBox
             {
                 GameObject box = Instantiate(weaponBoxPrefab);
                 box.transform.SetParent(cellTransform);
-                SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropEventBox);
+                SoundManager.Instance.PlaySound(Sounds.DropEventBox);
                 // Only phone-sized layouts get the wiggle animation. On tablets the Animator is
                 // turned off right after spawning.
                 if (MapSettings.Instance.DeviceType == DeviceType.Phone || MapSettings.Instance.DeviceType == DeviceType.iPhone)
