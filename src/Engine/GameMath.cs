@@ -19,14 +19,14 @@ namespace Engine
         /// </summary>
         public static void FillList()
         {
-            double fff = WeaponStartValue;
+            double produce = WeaponStartValue;
 
-            minionsProduceList.Add(fff);
+            minionsProduceList.Add(produce);
 
             for (int i = 0; i < 505; i++)
             {
-                fff *= WeaponFactor;
-                minionsProduceList.Add(fff);
+                produce *= WeaponFactor;
+                minionsProduceList.Add(produce);
             }
 
 
