@@ -244,9 +244,9 @@ public class Cell : MonoBehaviour, IDropHandler
             MinionsManager.Instance.OnMinionMerged(minions[1]);
 
             // The moving minion's old cell is freed.
-            Cell cell2 = minions[0].GetCell();
-            cell2.IsEmpty = true;
-            HideNumber(cell2);
+            Cell oldCell = minions[0].GetCell();
+            oldCell.IsEmpty = true;
+            HideNumber(oldCell);
             
             // This cell's own minion is destroyed and minions[0] takes its place.
             Destroy(transform.GetChild(1).gameObject);
@@ -274,9 +274,9 @@ public class Cell : MonoBehaviour, IDropHandler
             {
                 MinionsManager.Instance.OnMinionMerged(minionsPair[0]);
 
-                Cell cell2 = minionsPair[0].GetCell();
-                cell2.IsEmpty = true;
-                HideNumber(cell2);
+                Cell oldCell = minionsPair[0].GetCell();
+                oldCell.IsEmpty = true;
+                HideNumber(oldCell);
             
                 minionsPair[0].transform.SetParent(transform);
                 minionsPair[0].transform.position = transform.position;
@@ -337,19 +337,19 @@ public class Cell : MonoBehaviour, IDropHandler
     /// </summary>
     private void RemoveDoubleMinionInCell(Cell cell)
     {
-        List<Minion> m = new List<Minion>();
+        List<Minion> minions = new List<Minion>();
         
         for (int i = 0; i < cell.transform.childCount; i++)
         {
             if (cell.transform.GetChild(i).GetComponent<Minion>() != null)
             {
-                m.Add(cell.transform.GetChild(i).GetComponent<Minion>());
+                minions.Add(cell.transform.GetChild(i).GetComponent<Minion>());
             }
         }
 
-        if (m.Count > 1)
+        if (minions.Count > 1)
         {
-            Destroy(m[0].gameObject);
+            Destroy(minions[0].gameObject);
         }
     }
 
@@ -497,20 +497,20 @@ public class Cell : MonoBehaviour, IDropHandler
         if (!IsEmpty && Minion.itemBeingDragged == null && NumberText.transform.parent.gameObject.activeSelf
             && transform.childCount <= 4)
         {
-            bool temp = true;
+            bool minionFound = true;
             for (int i = 0; i < transform.childCount; i++)
             {
                 if (transform.GetChild(i).GetComponent<Minion>() != null)
                 {
-                    temp = true;
+                    minionFound = true;
                     break;
                 }
                 // Ends false only when no child carries a Minion, because the loop breaks on the
                 // first minion found.
-                temp = false;
+                minionFound = false;
             }
 
-            if (!temp)
+            if (!minionFound)
             {
                 print("FIX EMPTY CELL BUG. CELL #" + CellIndex);
                 IsEmpty = true;
