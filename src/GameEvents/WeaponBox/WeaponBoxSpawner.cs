@@ -25,7 +25,7 @@ namespace GameEvents.WeaponBox
         {
             // Starts the countdown for players past minion 2 or with any gold or stars. Otherwise
             // it waits for StartTimer.
-            if (MinionsManager.Instance.LastUnlockedMinion > 2) 
+            if (MinionsManager.Instance.LastUnlockedMinion > MinionInfo.Butterfly) 
             {
                 StartTimer();
             }
