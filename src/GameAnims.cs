@@ -11,23 +11,23 @@ public class GameAnims
     /// </summary>
     public static void moveLabelAnimation(GameObject prefab, GameObject parent, GameObject gemBar, Vector3 startPos, Vector3 endPos, float time, Action callback = null)
     {
-        GameObject _3D_dmg_obj = UnityEngine.Object.Instantiate(prefab, startPos, Quaternion.identity, parent.transform);
-        _3D_dmg_obj.transform.localScale = Vector3.zero;
+        GameObject label = UnityEngine.Object.Instantiate(prefab, startPos, Quaternion.identity, parent.transform);
+        label.transform.localScale = Vector3.zero;
         // Sets local position again after Instantiate placed it at startPos in world space, so
         // startPos is taken as local.
-        _3D_dmg_obj.transform.localPosition = startPos;
-        _3D_dmg_obj.SetActive(true);
+        label.transform.localPosition = startPos;
+        label.SetActive(true);
 
         var seq = DOTween.Sequence();
-        seq.Append(_3D_dmg_obj.transform.DOScale(Vector3.one, 0.1f));
-        seq.Append(_3D_dmg_obj.transform.DOLocalMove(endPos, time, false));
-        seq.Append(_3D_dmg_obj.transform.DOScale(Vector3.zero, 0.1f));
+        seq.Append(label.transform.DOScale(Vector3.one, 0.1f));
+        seq.Append(label.transform.DOLocalMove(endPos, time, false));
+        seq.Append(label.transform.DOScale(Vector3.zero, 0.1f));
 
         seq.Append(gemBar.transform.DOPunchScale(new Vector3(0.2f, 0.2f, 0.2f), 0.25f, 15, 1));
 
         seq.AppendCallback(() =>
         {
-            UnityEngine.Object.Destroy(_3D_dmg_obj);
+            UnityEngine.Object.Destroy(label);
 
             if (callback != null)
             {
