@@ -43,13 +43,12 @@ public class GameAnims
     public static void lerpTextLabel(Text textLabel, double oldValue, double newValue, int roundValue = 0, Action callback = null, float lerpEndValue = 1f)
     {
         float t = 0f;
-        float val = lerpEndValue;
 
         var seq = DOTween.Sequence();
 
         // With lerpEndValue 1 and 0.02s frames this queues about 50 steps; t can run slightly past
         // 1, overshooting newValue.
-        while (t <= val)
+        while (t <= lerpEndValue)
         {
             t += Time.deltaTime;
 
