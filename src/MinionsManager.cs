@@ -216,7 +216,7 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
         }
 
         yield return new WaitForSeconds(delay);
-        GameObject minionGO = Instantiate(MinionPrefab) as GameObject;
+        GameObject minionGO = Instantiate(MinionPrefab);
         Minion minion = minionGO.GetComponent<Minion>();
         Minions.Add(minion);
 
@@ -332,7 +332,7 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
     {
         if (moreGemsUpgrade.CanSpawnRandomGem())
         {
-            GameObject gem = Instantiate(moreGemsUpgrade.GemPrefab) as GameObject;
+            GameObject gem = Instantiate(moreGemsUpgrade.GemPrefab);
             gem.transform.SetParent(m.GetCell().transform);
             // Gem starts offset from the cell centre, flies to the gem counter in 1.2 s, and is
             // destroyed exactly when the flight ends.
