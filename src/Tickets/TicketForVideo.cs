@@ -23,7 +23,7 @@ namespace Tickets
         [SerializeField] private Sprite greenSpr;
         [SerializeField] private Sprite graySpr;
 
-        private int availableTickets = 5;
+        private int availableTickets = TICKETS_LIMIT;
         private DateTime timeToAllowUserWatchVideoForTicket;
 
         private void Start()
