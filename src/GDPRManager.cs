@@ -64,30 +64,30 @@ public class GDPRManager : MonoBehaviour
 	{
 		nextButtonInTutorial.SetActive(false);
 		panel.SetActive(true);
-		GDPRLanguage gDPRLanguage = GDPRLocalization.Localization["EN"];
+		GDPRLanguage language = GDPRLocalization.Localization["EN"];
 		string region = PreciseLocale.GetRegion();
 		// Contains() does substring matching on the region; the system language takes priority,
 		// and checks run in German, French, Italian, Spanish order with English as the fallback.
 		if (Application.systemLanguage == SystemLanguage.German || region.Contains("DE"))
 		{
-			gDPRLanguage = GDPRLocalization.Localization["DE"];
+			language = GDPRLocalization.Localization["DE"];
 		}
 		else if (Application.systemLanguage == SystemLanguage.French || region.Contains("FR"))
 		{
-			gDPRLanguage = GDPRLocalization.Localization["FR"];
+			language = GDPRLocalization.Localization["FR"];
 		}
 		else if (Application.systemLanguage == SystemLanguage.Italian || region.Contains("IT"))
 		{
-			gDPRLanguage = GDPRLocalization.Localization["IT"];
+			language = GDPRLocalization.Localization["IT"];
 		}
 		else if (Application.systemLanguage == SystemLanguage.Spanish || region.Contains("ES"))
 		{
-			gDPRLanguage = GDPRLocalization.Localization["ES"];
+			language = GDPRLocalization.Localization["ES"];
 		}
-		title.text = gDPRLanguage.Title;
-		description.text = gDPRLanguage.Description;
-		linkDescription.text = "<color=#6069E4>" + gDPRLanguage.LinkDescription + "</color>";
-		confirm.text = gDPRLanguage.Confirm;
+		title.text = language.Title;
+		description.text = language.Description;
+		linkDescription.text = "<color=#6069E4>" + language.LinkDescription + "</color>";
+		confirm.text = language.Confirm;
 		analyticsManager.SendEvent(AnalyticsEvent.GDPR_HUD_open);
 		// Pausing also stops the tutorial's Update timer, since it counts Time.deltaTime, so
 		// Welcome cannot auto-advance behind the panel.
