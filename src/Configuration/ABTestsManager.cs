@@ -134,23 +134,21 @@ namespace Configuration
 			if(PlayerPrefs.GetString("ABTEST") != string.Empty)
 			{
 				string testName = PlayerPrefs.GetString("ABTEST");
-				bool testTurnOff = false;
+				bool testTurnedOn = false;
 				for (int i = 0; i < currTestNames.Count; i++)
 				{
-					// Despite its name, testTurnOff becomes true when the stored test is still in
-					// the current list.
 					if(currTestNames[i] == testName)
 					{
-						testTurnOff = true;
+						testTurnedOn = true;
 						break;
 					}
 				}
-				if(testTurnOff)
+				if(testTurnedOn)
 					debugText.text += "\ncurrent abTest TURN ON";
 				else
 					debugText.text += "\ncurrent abTest TURN OFF";
 
-				if(!testTurnOff)
+				if(!testTurnedOn)
 				{
 					if(configHandler == null)
 						configHandler = gameObject.GetComponent<ConfigHandler>();
