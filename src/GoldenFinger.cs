@@ -86,8 +86,7 @@ public class GoldenFinger : SingletonBehaviour<GoldenFinger>
 		{
 			_timer -= Time.deltaTime;
 
-			// Casts to float before building the TimeSpan for display.
-			TimerText.text = Utilities.NiceReadableTime2Digit(TimeSpan.FromSeconds((float)_timer));
+			TimerText.text = Utilities.NiceReadableTime2Digit(TimeSpan.FromSeconds(_timer));
 		}
 		else if (_forFreeActivated && _timer <= 0)
 		{
