@@ -152,7 +152,6 @@ namespace PickABoxMinigame
 			// The triple offer appears only after the boxes have had half a second to shrink.
 			yield return new WaitForSeconds(0.5f);
 			_watchAdText.gameObject.SetActive(true);
-			var tripleCoins = currReward * 3;
 			_watchAdText.text = "WOULD YOU LIKE TO TRIPLE?";
 
 			rewardAmountText.gameObject.SetActive(true);
