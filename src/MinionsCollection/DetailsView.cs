@@ -29,10 +29,10 @@ namespace MinionsCollection
             panel.GetComponent<Animator>().SetTrigger("Open");
             numberText.text = (item.GetIndex() + 1).ToString();
             weaponImage.sprite = MinionsManager.Instance.Sprites[item.GetIndex()];
-            string _weaponName = MinionsManager.Instance.Names[item.GetIndex()];
-            string[] temp = _weaponName.Split('.');
+            string weaponName = MinionsManager.Instance.Names[item.GetIndex()];
+            string[] nameParts = weaponName.Split('.');
             // Names must contain a '.' or this throws. The part after the first dot is shown.
-            weaponNameText.text = temp[1];        
+            weaponNameText.text = nameParts[1];        
            
             smallRaysAnimator.SetTrigger("Forward");
             mediumRaysAnimator.SetTrigger("Medium");
@@ -55,10 +55,10 @@ namespace MinionsCollection
 
             double baseProduction = item.GetBaseProduction() * ItemsCollection.Instance.GetProduceCoinsFactor(item.GetRarityLevel());
             double updateBoost = GameManager.Instance.TotalGold;
-            double val = baseProduction / 100;
+            double onePercent = baseProduction / 100;
             // Gold acts as a percentage boost. For example, base 200 with 50 gold gives 200 + 100
             // = 300, before prestige and the doubling are applied.
-            double boostValue = val * updateBoost;
+            double boostValue = onePercent * updateBoost;
             double finalProduction = baseProduction + boostValue;
 
             double xFactor = Prestige.StarsPrestige.Instance.GetXFactor() * finalProduction;
