@@ -45,8 +45,8 @@ public class DoubleCoinsProduction : SingletonBehaviour<DoubleCoinsProduction> {
         {
             // This reads the ToBinary long written by DoubleProductionStart and ExtendBonus.
             // Convert throws if the stored string is not numeric.
-            long tempStartTime = Convert.ToInt64(PlayerPrefs.GetString("TimeToDoubleEffectEnd"));
-            timeToEffectEnd = DateTime.FromBinary(tempStartTime);
+            long endTimeBinary = Convert.ToInt64(PlayerPrefs.GetString("TimeToDoubleEffectEnd"));
+            timeToEffectEnd = DateTime.FromBinary(endTimeBinary);
 
             // An end time already in the past leaves isActivated false, so an expired boost does
             // not resume. As in DoubleProductionStart and End, the shine is off during the boost
@@ -146,15 +146,15 @@ public class DoubleCoinsProduction : SingletonBehaviour<DoubleCoinsProduction> {
             }
             else if (minutes > 0)
             {
-                float temp = (float)minutes/60;
+                float hourFraction = (float)minutes/60;
                 // Invariant culture guarantees a '.' separator, so the Split index also works on
                 // devices whose locale uses a comma.
-                string tempStr = temp.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.')[1];
-                if (tempStr.Length > 1)
+                string fractionDigits = hourFraction.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.')[1];
+                if (fractionDigits.Length > 1)
                 {
-                    return hours.ToString() + "." + tempStr[0] + tempStr[1] + " HOURS";
+                    return hours.ToString() + "." + fractionDigits[0] + fractionDigits[1] + " HOURS";
                 }
-                return hours.ToString() + "." + tempStr[0] + " HOURS";
+                return hours.ToString() + "." + fractionDigits[0] + " HOURS";
             }
             else if (minutes == 0)
             {
