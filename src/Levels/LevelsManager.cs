@@ -295,8 +295,8 @@ namespace Levels
 			{
                 // Estimates a level from progress. For example, minion 13 becomes 13 / 1.3 = 10,
                 // which shows as "LEVEL 11".
-                float _level = MinionsManager.Instance.LastUnlockedMinion / 1.3f;
-                SetCurrentLevel((int)_level);
+                float level = MinionsManager.Instance.LastUnlockedMinion / 1.3f;
+                SetCurrentLevel((int)level);
                 levelText.text = levelText.text = "LEVEL " + (currentLevel + 1).ToString();
                 currentPoints = 0;
 			}
