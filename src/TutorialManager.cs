@@ -92,10 +92,10 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 
 	private void DisplayTutAnimationIfLoadedHighMinion()
 	{
-		Minion[] array = UnityEngine.Object.FindObjectsOfType<Minion>();
-		for (int i = 0; i < array.Length; i++)
+		Minion[] minions = FindObjectsOfType<Minion>();
+		for (int i = 0; i < minions.Length; i++)
 		{
-			if (array[i].Index > 0)
+			if (minions[i].Index > 0)
 			{
 				OnMinionsMerged();
 				break;
@@ -279,35 +279,35 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 			{
 				return;
 			}
-			Minion[] array = UnityEngine.Object.FindObjectsOfType<Minion>();
-			if (array.Length <= 1)
+			Minion[] minions = FindObjectsOfType<Minion>();
+			if (minions.Length <= 1)
 			{
 				return;
 			}
 			// Dragging is blocked while the magnet moves them so the player cannot fight the
 			// forced merge.
-			array[0].CanDrag = false;
-			array[1].CanDrag = false;
-			array[0].DraggingByMagnet = true;
-			array[1].DraggingByMagnet = true;
-			array[0].GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 20f);
-			array[0].transform.position = Vector3.Lerp(array[0].transform.position, array[1].transform.position, Time.deltaTime * 2f);
+			minions[0].CanDrag = false;
+			minions[1].CanDrag = false;
+			minions[0].DraggingByMagnet = true;
+			minions[1].DraggingByMagnet = true;
+			minions[0].GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 20f);
+			minions[0].transform.position = Vector3.Lerp(minions[0].transform.position, minions[1].transform.position, Time.deltaTime * 2f);
 			// This branch runs every frame until the step changes, so the Invoke is queued
 			// repeatedly; the _minionsWithTimerMerged flag makes only the first one act.
 			Invoke("MergeMinionsWithTimer", 1f);
-			StartCoroutine(ActivateDragIfTimerWhileMergingEnds(array[0]));
+			StartCoroutine(ActivateDragIfTimerWhileMergingEnds(minions[0]));
 		}
 	}
 
 	/// <summary>
 	/// Restores dragging after 1 s in case the forced merge did not remove this minion.
 	/// </summary>
-	private IEnumerator ActivateDragIfTimerWhileMergingEnds(Minion m)
+	private IEnumerator ActivateDragIfTimerWhileMergingEnds(Minion minion)
 	{
 		yield return new WaitForSeconds(1f);
-		if (m != null)
+		if (minion != null)
 		{
-			m.CanDrag = true;
+			minion.CanDrag = true;
 		}
 	}
 
@@ -319,25 +319,25 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 		}
 		// Set once for the lifetime of this component; later calls never merge again.
 		_minionsWithTimerMerged = true;
-		Minion[] array = UnityEngine.Object.FindObjectsOfType<Minion>();
-		if (array.Length > 1)
+		Minion[] minions = FindObjectsOfType<Minion>();
+		if (minions.Length > 1)
 		{
-			Minion minion = array[0];
-			Minion minion2 = array[1];
-			if (minion != null)
+			Minion firstMinion = minions[0];
+			Minion secondMinion = minions[1];
+			if (firstMinion != null)
 			{
-				minion.EndDragFromTutorial();
+				firstMinion.EndDragFromTutorial();
 			}
-			if (minion2 != null)
+			if (secondMinion != null)
 			{
-				minion2.EndDragFromTutorial();
+				secondMinion.EndDragFromTutorial();
 			}
-			List<Minion> list = new List<Minion>();
-			list.Add(minion);
-			list.Add(minion2);
-			minion2.GetCell().OnDropFromMergeTicket(list);
-			minion.DraggingByMagnet = false;
-			minion2.DraggingByMagnet = false;
+			List<Minion> minionsPair = new List<Minion>();
+			minionsPair.Add(firstMinion);
+			minionsPair.Add(secondMinion);
+			secondMinion.GetCell().OnDropFromMergeTicket(minionsPair);
+			firstMinion.DraggingByMagnet = false;
+			secondMinion.DraggingByMagnet = false;
 		}
 	}
 
@@ -347,24 +347,24 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 	/// </summary>
 	private void PlayMergeFingerAnimation()
 	{
-		Minion[] array = UnityEngine.Object.FindObjectsOfType<Minion>();
-		if (array.Length > 1)
+		Minion[] minions = FindObjectsOfType<Minion>();
+		if (minions.Length > 1)
 		{
-			Minion minion;
-			Minion minion2;
-			if (array[0].transform.position.x < array[1].transform.position.x)
+			Minion leftMinion;
+			Minion rightMinion;
+			if (minions[0].transform.position.x < minions[1].transform.position.x)
 			{
-				minion = array[0];
-				minion2 = array[1];
+				leftMinion = minions[0];
+				rightMinion = minions[1];
 			}
 			else
 			{
-				minion = array[1];
-				minion2 = array[0];
+				leftMinion = minions[1];
+				rightMinion = minions[0];
 			}
 			MergeFinger.SetActive(true);
-			MergeFinger.transform.position = new Vector3(minion.transform.position.x + 100f, minion.transform.position.y - 100f, minion.transform.position.z);
-			MergeFinger.transform.DOMove(new Vector3(minion2.transform.position.x + 100f, minion2.transform.position.y - 100f, minion2.transform.position.z), 1f);
+			MergeFinger.transform.position = new Vector3(leftMinion.transform.position.x + 100f, leftMinion.transform.position.y - 100f, leftMinion.transform.position.z);
+			MergeFinger.transform.DOMove(new Vector3(rightMinion.transform.position.x + 100f, rightMinion.transform.position.y - 100f, rightMinion.transform.position.z), 1f);
 		}
 	}
 }
