@@ -78,9 +78,9 @@ public class WelcomeBack : SingletonBehaviour<WelcomeBack>
                 int timeLeftToEndDoubleProduction = 0;
                 if (PlayerPrefs.HasKey("TimeToDoubleEffectEnd"))
                 {
-                    var tempStringx = Convert.ToInt64(PlayerPrefs.GetString("TimeToDoubleEffectEnd"));
+                    var doubleProdEndBinary = Convert.ToInt64(PlayerPrefs.GetString("TimeToDoubleEffectEnd"));
 
-                    var doubleProdEnd = DateTime.FromBinary(tempStringx);
+                    var doubleProdEnd = DateTime.FromBinary(doubleProdEndBinary);
                     var diff = quitTime - doubleProdEnd;
 
                     if (quitTime > doubleProdEnd)
