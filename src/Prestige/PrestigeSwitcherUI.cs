@@ -38,19 +38,19 @@ namespace Prestige
         private UpgradeSwithState state;
 
         /// <summary>
-        /// s is the tab index sent by the button: 0 guns, 1 stars, 2 coming soon, in the same order
+        /// tab is the index sent by the button: 0 guns, 1 stars, 2 coming soon, in the same order
         /// as UpgradeSwithState. Any other value hides every view and shows every icon as inactive.
         /// </summary>
-        public void OnClick_Switch(int s)
+        public void OnClick_Switch(int tab)
         {
             // Icons are compared with literals and views with the enum, so reordering the enum
             // would make them disagree.
-            gunsImg.sprite = s == 0 ? gunsActiveSpr : gunsUnactiveSpr;
-            starsImg.sprite = s == 1 ? starActiveSpr : starUnactiveSpr;
-            comingSoonImg.sprite = s == 2 ? comingSoonActiveSpr : comingSoonUnactiveSpr;
-            gunsView.SetActive(s == (int)UpgradeSwithState.Coins);
-            starsView.SetActive(s == (int)UpgradeSwithState.Gems);
-            comingSoonView.SetActive(s == (int)UpgradeSwithState.ComingSoon);
+            gunsImg.sprite = tab == 0 ? gunsActiveSpr : gunsUnactiveSpr;
+            starsImg.sprite = tab == 1 ? starActiveSpr : starUnactiveSpr;
+            comingSoonImg.sprite = tab == 2 ? comingSoonActiveSpr : comingSoonUnactiveSpr;
+            gunsView.SetActive(tab == (int)UpgradeSwithState.Coins);
+            starsView.SetActive(tab == (int)UpgradeSwithState.Gems);
+            comingSoonView.SetActive(tab == (int)UpgradeSwithState.ComingSoon);
             SoundManager.Instance.PlaySound(Sounds.ButtonClick);
         }
     }
