@@ -54,8 +54,8 @@ public class WelcomeBack : SingletonBehaviour<WelcomeBack>
     {
         // ToBinary keeps the DateTime kind. PlayerPrefs has no long type, so the value is stored
         // as a string.
-        long temp = System.DateTime.Now.ToBinary();
-        PlayerPrefs.SetString("QuitTime", temp.ToString());
+        long quitTimeBinary = System.DateTime.Now.ToBinary();
+        PlayerPrefs.SetString("QuitTime", quitTimeBinary.ToString());
     }
 
     private void LoadWithDelay()
@@ -63,13 +63,13 @@ public class WelcomeBack : SingletonBehaviour<WelcomeBack>
         // No refill or earnings panel appears until the tutorial is finished.
         if (TutorialManager.Instance.currentStep == TutorialStep.Finished)
         {
-            string tempString = PlayerPrefs.GetString("QuitTime");
-            if (!string.IsNullOrEmpty(tempString))
+            string savedQuitTime = PlayerPrefs.GetString("QuitTime");
+            if (!string.IsNullOrEmpty(savedQuitTime))
             {
 
-                long temp = Convert.ToInt64(tempString);
+                long quitTimeBinary = Convert.ToInt64(savedQuitTime);
 
-                DateTime quitTime = DateTime.FromBinary(temp);
+                DateTime quitTime = DateTime.FromBinary(quitTimeBinary);
                 TimeSpan timeDifference = DateTime.Now - quitTime;
 
                 // This holds the seconds of the ad boost that overlapped the absence, capped at
