@@ -1,4 +1,3 @@
-#pragma warning disable 0618
 namespace Prestige {
     /// <summary>
     /// Guns is value 0, so an unset PrestigeType reads as Guns.

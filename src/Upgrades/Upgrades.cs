@@ -1,4 +1,3 @@
-#pragma warning disable 0618
 namespace Upgrades {
     /// <summary>
     /// Coins and x1 are value 0, so unset Currency and BuyFactor fields read as these.
