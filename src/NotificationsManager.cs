@@ -116,10 +116,7 @@ public class NotificationsManager : MonoBehaviour
 	/// </summary>
 	void SendNotif(String message, int seconds)
 	{
-		var t = "Collect new weapons";
-		var m = "and your FREE +5 Tickets!";
-		
-		NotificationManager.SendWithAppIcon(TimeSpan.FromSeconds(seconds), t, m, new Color(0, 0.6f, 1), NotificationIcon.Star);
+		NotificationManager.SendWithAppIcon(TimeSpan.FromSeconds(seconds), "Collect new weapons", "and your FREE +5 Tickets!", new Color(0, 0.6f, 1), NotificationIcon.Star);
 		if (testDisplayNotificationsList)
 		{
 			var notifDateTime = DateTime.Now.AddSeconds(seconds);
