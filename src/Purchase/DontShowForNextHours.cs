@@ -22,8 +22,7 @@ namespace Purchase
         {
             if (PlayerPrefs.HasKey("TimeToShowSpecialOfferNote"))
             {
-				long temp = Convert.ToInt64(PlayerPrefs.GetString("TimeToShowSpecialOfferNote"));
-                timeToShow = DateTime.FromBinary(temp);
+                timeToShow = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("TimeToShowSpecialOfferNote")));
                 // Once the stored time has passed, the offer can show again. Without the key, the
                 // in-memory flag (true at start) is returned.
                 if ((timeToShow - DateTime.Now).TotalSeconds < 0)
@@ -75,8 +74,7 @@ namespace Purchase
         [ContextMenu("Test_ReduceTimerBy12Hours")]
         public void Test_ReduceTimerBy12Hours()
         {
-			long temp = Convert.ToInt64(PlayerPrefs.GetString("TimeToShowSpecialOfferNote"));
-            timeToShow = DateTime.FromBinary(temp);
+            timeToShow = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("TimeToShowSpecialOfferNote")));
             timeToShow = timeToShow.AddHours(-12);
             PlayerPrefs.SetString("TimeToShowSpecialOfferNote", timeToShow.ToBinary().ToString());
         }
