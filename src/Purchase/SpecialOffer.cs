@@ -269,12 +269,12 @@ namespace Purchase
             masterPanel.SetActive(false);
         }
 
-        public void OnSuccessfulPurchaseGamerBundle(Product p)
+        public void OnSuccessfulPurchaseGamerBundle(Product product)
         {
             GiveRewardForGamerBundle();
         }
 
-        public void OnSuccessfulPurchaseMasterBundle(Product p)
+        public void OnSuccessfulPurchaseMasterBundle(Product product)
         {
             GiveRewardForMasterBundle();
         }
