@@ -15,12 +15,12 @@ public class SoundManager : SingletonBehaviour<SoundManager>
         _audioSource = GetComponent<AudioSource>();
     }
 
-    public void PlaySound(Sounds s)
+    public void PlaySound(Sounds sound)
     {
-        switch (s)
+        switch (sound)
         {
             case Sounds.Clicker:
-                _audioSource.PlayOneShot(this.Clicker);
+                _audioSource.PlayOneShot(Clicker);
                 break;
             case Sounds.MinionMerge:
                 _audioSource.PlayOneShot(MinionMerge);
@@ -103,7 +103,6 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 
     public void PlaySound(string sound)
     {
-        Sounds s = (Sounds)System.Enum.Parse(typeof(Sounds), sound, true);
-        PlaySound(s);
+        PlaySound((Sounds)System.Enum.Parse(typeof(Sounds), sound, true));
     }
 }
