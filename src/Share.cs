@@ -49,8 +49,7 @@ public class Share : MonoBehaviour
 		sharePanel.SetActive(true);
 		
 		// The reward is 180 times coins per second, e.g. 5 per second gives 900.
-		var givenCoinsNum = GameManager.Instance.CoinsSec * 180;
-		shareReward = givenCoinsNum;
+		shareReward = GameManager.Instance.CoinsSec * 180;
 
 		descriptionText.text =
 			"SHARE SCREENSHOT WITH FRIENDS AND GET " +
