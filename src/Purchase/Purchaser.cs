@@ -43,9 +43,9 @@ namespace Purchase
         /// <summary>
         /// The pack's ticket count ends its product id, e.g. "tickets_15".
         /// </summary>
-        public void OnSuccesfulPurchaseTicket(Product product)
+        public void OnSuccesfulPurchaseTicket(Product p)
         {
-            OnSuccesfulPurchaseTicket(int.Parse(product.definition.id.Substring(product.definition.id.LastIndexOf('_') + 1)));
+            OnSuccesfulPurchaseTicket(int.Parse(p.definition.id.Substring(p.definition.id.LastIndexOf('_') + 1)));
         }
     }
 }

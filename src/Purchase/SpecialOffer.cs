@@ -269,12 +269,12 @@ namespace Purchase
             masterPanel.SetActive(false);
         }
 
-        public void OnSuccessfulPurchaseGamerBundle(Product product)
+        public void OnSuccessfulPurchaseGamerBundle(Product p)
         {
             GiveRewardForGamerBundle();
         }
 
-        public void OnSuccessfulPurchaseMasterBundle(Product product)
+        public void OnSuccessfulPurchaseMasterBundle(Product p)
         {
             GiveRewardForMasterBundle();
         }
